@@ -1,0 +1,343 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace libimage.Managed
+{
+    /// <summary>
+    /// Wraps a native libimage.GeEXIFProperties pointer. Getters read fields at fixed byte offsets,
+    /// so those offsets must match the native struct layout exactly.
+    /// </summary>
+    public unsafe class GeEXIFProperties : IDisposable
+    {
+        private libimage.GeEXIFProperties* m_pParent = null;
+        private bool m_Managed = false;
+
+        public enum GeColourSpace
+        {
+            COLOUR_SPACE_SRGB,
+            COLOUR_SPACE_ADOBE_RGB,
+            COLOUR_SPACE_UNCALIBRATED
+        }
+
+        
+        /// <summary>
+        /// A wrapper built here does not own the pointer because m_Managed is false, so Dispose
+        /// leaves the native object alive.
+        /// </summary>
+        public GeEXIFProperties(libimage.GeEXIFProperties* pParent)
+        {
+            this.m_pParent = pParent;
+            this.m_Managed = false;
+        }
+        unsafe private void Dispose_()
+        {
+            if (m_Managed)
+            {
+                libimage.GeEXIFProperties* buffer = m_pParent;
+                if (buffer != null)
+                {
+                    // The native object is destroyed before its memory is freed. Nulling the
+                    // pointer makes a second Dispose a no-op.
+                    NativeMethods.Destroy__GeEXIFPropertiesPtr((libimage.GeEXIFProperties*)buffer);
+                    NativeMethods.delete__ptr(buffer); 
+                    m_pParent = null;
+                }
+            }
+            m_Managed = false;
+        }
+
+        private void Finalize()
+        {
+            Dispose();
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool Load(string fileName)
+        {
+            // The path is copied into a UTF-16 unmanaged buffer that is freed right after the
+            // call, so the native side must not keep the pointer.
+            char* nativeFileName = (char*)Marshal.StringToHGlobalUni(fileName).ToPointer();
+
+            bool retval = NativeMethods.Load__WCHAR_T(m_pParent, nativeFileName);
+
+
+            System.IntPtr ptrLssFileName = new System.IntPtr(nativeFileName);
+            Marshal.FreeHGlobal(ptrLssFileName);
+            return retval;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool Save(string fileName)
+        {
+            char* nativeFileName = (char*)Marshal.StringToHGlobalUni(fileName).ToPointer();
+
+            bool retval = NativeMethods.Save__WCHAR_T(m_pParent, nativeFileName);
+
+
+            System.IntPtr ptrLssFileName = new System.IntPtr(nativeFileName);
+            Marshal.FreeHGlobal(ptrLssFileName);
+            return retval;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool Clone(string fileName, string fromFileName)
+        {
+            char* nativeFileName = (char*)Marshal.StringToHGlobalUni(fileName).ToPointer();
+            char* nativeFromFileName = (char*)Marshal.StringToHGlobalUni(fromFileName).ToPointer();
+
+            // Both unmanaged buffers stay valid until the native call returns, and each is freed
+            // exactly once afterwards.
+            bool retval = NativeMethods.Clone__WCHAR_T_WCHAR_T(m_pParent, nativeFileName, nativeFromFileName);
+
+
+            System.IntPtr ptrLssFileName = new System.IntPtr(nativeFromFileName);
+            Marshal.FreeHGlobal(ptrLssFileName);
+            System.IntPtr ptrLssFileName2 = new System.IntPtr(nativeFileName);
+            Marshal.FreeHGlobal(ptrLssFileName2);
+            return retval;
+        }
+
+        public string CameraMake()
+        {
+            return new string(NativeMethods.CameraMake__((byte*)m_pParent));
+        }
+
+        public string CameraModel()
+        {
+            // The model string sits 28 bytes after the make string and is read through the same
+            // accessor.
+            return new string(NativeMethods.CameraMake__((byte*)m_pParent + 28));
+        }
+
+        public UInt64 TimeTaken()
+        {
+            // The raw signed 64-bit field is reinterpreted as unsigned, so a negative stored value
+            // comes back as a very large number.
+            return (UInt64)(*((long*)((byte*)(m_pParent) + 56)));
+        }
+
+        public UInt64 TimeTakenUtc()
+        {
+            return NativeMethods.TimeTaken__Utc(m_pParent);
+        }
+
+        public void Orientation(int orientation)
+        {
+            *((int*)((byte*)(m_pParent) + 64)) = orientation;
+        }
+        public int Orientation()
+        {
+            return *((int*)((byte*)(m_pParent) + 64));
+        }
+
+        public int Width()
+        {
+            return *((int*)((byte*)(m_pParent) + 68));
+        }
+
+        public int Height()
+        {
+            return *((int*)((byte*)(m_pParent) + 72));
+        }
+
+        public int FlashUsed()
+        {
+            return *((int*)((byte*)(m_pParent) + 76));
+        }
+
+        public float FocalLength()
+        {
+            float val = *((float*)((byte*)(m_pParent) + 80));
+            return val;
+        }
+
+        public int FocalLength35mmEquiv()
+        {
+            return *((int*)((byte*)(m_pParent) + 84));
+        }
+
+        public float ExposureTime()
+        {
+            float val = *((float*)((byte*)(m_pParent) + 88));
+            return val;
+        }
+
+        public float ExposureBias()
+        {
+            float val = *((float*)((byte*)(m_pParent) + 92));
+            return val;
+        }
+
+        public int ExposureProgram()
+        {
+            return *((int*)((byte*)(m_pParent) + 96));
+        }
+
+        public int ExposureMode()
+        {
+            return *((int*)((byte*)(m_pParent) + 100));
+        }
+
+        public float ApertureFNumber()
+        {
+            float val = *((float*)((byte*)(m_pParent) + 104));
+            return val;
+        }
+
+        public float DigitalZoomRatio()
+        {
+            float val = *((float*)((byte*)(m_pParent) + 108));
+            return val;
+        }
+
+        public int ISO()
+        {
+            return *((int*)((byte*)(m_pParent) + 112));
+        }
+
+        public int Whitebalance()
+        {
+            return *((int*)((byte*)(m_pParent) + 116));
+        }
+
+        public int LightSource()
+        {
+            return *((int*)((byte*)(m_pParent) + 120));
+        }
+
+        public int MeteringMode()
+        {
+            return *((int*)((byte*)(m_pParent) + 124));
+        }
+
+        public float Latitude(int index)
+        {
+            // Three floats lie between offset 224 and the longitude block at 236, so index should
+            // be 0 to 2. For example, index 2 reads offset 232. Nothing checks the range.
+            float val = *((float*)((byte*)(m_pParent) + 224 + ((index)) * 4));
+            return val;
+        }
+        public void DecimalLatitude(float latitude)
+        {
+            NativeMethods.SetDecimalLatitude(m_pParent, latitude);
+        }
+
+        public float DecimalLatitude()
+        {
+            return NativeMethods.GetDecimalLatitude(m_pParent);
+        }
+
+        public float Longitude(int index)
+        {
+            // The same layout applies here, covering offsets 236 to 247, so index 2 reads offset
+            // 244.
+            float val = *((float*)((byte*)(m_pParent) + 236 + ((index)) * 4));
+            return val;
+        }
+        public void DecimalLongitude(float longitude)
+        {
+            NativeMethods.SetDecimalLongitude(m_pParent, longitude);
+        }
+
+        public float DecimalLongitude()
+        {
+            return NativeMethods.GetDecimalLongitude(m_pParent);
+        }
+
+        public void Altitude(float altitude)
+        {
+            (*(float*)((byte*)(m_pParent) + 248)) = altitude;
+            (*(int*)((byte*)(m_pParent) + 252)) = (altitude >= 0.0f ? 0 : 1);
+        }
+
+        public float Altitude()
+        {
+            return (float)(((*((int*)((byte*)(m_pParent) + 252))) != 0 ? -1.0f : (*(float*)((byte*)(m_pParent) + 248))));
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool HasLocation()
+        {
+            return NativeMethods.GetHasLocation(m_pParent);
+        }
+
+        public GeColourSpace ColourSpace()
+        {
+            // The raw int is cast without validation, so values other than 0, 1 or 2 give an
+            // unnamed enum value.
+            return (GeColourSpace)(((*((int*)((byte*)(m_pParent) + 256)))));
+        }
+
+        public void Title(string title)
+        {
+            char* managedTitle = (char*)Marshal.StringToHGlobalUni(title).ToPointer();
+
+            NativeMethods.SetTitle(m_pParent, managedTitle);
+
+
+            IntPtr ptrTitle = new System.IntPtr(managedTitle);
+            Marshal.FreeHGlobal(ptrTitle);
+        }
+
+        public string Title()
+        {
+            // Title, author and comments are stored at offsets 128, 156 and 184, 28 bytes apart.
+            return new string(NativeMethods.Get_m_Title((byte*)m_pParent + 128));
+        }
+
+        public void Author(string author)
+        {
+            char* managedTitle = (char*)Marshal.StringToHGlobalUni(author).ToPointer();
+
+            NativeMethods.SetAuthor(m_pParent, managedTitle);
+
+
+            IntPtr ptrTitle = new System.IntPtr(managedTitle);
+            Marshal.FreeHGlobal(ptrTitle);
+        }
+
+        public string Author()
+        {
+            return new string(NativeMethods.Get_m_Title((byte*)m_pParent + 156));
+        }
+
+        public void Comments(string comments)
+        {
+            char* managedTitle = (char*)Marshal.StringToHGlobalUni(comments).ToPointer();
+
+            NativeMethods.SetComments(m_pParent, managedTitle);
+
+
+            IntPtr ptrTitle = new System.IntPtr(managedTitle);
+            Marshal.FreeHGlobal(ptrTitle);
+        }
+
+        public string Comments()
+        {
+            return new string(NativeMethods.Get_m_Title((byte*)m_pParent + 184));
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                Dispose_();
+            }
+            else
+            {
+                Finalize();
+            }
+        }
+
+        #region IDisposable Members
+
+        public void Dispose()
+        {
+            Dispose(true);
+            // This runs after native cleanup, so the runtime skips finalization for an object that
+            // has already been released.
+            System.GC.SuppressFinalize(this);
+        }
+        #endregion
+    }
+}
