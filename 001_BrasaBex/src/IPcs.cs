@@ -13,6 +13,14 @@ namespace BrasaBex
         /// </summary>
         private unsafe NativeBrasaBex.GaWorld* m_pParent;
 
+        /// <summary>
+        /// Creates the native world, which integrates in fixed steps of stepSeconds.
+        /// </summary>
+        public unsafe GaWorld(float stepSeconds)
+        {
+            this.m_pParent = Module1.nativeBrasaBex_GaWorld_Create(stepSeconds);
+        }
+
         private unsafe void ReleaseNative()
         {
             // The field is read once into a local and cleared after the native release, so a
@@ -72,6 +80,29 @@ namespace BrasaBex
         public unsafe void RenderingDestroy(int rendering)
         {
             Module1.nativeBrasaBex_GaWorld_RenderingDestroy(this.m_pParent, rendering);
+        }
+
+        public unsafe void RenderingGetAngularVelocity(int rendering, ref float x, ref float y, ref float z)
+        {
+            Module1.nativeBrasaBex_GaWorld_RenderingGetAngularVelocity(this.m_pParent, rendering, ref x, ref y, ref z);
+        }
+
+        public unsafe void RenderingGetPosition(int rendering, ref float x, ref float y, ref float z)
+        {
+            Module1.nativeBrasaBex_GaWorld_RenderingGetPosition(this.m_pParent, rendering, ref x, ref y, ref z);
+        }
+
+        /// <summary>
+        /// Rotation is read back as a 3x3 matrix, row by row, m11 to m13 first.
+        /// </summary>
+        public unsafe void RenderingGetRotation(int rendering, ref float m11, ref float m12, ref float m13, ref float m21, ref float m22, ref float m23, ref float m31, ref float m32, ref float m33)
+        {
+            Module1.nativeBrasaBex_GaWorld_RenderingGetRotation(this.m_pParent, rendering, ref m11, ref m12, ref m13, ref m21, ref m22, ref m23, ref m31, ref m32, ref m33);
+        }
+
+        public unsafe void RenderingGetVelocity(int rendering, ref float x, ref float y, ref float z)
+        {
+            Module1.nativeBrasaBex_GaWorld_RenderingGetVelocity(this.m_pParent, rendering, ref x, ref y, ref z);
         }
 
         public unsafe void RenderingSetAngularVelocity(int rendering, float x, float y, float z)
