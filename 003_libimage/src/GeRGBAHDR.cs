@@ -83,12 +83,25 @@ namespace libimage
             }
 
             /// <summary>
+            /// The brightness is the luminance.
+            /// </summary>
+            public float Brightness()
+            {
+                return Luminance();
+            }
+
+            /// <summary>
             /// Exact float comparison: a NaN channel makes a color unequal to itself, and 0.0
             /// equals -0.0.
             /// </summary>
             static public bool operator == (GeRGBAHDR lhs, GeRGBAHDR rhs)
             {
                 return lhs.m_Red == rhs.m_Red && lhs.m_Green == rhs.m_Green && lhs.m_Blue == rhs.m_Blue && lhs.m_Alpha == rhs.m_Alpha;
+            }
+
+            static public bool operator != (GeRGBAHDR lhs, GeRGBAHDR rhs)
+            {
+                return !(lhs == rhs);
             }
 
             //

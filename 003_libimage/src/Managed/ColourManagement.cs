@@ -90,6 +90,43 @@ namespace libimage.Managed
 			bitmap.UnlockBits((System.Drawing.Imaging.BitmapData)data);
 		}
 
+		/// <summary>
+		/// Values of PersistentState's m_Preferences.m_ColourManagement (an int): None = off,
+		/// 1 = normal quality, 2 = high quality.
+		/// </summary>
+		public static class ColourMode
+		{
+			public const int None = 0;
+		}
+
+		/// <summary>
+		/// Converts the bits (B,G,R[,A] bytes, stride / width bytes a pixel) from the image's
+		/// colour space to the monitor's profile. The monitor is sRGB (see ProfileName), so sRGB
+		/// and uncalibrated bits stay as they are and Adobe RGB bits are converted; the options
+		/// change nothing (one matrix, clipped to the gamut, for every intent and quality).
+		/// </summary>
+		unsafe public void BitsToMonitorProfile(ColourManagement.Options options, IntPtr windowHandle, byte* bits, int width, int height, int stride, GeEXIFProperties.GeColourSpace colourSpace)
+		{
+			if (colourSpace != GeEXIFProperties.GeColourSpace.COLOUR_SPACE_ADOBE_RGB)
+				return;
+			lock (this)
+			{
+				m_Options = options;
+				if (m_ColourTransformAdobeRGB == null)
+					m_ColourTransformAdobeRGB = Module1.CreateColorTransform((int)colourSpace);
+				Module1.TransformBits(m_ColourTransformAdobeRGB, bits, width, height, stride);
+			}
+		}
+
+		/// <summary>
+		/// The monitor's colour profile, as a file name. No monitor profile is installed on
+		/// these machines, so every window shows sRGB.
+		/// </summary>
+		public string ProfileName(IntPtr windowHandle)
+		{
+			return "sRGB Color Space Profile.icm";
+		}
+
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
 			if (disposing)

@@ -25,9 +25,45 @@ namespace libimage.Managed {
             m_Managed = false;
         }
 
+        public unsafe GeBitmap() {
+            // A new empty native object, owned by this wrapper.
+            m_pParent = Module1.NewBitmap();
+            m_Managed = true;
+        }
+
+        public GeBitmap(string fileName) : this() {
+            Load(fileName);
+        }
+
+        public unsafe GeBitmap(string name, byte[] data, int length) : this() {
+            // Decodes an image file held in memory; name gives its type by its extension.
+            IntPtr namePtr = Marshal.StringToHGlobalUni(name);
+            fixed(byte *pData = data) {
+                Module1.LoadMemory(m_pParent, (char *)namePtr.ToPointer(), pData, length);
+            }
+            Marshal.FreeHGlobal(namePtr);
+        }
+
+        public GeBitmap(GeBitmap rhs, int width, int height, GeResizeMethod method) : this(rhs) {
+            Resize(width, height, method);
+        }
+
         // IDisposable.
         private void DisposeFromFinaliser() {
             Dispose();
+        }
+
+        private unsafe void ma() {
+            // Frees the native object only when this wrapper made it. The pointer is cleared, so a
+            // second call frees nothing.
+            if(m_Managed) {
+                libimage.GeBitmap *parent = m_pParent;
+                if(parent != null) {
+                    Module1.delete(parent);
+                    m_pParent = null;
+                }
+            }
+            m_Managed = false;
         }
 
         public unsafe bool Create(GePixelFormat format, int bitsPerPixel, int width, int height, uint redMask, uint greenMask, uint blueMask, uint alphaMask) {
@@ -208,8 +244,8 @@ namespace libimage.Managed {
         public unsafe bool IsValid {
             get {
                 libimage.GeBitmap *parent = m_pParent;
-                // Reads the same slot that Pixels returns. A bitmap counts as valid only when the
-                // wrapper has a native object and that slot is non-zero.
+                // Reads the valid flag at +4, non-zero while pixels are held. A bitmap counts as
+                // valid only when the wrapper has a native object and that flag is non-zero.
                 return parent != null && *(int *)((nint)parent + 4) != 0;
             }
         }
@@ -231,8 +267,45 @@ namespace libimage.Managed {
 
         public unsafe byte *Pixels() {
             // No copy is made; writes through this pointer change the native bitmap's pixels
-            // directly.
-            return *(byte **)((nint)m_pParent + 4);
+            // directly. The pointer is at +424 (8-aligned for 64 bits; +4 holds the valid flag).
+            return *(byte **)((nint)m_pParent + 424);
+        }
+
+        /// <summary>
+        /// One pixel of any pixel format; HDR values are clamped to 0..255. Outside the bitmap the
+        /// getter gives transparent black and the setter does nothing.
+        /// </summary>
+        public unsafe GeRGBA Pixel(int x, int y) {
+            float *colour = stackalloc float[4];
+            Module1.GetPixel(m_pParent, x, y, colour);
+            return new GeRGBA(colour[2], colour[1], colour[0], colour[3]);
+        }
+
+        public unsafe void Pixel(int x, int y, GeRGBA colour) {
+            float *bgra = stackalloc float[4];
+            bgra[0] = colour.Blue() / 255f;
+            bgra[1] = colour.Green() / 255f;
+            bgra[2] = colour.Red() / 255f;
+            bgra[3] = colour.Alpha() / 255f;
+            Module1.SetPixel(m_pParent, x, y, bgra);
+        }
+
+        /// <summary>
+        /// The same pixel as floats, 0..1 for 32-bit bitmaps; writes to them are clamped.
+        /// </summary>
+        public unsafe GeRGBAHDR PixelHDR(int x, int y) {
+            float *colour = stackalloc float[4];
+            Module1.GetPixel(m_pParent, x, y, colour);
+            return new GeRGBAHDR(colour[2], colour[1], colour[0], colour[3]);
+        }
+
+        public unsafe void PixelHDR(int x, int y, GeRGBAHDR colour) {
+            float *bgra = stackalloc float[4];
+            bgra[0] = colour.Blue();
+            bgra[1] = colour.Green();
+            bgra[2] = colour.Red();
+            bgra[3] = colour.Alpha();
+            Module1.SetPixel(m_pParent, x, y, bgra);
         }
 
         public unsafe float ExposurePoint {
@@ -278,9 +351,46 @@ namespace libimage.Managed {
             return Module1.kw(m_pParent, width, height, (libimage.GeBitmap.GeResizeMethod)method);
         }
 
+        public unsafe bool Resize(int width, int height, bool filtered) {
+            // Bilinear when filtered, otherwise the nearest pixel.
+            return Module1.Resize(m_pParent, width, height, filtered);
+        }
+
         public Bitmap Preview(int areaX, int areaY, int areaWidth, int areaHeight, Bitmap destinationBitmap, int destinationX, int destinationY) {
             // The last argument is -1 when the caller gives none.
             return Preview(areaX, areaY, areaWidth, areaHeight, destinationBitmap, destinationX, destinationY, -1);
+        }
+
+        public unsafe Bitmap Preview(int areaX, int areaY, int areaWidth, int areaHeight, Bitmap destinationBitmap, int destinationX, int destinationY, int colour) {
+            // Copies the area, clipped to both bitmaps, into destinationBitmap at destinationX,
+            // destinationY, each channel scaled by colour (0xAARRGGBB; -1 leaves it as it is).
+            // Returns destinationBitmap, or null when nothing could be copied.
+            if(!IsValid || destinationBitmap == null) {
+                return null;
+            }
+            if(areaWidth < 0 || areaHeight < 0) {
+                areaX = areaY = 0;
+                areaWidth = Width;
+                areaHeight = Height;
+            }
+            int left = Math.Max(Math.Max(0, areaX), areaX - destinationX);
+            int top = Math.Max(Math.Max(0, areaY), areaY - destinationY);
+            int right = Math.Min(Math.Min(Width, areaX + areaWidth), areaX - destinationX + destinationBitmap.Width);
+            int bottom = Math.Min(Math.Min(Height, areaY + areaHeight), areaY - destinationY + destinationBitmap.Height);
+            if(right <= left || bottom <= top) {
+                return null;
+            }
+            // The whole bitmap is locked: libgdiplus also writes a locked part back at the origin.
+            Rectangle rectangle = new Rectangle(0, 0, destinationBitmap.Width, destinationBitmap.Height);
+            System.Drawing.Imaging.BitmapData data = destinationBitmap.LockBits(rectangle, System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            bool result;
+            try {
+                byte *destination = (byte *)data.Scan0 + (destinationY + top - areaY) * data.Stride + (destinationX + left - areaX) * 4;
+                result = Module1.PreviewRows(m_pParent, left, top, right - left, bottom - top, destination, data.Stride, (uint)colour);
+            } finally {
+                destinationBitmap.UnlockBits(data);
+            }
+            return result ? destinationBitmap : null;
         }
 
         public unsafe bool Convert(GeConversionQuality quality, GePixelFormat pixelFormat, uint bitsPerPixel, uint redMask, uint greenMask, uint blueMask, uint alphaMask) {
@@ -503,6 +613,35 @@ namespace libimage.Managed {
             return Module1.lb(m_pParent, (libimage.GeBitmap.GeColourAttribute)brightnessAttribute, -1, -1, -1, -1);
         }
 
+        public unsafe bool FromEqualiser(float[] horizontal, float[] vertical, GeRGBA colour, int areaX, int areaY, int areaWidth, int areaHeight) {
+            // Draws the equaliser curve through the points (horizontal[i], vertical[i]), both 0..1,
+            // across the area in colour: input left to right, output bottom to top. Each column
+            // is joined to the one before, so steep parts stay unbroken.
+            if(!IsValid) {
+                return false;
+            }
+            if(areaWidth < 0 || areaHeight < 0) {
+                areaX = areaY = 0;
+                areaWidth = Width;
+                areaHeight = Height;
+            }
+            int count = Math.Min(horizontal.Length, vertical.Length);
+            int previous = -1;
+            fixed(float *pHorizontal = horizontal, pVertical = vertical) {
+                for(int i = 0; i < areaWidth; i++) {
+                    float input = areaWidth > 1 ? (float)i / (areaWidth - 1) : 0f;
+                    float output = Math.Min(1f, Math.Max(0f, Module1.EqualiserCurve(pHorizontal, pVertical, count, input)));
+                    int row = (areaHeight - 1) - (int)Math.Round(output * (areaHeight - 1));
+                    int from = previous < 0 ? row : previous;
+                    for(int j = Math.Min(from, row); j <= Math.Max(from, row); j++) {
+                        Pixel(areaX + i, areaY + j, colour);
+                    }
+                    previous = row;
+                }
+            }
+            return true;
+        }
+
         public bool FromEqualiser(float[] horizontal, float[] vertical, GeRGBA colour) {
             return FromEqualiser(horizontal, vertical, colour, -1, -1, -1, -1);
         }
@@ -521,6 +660,30 @@ namespace libimage.Managed {
 
         public unsafe bool TemperatureSaturation(float temperatureRatio, float saturationRatio, bool preserveWhite) {
             return Module1.ju(m_pParent, temperatureRatio, saturationRatio, preserveWhite, -1, -1, -1, -1);
+        }
+
+        public unsafe bool TemperatureSaturation(float temperatureRatio, float saturationRatio, int areaX, int areaY, int areaWidth, int areaHeight) {
+            // Without the flag, white is preserved, as the settings default to.
+            return Module1.ju(m_pParent, temperatureRatio, saturationRatio, true, areaX, areaY, areaWidth, areaHeight);
+        }
+
+        public unsafe bool TemperatureSaturation(float temperatureRatio, float saturationRatio) {
+            return Module1.ju(m_pParent, temperatureRatio, saturationRatio, true, -1, -1, -1, -1);
+        }
+
+        public unsafe bool MergeBackground(GeBitmap background, GeRGBAHDR colour, float minimumHue, float maximumHue, float minimumSaturation, float maximumSaturation, float minimumBrightness, float maximumBrightness, int areaX, int areaY, int areaWidth, int areaHeight) {
+            // The key colour goes to the native side as four floats in its order: blue, green,
+            // red, alpha. Reads background.m_pParent directly, so background must not be null.
+            float *nativeColour = stackalloc float[4];
+            nativeColour[0] = colour.Blue();
+            nativeColour[1] = colour.Green();
+            nativeColour[2] = colour.Red();
+            nativeColour[3] = colour.Alpha();
+            return Module1.MergeBackground(m_pParent, background.m_pParent, (libimage.GeRGBAHDR *)nativeColour, minimumHue, maximumHue, minimumSaturation, maximumSaturation, minimumBrightness, maximumBrightness, areaX, areaY, areaWidth, areaHeight);
+        }
+
+        public bool MergeBackground(GeBitmap background, GeRGBAHDR colour, float minimumHue, float maximumHue, float minimumSaturation, float maximumSaturation, float minimumBrightness, float maximumBrightness) {
+            return MergeBackground(background, colour, minimumHue, maximumHue, minimumSaturation, maximumSaturation, minimumBrightness, maximumBrightness, -1, -1, -1, -1);
         }
 
         public unsafe bool RedGreenBlueBalance(float redRatio, float greenRatio, float blueRatio, int areaX, int areaY, int areaWidth, int areaHeight) {
@@ -700,9 +863,70 @@ namespace libimage.Managed {
             private unsafe libimage.GeBitmap.GeRawDevelopment *m_pParent;
             private bool m_Managed;
 
+            /// <summary>
+            /// The numbers are dcraw's: white balance none / camera (-w) / automatic (-a) /
+            /// derived from an area / manual multipliers (WhiteBalanceColour); highlights -H 1, 0,
+            /// 2 and the rebuilding modes; interpolation -q; output colour space -o.
+            /// </summary>
+            public enum WhiteBalanceMethodEnum : int {
+                None = 0, Camera = 1, Automatic = 2, Derived = 3, Manual = 4,
+            }
+
+            public enum HighlightControlMethodEnum : int {
+                None = 0, ClipToWhite = 1, BlendClippedToNearestUnclipped = 2, ReconstructHighlightsFavouringWhite = 3,
+                ReconstructHighlightsFavouringAllColours = 4, ReconstructHighlightsWithoutFavour = 5,
+            }
+
+            public enum InterpolationMethodEnum : int {
+                Automatic = 0, BiLinear = 1, VariableNumberOfGradients = 2, PatternedPixelGrouping = 3, AdaptiveHomogeneityDirected = 4,
+            }
+
+            public enum OutputColourSpaceEnum : int {
+                Raw = 0, sRGBD65 = 1, AdobeRGBD65 = 2, WideGamutRGBD65 = 3, KodakProPhotoD65 = 4, CIEXYZ1931 = 5,
+            }
+
             public unsafe GeRawDevelopment(libimage.GeBitmap.GeRawDevelopment *pParent) {
                 m_pParent = pParent;
                 m_Managed = false;
+            }
+
+            /// <summary>
+            /// New settings owned by this wrapper, at their defaults: the camera's white balance
+            /// (multipliers 1), highlights clipped to white, automatic interpolation, sRGB output,
+            /// BT.709 gamma (0.45 with toe slope 4.5), exposure clamped at brightness 0, no noise
+            /// reduction.
+            /// </summary>
+            public unsafe GeRawDevelopment() {
+                m_pParent = (libimage.GeBitmap.GeRawDevelopment *)Module1.ki((uint)sizeof(libimage.GeBitmap.GeRawDevelopment));
+                *m_pParent = default(libimage.GeBitmap.GeRawDevelopment);
+                m_Managed = true;
+                WhiteBalanceMethod((int)WhiteBalanceMethodEnum.Camera);
+                WhiteBalanceColour(new GeRGBAHDR(1.0f, 1.0f, 1.0f, 1.0f));
+                HighlightControlMethod((int)HighlightControlMethodEnum.ClipToWhite);
+                HighlightSaturationPoint(1.0f);
+                InterpolationMethod((int)InterpolationMethodEnum.Automatic);
+                OutputColourSpace((int)OutputColourSpaceEnum.sRGBD65);
+                ExposureMethod(GeExposureMethod.EXPOSURE_CLAMP);
+                GammaEncoding(0.45f);
+                ToeSlope(4.5f);
+            }
+
+            /// <summary>Copies every setting of rhs into these settings.</summary>
+            public unsafe void Assign(GeRawDevelopment rhs) {
+                *m_pParent = *rhs.m_pParent;
+            }
+
+            public unsafe void WhiteBalanceColour(GeRGBAHDR whiteBalanceColour) {
+                // Native order: blue, green, red, alpha at +4.
+                float *colour = (float *)((nint)m_pParent + 4);
+                colour[0] = whiteBalanceColour.Blue();
+                colour[1] = whiteBalanceColour.Green();
+                colour[2] = whiteBalanceColour.Red();
+                colour[3] = whiteBalanceColour.Alpha();
+            }
+
+            public unsafe GeRGBAHDR WhiteBalanceColour() {
+                return new GeRGBAHDR((libimage.GeRGBAHDR *)((nint)m_pParent + 4));
             }
 
             private unsafe void ReleaseParent() {

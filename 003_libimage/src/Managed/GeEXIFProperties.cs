@@ -317,6 +317,106 @@ namespace libimage.Managed
             return new string(NativeMethods.Get_m_Title((byte*)m_pParent + 184));
         }
 
+        //
+        //  Text for display, e.g. "1/125 s", "+0.7 EV", "50 mm (75 mm in 35 mm)".
+        //
+
+        public string ExposureTimeText()
+        {
+            float time = ExposureTime();
+            if (time > 0.0f && time < 0.5f)
+                return "1/" + Math.Round(1.0 / time).ToString() + " s";
+            return time.ToString("0.#") + " s";
+        }
+
+        public string ExposureBiasText()
+        {
+            return ExposureBias().ToString("+0.0;-0.0;0") + " EV";
+        }
+
+        public string FocalLengthText(bool with35mmEquivalent)
+        {
+            string text = FocalLength().ToString("0.#") + " mm";
+            if (with35mmEquivalent && FocalLength35mmEquiv() > 0)
+                text += " (" + FocalLength35mmEquiv() + " mm in 35 mm)";
+            return text;
+        }
+
+        public string ExposureProgramText()
+        {
+            string[] names = { "Not defined", "Manual", "Normal program", "Aperture priority", "Shutter priority", "Creative program", "Action program", "Portrait mode", "Landscape mode" };
+            int program = ExposureProgram();
+            return program >= 0 && program < names.Length ? names[program] : "Unknown";
+        }
+
+        public string ExposureModeText()
+        {
+            string[] names = { "Auto exposure", "Manual exposure", "Auto bracket" };
+            int mode = ExposureMode();
+            return mode >= 0 && mode < names.Length ? names[mode] : "Unknown";
+        }
+
+        public string LightSourceText()
+        {
+            switch (LightSource())
+            {
+                case 1: return "Daylight";
+                case 2: return "Fluorescent";
+                case 3: return "Tungsten";
+                case 4: return "Flash";
+                case 9: return "Fine weather";
+                case 10: return "Cloudy weather";
+                case 11: return "Shade";
+                case 12: return "Daylight fluorescent";
+                case 13: return "Day white fluorescent";
+                case 14: return "Cool white fluorescent";
+                case 15: return "White fluorescent";
+                case 17: return "Standard light A";
+                case 18: return "Standard light B";
+                case 19: return "Standard light C";
+                case 20: return "D55";
+                case 21: return "D65";
+                case 22: return "D75";
+                case 23: return "D50";
+                case 24: return "ISO studio tungsten";
+                case 255: return "Other";
+                default: return "Unknown";
+            }
+        }
+
+        public string MeteringModeText()
+        {
+            string[] names = { "Unknown", "Average", "Centre weighted average", "Spot", "Multi-spot", "Pattern", "Partial" };
+            int mode = MeteringMode();
+            return mode >= 0 && mode < names.Length ? names[mode] : mode == 255 ? "Other" : "Unknown";
+        }
+
+        public string FlashUsedText()
+        {
+            // Bit 0 of the EXIF flash value tells whether the flash fired.
+            return (FlashUsed() & 1) != 0 ? "Yes" : "No";
+        }
+
+        public string LatitudeText()
+        {
+            return "Latitude: " + DegreesText(Latitude(0), Latitude(1), Latitude(2)) + (DecimalLatitude() < 0.0f ? " S" : " N");
+        }
+
+        public string LongitudeText()
+        {
+            return "Longitude: " + DegreesText(Longitude(0), Longitude(1), Longitude(2)) + (DecimalLongitude() < 0.0f ? " W" : " E");
+        }
+
+        public string AltitudeText()
+        {
+            return "Altitude: " + Altitude().ToString("0.#") + " m";
+        }
+
+        private static string DegreesText(float degrees, float minutes, float seconds)
+        {
+            return degrees.ToString("0") + "\u00b0 " + minutes.ToString("0") + "' " + seconds.ToString("0.00") + "\"";
+        }
+
         protected virtual void Dispose(bool disposing)
         {
             if (disposing)

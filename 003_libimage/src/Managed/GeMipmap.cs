@@ -24,6 +24,19 @@ namespace libimage.Managed
 		}
 
 		/// <summary>
+		/// A new native mipmap, owned by this wrapper, whose chain is made from a copy of the
+		/// bitmap down to minSize (-1: the bitmap only).
+		/// </summary>
+		unsafe public GeMipmap(GeBitmap bitmap, int minSize)
+		{
+			m_pParent = (libimage.GeMipmap*)Module1.ki((uint)sizeof(libimage.GeMipmap));
+			m_pParent->m_Count = 0;
+			m_pParent->m_Levels = null;
+			m_Managed = true;
+			Create(bitmap, minSize);
+		}
+
+		/// <summary>
 		/// Module1.hw runs before delete. The pointer is then cleared, so a second call frees
 		/// nothing.
 		/// </summary>

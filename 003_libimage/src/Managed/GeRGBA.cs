@@ -100,6 +100,19 @@ namespace libimage.Managed
             return lhs.m_Red == rhs.m_Red && lhs.m_Green == rhs.m_Green && lhs.m_Blue == rhs.m_Blue && lhs.m_Alpha == rhs.m_Alpha;
         }
 
+        public static bool operator != (GeRGBA lhs, GeRGBA rhs)
+        {
+            return !(lhs == rhs);
+        }
+
+        /// <summary>
+        /// A 0..1 channel as a byte: clamped, scaled by 255 and rounded to nearest.
+        /// </summary>
+        public static Byte ToUInt8(float value)
+        {
+            return (Byte)(value <= 0.0f ? 0 : value >= 1.0f ? 255 : (int)(value * 255.0f + 0.5f));
+        }
+
 
         //
         //	Members
