@@ -25,7 +25,7 @@ namespace Alronor
 	
 	// the basic format for the window layout is a 'ribbon' with all the tools listed in it, under headings in tabs
 
-	public sealed partial class AlronorWorkspace : Office2007RibbonForm
+	public sealed partial class ImaginaWorkspace : Office2007RibbonForm
 	{
 		// ----------------------------------------------------------------
 		// Main flow
@@ -58,9 +58,9 @@ namespace Alronor
 		{
 			// The size-begin and size-end calls bracket the ribbon state change so the layout is
 			// recomputed once for the new ribbon height.
-			Alronor_SizeBegin(sender, e);
+			Imagina_SizeBegin(sender, e);
 			m_ViewRibbonBar.Checked=m_RibbonControl.Expanded;
-			Alronor_SizeEnd(sender, e);
+			Imagina_SizeEnd(sender, e);
 		}
 		
 		#endregion
@@ -358,7 +358,7 @@ namespace Alronor
 				// "C:\\Photos\\Trip\\a.jpg" is shown as "Trip\\a.jpg".
 				if (folderName.Length>0)
 				{
-					int slashAt=folderName.LastIndexOf('\\');
+					int slashAt=folderName.LastIndexOfAny(new char[] { '\\', '/' });
 					if (slashAt>=0)
 						folderName=folderName.Substring(slashAt+1);
 					button.Text=folderName+"\\"+FileNameOnly(fileName);				
@@ -419,7 +419,7 @@ namespace Alronor
 			// textures are rebuilt only for the item that became checked, and only after start-up.
 			if ((m_Initialising>1)&&(sender as DevComponents.DotNetBar.CheckBoxItem).Checked)
 			{
-				new ImageProcessing("", null, null, new BackgroundProcessImageDelegate(AlronorWorkspace.Instance.RenewRenderingTextures), null, false, false, false, "Update Colours", "Updating image colours, please wait ...").ShowDialog(this);
+				new ImageProcessing("", null, null, new BackgroundProcessImageDelegate(ImaginaWorkspace.Instance.RenewRenderingTextures), null, false, false, false, "Update Colours", "Updating image colours, please wait ...").ShowDialog(this);
 			}
 		}
 		
@@ -428,7 +428,7 @@ namespace Alronor
 			PersistentState().m_Preferences.m_ColourManagement=1;
 			if ((m_Initialising>1)&&(sender as DevComponents.DotNetBar.CheckBoxItem).Checked)
 			{
-				new ImageProcessing("", null, null, new BackgroundProcessImageDelegate(AlronorWorkspace.Instance.RenewRenderingTextures), null, false, false, false, "Update Colours", "Updating image colours, please wait ...").ShowDialog(this);
+				new ImageProcessing("", null, null, new BackgroundProcessImageDelegate(ImaginaWorkspace.Instance.RenewRenderingTextures), null, false, false, false, "Update Colours", "Updating image colours, please wait ...").ShowDialog(this);
 			}
 		}
 		
@@ -437,7 +437,7 @@ namespace Alronor
 			PersistentState().m_Preferences.m_ColourManagement=2;
 			if ((m_Initialising>1)&&(sender as DevComponents.DotNetBar.CheckBoxItem).Checked)
 			{
-				new ImageProcessing("", null, null, new BackgroundProcessImageDelegate(AlronorWorkspace.Instance.RenewRenderingTextures), null, false, false, false, "Update Colours", "Updating image colours, please wait ...").ShowDialog(this);
+				new ImageProcessing("", null, null, new BackgroundProcessImageDelegate(ImaginaWorkspace.Instance.RenewRenderingTextures), null, false, false, false, "Update Colours", "Updating image colours, please wait ...").ShowDialog(this);
 			}
 		}
 		
@@ -662,11 +662,11 @@ namespace Alronor
 		private void m_RibbonBarColourManagement_LaunchDialog(object sender, EventArgs e)
 		{
 			libimage.Managed.ColourManagement.Options oldOptions=PersistentState().ColourManagementOptions();
-			new AlronorColourManagement().ShowDialog(this);
+			new ImaginaColourManagement().ShowDialog(this);
 			// Textures are rebuilt only when high-quality colour management (2) is active and the
 			// dialog changed the options.
 			if ((PersistentState().m_Preferences.m_ColourManagement==2) && (oldOptions!=PersistentState().ColourManagementOptions()))
-				new ImageProcessing("", null, null, new BackgroundProcessImageDelegate(AlronorWorkspace.Instance.RenewRenderingTextures), null, false, false, false, "Update Colours", "Updating image colours, please wait ...").ShowDialog(this);
+				new ImageProcessing("", null, null, new BackgroundProcessImageDelegate(ImaginaWorkspace.Instance.RenewRenderingTextures), null, false, false, false, "Update Colours", "Updating image colours, please wait ...").ShowDialog(this);
 		}
 		
 		private void DoViewShotData(object sender, EventArgs e)
@@ -705,7 +705,7 @@ namespace Alronor
 		private void AlronorLoad(object sender, System.EventArgs e)
 		{
 			m_RibbonControl.Refresh();
-			Alronor_SizeChanged(null, null);
+			Imagina_SizeChanged(null, null);
 			RenderingWindow().Invalidate();
 			Application.DoEvents();
 		}

@@ -11,12 +11,12 @@ namespace Alronor
 	/// <summary>
 	/// The root window of the Alronor application.
 	/// </summary>
-	public sealed partial class AlronorWorkspace : DevComponents.DotNetBar.Office2007RibbonForm
+	public sealed partial class ImaginaWorkspace : DevComponents.DotNetBar.Office2007RibbonForm
 	{
 		// Set up the ribbon bar during construction.
 		void InitializeComponentPart3()
         {
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(AlronorWorkspace));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ImaginaWorkspace));
 
 			// 
 			// m_ButtonCrop16x9

@@ -1081,7 +1081,7 @@ namespace Alronor
 						args.m_InputRangeEnd - args.m_InputRangeStart,
 						0.5f,
 						1.0f,
-						args.m_UseLuminance ? GeBitmap.GeColourAttribute.GE_ATTR_LUMINANCE : GeBitmap.GeColourAttribute.GE_ATTR_INTENSITY);
+						args.m_UseLuminance ? GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS);
 				}
 
 				// need to apply brightness / contrast?
@@ -1125,10 +1125,10 @@ namespace Alronor
 						1.0f,
 						0.5f,
 						1.0f,
-						args.m_UseLuminance ? GeBitmap.GeColourAttribute.GE_ATTR_LUMINANCE : GeBitmap.GeColourAttribute.GE_ATTR_INTENSITY,
+						args.m_UseLuminance ? GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS,
 						curveIn,
 						curveOut,
-						GeBitmap.GeColourAttribute.GE_ATTR_INTENSITY,
+						GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS,
 						false,
 						0.25f);
 				}
@@ -1250,7 +1250,7 @@ namespace Alronor
 								processArguments.m_InputRangeEnd - processArguments.m_InputRangeStart,
 								0.5f,
 								1.0f,
-								processArguments.m_UseLuminance ? GeBitmap.GeColourAttribute.GE_ATTR_LUMINANCE : GeBitmap.GeColourAttribute.GE_ATTR_INTENSITY,
+								processArguments.m_UseLuminance ? GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS,
 								x, y, w, h);
 						}
 
@@ -1292,10 +1292,10 @@ namespace Alronor
 								1.0f,
 								0.5f,
 								1.0f,
-								processArguments.m_UseLuminance ? GeBitmap.GeColourAttribute.GE_ATTR_LUMINANCE : GeBitmap.GeColourAttribute.GE_ATTR_INTENSITY,
+								processArguments.m_UseLuminance ? GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS,
 								curveIn,
 								curveOut,
-								GeBitmap.GeColourAttribute.GE_ATTR_INTENSITY,
+								GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS,
 								false,
 								0.25f,
 								x, y, w, h);
@@ -1857,9 +1857,9 @@ namespace Alronor
 				m_HistogramBitmap = new GeBitmap();
 				// The histogram holds one bin per column of the control, so bin i is drawn at
 				// pixel x = i.
-				m_HistogramBitmap.Create(GeBitmap.GePixelFormat.GE_PIXEL_FORMAT_R8G8B8, 32, m_InputBitmap.ClientSize.Width, m_InputBitmap.ClientSize.Height - m_HistogramFooter);
+				m_HistogramBitmap.Create(GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, m_InputBitmap.ClientSize.Width, m_InputBitmap.ClientSize.Height - m_HistogramFooter);
 				m_InputSelectedBitmap = new GeBitmap();
-				m_InputSelectedBitmap.Create(GeBitmap.GePixelFormat.GE_PIXEL_FORMAT_R8G8B8, 32, m_InputBitmap.ClientSize.Width, m_InputBitmap.ClientSize.Height);
+				m_InputSelectedBitmap.Create(GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, m_InputBitmap.ClientSize.Width, m_InputBitmap.ClientSize.Height);
 
 				// create histogram
 				m_Histogram = new float[m_HistogramBitmap.Width];
@@ -1868,7 +1868,7 @@ namespace Alronor
 					m_ProcessingForm.OriginalBitmap().Histogram(
 						m_Histogram,
 						false,
-						ImaginaWorkspace.Instance.UseLuminanceForBrightness() ? GeBitmap.GeColourAttribute.GE_ATTR_LUMINANCE : GeBitmap.GeColourAttribute.GE_ATTR_INTENSITY);
+						ImaginaWorkspace.Instance.UseLuminanceForBrightness() ? GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS);
 
 					// create histogram
 					m_HistogramBitmap.FromHistogram(m_Histogram);

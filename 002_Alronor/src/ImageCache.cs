@@ -173,7 +173,7 @@ namespace Alronor
           bWriterLocked = true;
 
           GeBitmap.GeFileFormat format = GeBitmap.FileFormat( imageCached.m_FileName );
-          if ( format == GeBitmap.GeFileFormat.RAW || format == GeBitmap.GeFileFormat.Panaroma )
+          if ( format == GeBitmap.GeFileFormat.FILE_FORMAT_EXR || format == GeBitmap.GeFileFormat.FILE_FORMAT_RAW )
           {
             if ( ImaginaWorkspace.Instance.PersistentState().m_DontAskRaw || ImaginaWorkspace.Instance.PersistentState().m_DontAskTemporarilyRaw )
             {
@@ -190,7 +190,7 @@ namespace Alronor
               imageCached.m_Bitmap.Load( imageCached.m_FileName );
               m_LockedImageFile = "";
 
-              if ( imageCached.m_Bitmap.IsValid && format != GeBitmap.GeFileFormat.Panaroma )
+              if ( imageCached.m_Bitmap.IsValid && format != GeBitmap.GeFileFormat.FILE_FORMAT_RAW )
               {
                 // Use exposure settings to make an LDR version of the file.
                 if ( ImaginaWorkspace.Instance.PersistentState().m_ExposureFreezeOnLoad )
@@ -200,7 +200,7 @@ namespace Alronor
                   {
                     imageCached.m_Bitmap.ExposurePoint = 0.5f;
                     imageCached.m_Bitmap.ExposureRange = 1.0f;
-                    imageCached.m_Bitmap.Convert( GeBitmap.GeConversionQuality.HighestD, GeBitmap.GePixelFormat.D3DFMT_A8R8G8B8, 32, 0x00FF0000, 0x0000FF00, 0x000000FF, 0xFF000000 );
+                    imageCached.m_Bitmap.Convert( GeBitmap.GeConversionQuality.QUALITY_HIGH, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, 0x00FF0000, 0x0000FF00, 0x000000FF, 0xFF000000 );
                   }
                   else { imageCached.m_RequiresExposure = true; }
                 }
@@ -222,8 +222,8 @@ namespace Alronor
             }
             else
             {
-              // Raw and panorama files are not loaded without permission; the entry is marked so
-              // the viewer can ask for development.
+              // Raw and high dynamic range files are not loaded without permission; the entry is
+              // marked so the viewer can ask for development.
               imageCached.m_Bitmap = null;
               imageCached.m_LoadState = ImageCached.LoadState.LoadRequiresDevelopment;
             }
@@ -240,7 +240,7 @@ namespace Alronor
               if ( ok && imageCached.m_Bitmap.IsValid && !imageCached.m_Bitmap.IsHighDynamicRange )
               {
                 imageCached.m_LoadState = ImageCached.LoadState.Converting;
-                imageCached.m_Bitmap.Convert( GeBitmap.GeConversionQuality.HighestD, GeBitmap.GePixelFormat.D3DFMT_A8R8G8B8, 32, 0x00FF0000, 0x0000FF00, 0x000000FF, 0xFF000000 );
+                imageCached.m_Bitmap.Convert( GeBitmap.GeConversionQuality.QUALITY_HIGH, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, 0x00FF0000, 0x0000FF00, 0x000000FF, 0xFF000000 );
               }
               imageCached.GenerateHistogram();
               imageCached.m_LoadState = imageCached.m_Bitmap.IsValid ? ImageCached.LoadState.Loaded : ImageCached.LoadState.LoadFailed;
@@ -345,7 +345,7 @@ namespace Alronor
             if ( bLoadState )
             {
               GeBitmap.GeFileFormat format = GeBitmap.FileFormat( imageCached.m_FileName );
-              if ( format == GeBitmap.GeFileFormat.RAW || format == GeBitmap.GeFileFormat.Panaroma )
+              if ( format == GeBitmap.GeFileFormat.FILE_FORMAT_EXR || format == GeBitmap.GeFileFormat.FILE_FORMAT_RAW )
               {
                 // Raw entries developed under an older development frame count are reloaded with
                 // the current settings.

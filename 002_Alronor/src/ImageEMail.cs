@@ -520,7 +520,8 @@ namespace Alronor
 		Straightening,
 		FreeRotating,
 		SnapRotating,
-		Splitting
+		Splitting,
+		SelectRegion
 	}
 	#endregion
 }

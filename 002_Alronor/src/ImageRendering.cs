@@ -739,12 +739,12 @@ namespace Alronor
                     if (m_HistogramBitmap == null)
                     {
                         m_HistogramBitmap = new GeBitmap();
-                        m_HistogramBitmap.Create(GeBitmap.GePixelFormat.RGBA8, 32, (int)HistogramDimensions.HistogramWidth, (int)HistogramDimensions.HistogramHeight);
+                        m_HistogramBitmap.Create(GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, (int)HistogramDimensions.HistogramWidth, (int)HistogramDimensions.HistogramHeight);
                     }
                     float[] histogram = new float[(int)HistogramDimensions.HistogramWidth];
                     GeBitmap.GeColourAttribute colourAttribute = ImaginaWorkspace.Instance.UseLuminanceForBrightness() ?
-                                GeBitmap.GeColourAttribute.Luminance :
-                                GeBitmap.GeColourAttribute.Brightness;
+                                GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE :
+                                GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS;
 
                     bitmap.Histogram(histogram, ImaginaWorkspace.Instance.AccurateHistograms(), colourAttribute);
                     m_HistogramBitmap.FromHistogram(histogram);
@@ -2619,8 +2619,8 @@ namespace Alronor
         }
 
         /// <summary>
-        /// Converts the bitmap in place to GePixelFormat.RGBI32F. Bitmaps that are already high
-        /// dynamic range are left as they are.
+        /// Converts the bitmap in place to GePixelFormat.PIXEL_FORMAT_RGBA_HDR. Bitmaps that are
+        /// already high dynamic range are left as they are.
         /// </summary>
         public void MakeHighDynamicRange()
         {
@@ -2628,7 +2628,7 @@ namespace Alronor
             {
                 if (!m_Bitmap.IsHighDynamicRange)
                 {
-                    m_Bitmap.Convert(GeBitmap.GeConversionQuality.BetterQuality, GeBitmap.GePixelFormat.RGBI32F);
+                    m_Bitmap.Convert(GeBitmap.GeConversionQuality.QUALITY_HIGH, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA_HDR);
                 }
             }
         }

@@ -133,9 +133,9 @@ namespace Alronor
 				// so the text is never empty here.
 				text+=(first) ? "\r\n\r\n" : "\r\n";
 				text+="Colour Space: ";
-				if (properties.ColourSpace()==GeEXIFProperties.GeColourSpace.sRGB)
+				if (properties.ColourSpace()==GeEXIFProperties.GeColourSpace.COLOUR_SPACE_SRGB)
 					text+="sRGB colour";
-				else if (properties.ColourSpace()==GeEXIFProperties.GeColourSpace.AdobeRGB)
+				else if (properties.ColourSpace()==GeEXIFProperties.GeColourSpace.COLOUR_SPACE_ADOBE_RGB)
 					text+="Adobe RGB colour";
 				else
 					text+="unknown colour space";

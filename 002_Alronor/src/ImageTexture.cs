@@ -80,30 +80,30 @@ namespace Alronor {
                 Cursor current = Cursor.Current;
                 ImageManipulation.StartWorking();
                 if (requiresExposure) {
-                    method = libimage.Managed.GeBitmap.GeExposureMethod.EDR_To_LDR;
+                    method = libimage.Managed.GeBitmap.GeExposureMethod.EXPOSURE_CLAMP;
                     float range = ((float) ImaginaWorkspace.Instance.PersistentState().m_ExposureRange) / 100f;
                     float point = ((float) ImaginaWorkspace.Instance.PersistentState().m_ExposurePoint) / 100f;
                     // Methods 1 to 3 take the adjustment setting in place of the range setting.
                     switch (ImaginaWorkspace.Instance.PersistentState().m_ExposureIndex) {
                         case 1:
-                            method = libimage.Managed.GeBitmap.GeExposureMethod.EDR_To_EDR_Opt_L;
+                            method = libimage.Managed.GeBitmap.GeExposureMethod.EXPOSURE_NORMALISE;
                             range = ((float) ImaginaWorkspace.Instance.PersistentState().m_ExposureAdjustment) / 100f;
                             break;
 
                         case 2:
-                            method = libimage.Managed.GeBitmap.GeExposureMethod.EDR_To_EDR_Opt_S;
+                            method = libimage.Managed.GeBitmap.GeExposureMethod.EXPOSURE_PHOTORECEPTOR_PHYSIOLOGY;
                             range = ((float) ImaginaWorkspace.Instance.PersistentState().m_ExposureAdjustment) / 100f;
                             break;
 
                         case 3:
-                            method = libimage.Managed.GeBitmap.GeExposureMethod.EDR_To_EDR_Opt_D;
+                            method = libimage.Managed.GeBitmap.GeExposureMethod.EXPOSURE_NON_LINEAR_MASK;
                             range = ((float) ImaginaWorkspace.Instance.PersistentState().m_ExposureAdjustment) / 100f;
                             break;
                     }
                     // Exposure is tried at most twice, and memory is reclaimed after a failure.
                     for (int i = 0; i < 2; i++) {
                         if (forceldr) {
-                            got = bitmap.Expose(method, range, point, 0f, 0f, true, libimage.Managed.GeBitmap.GePixelFormat.B8G8R8A8, 0x20, 0xff0000, 0xff00, 0xff, 0xff000000);
+                            got = bitmap.Expose(method, range, point, 0f, 0f, true, libimage.Managed.GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 0x20, 0xff0000, 0xff00, 0xff, 0xff000000);
                         } else {
                             got = bitmap.Expose(method, range, point, 0f, 0f, true);
                         }
@@ -125,7 +125,7 @@ namespace Alronor {
                     // range 1.
                     bitmap.ExposurePoint = 0.5f;
                     bitmap.ExposureRange = 1f;
-                    got = bitmap.Convert(libimage.Managed.GeBitmap.GeConversionQuality.High, libimage.Managed.GeBitmap.GePixelFormat.B8G8R8A8, 0x20, 0xff0000, 0xff00, 0xff, 0xff000000);
+                    got = bitmap.Convert(libimage.Managed.GeBitmap.GeConversionQuality.QUALITY_HIGH, libimage.Managed.GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 0x20, 0xff0000, 0xff00, 0xff, 0xff000000);
                 }
                 ImageManipulation.FinishWorking();
                 Cursor.Current = current;
@@ -144,7 +144,7 @@ namespace Alronor {
                 // With scale set, the bitmap is resized to the texture's size. This copy is owned
                 // here and disposed after the upload.
                 if (scale && ((texture.GetSurfaceLevel(0).Description.Width != bitmap.Width) || (texture.GetSurfaceLevel(0).Description.Height != bitmap.Height))) {
-                    source = new libimage.Managed.GeBitmap(bitmap, texture.GetSurfaceLevel(0).Description.Width, texture.GetSurfaceLevel(0).Description.Height, libimage.Managed.GeBitmap.GeResizeMethod.Linear_Resize);
+                    source = new libimage.Managed.GeBitmap(bitmap, texture.GetSurfaceLevel(0).Description.Width, texture.GetSurfaceLevel(0).Description.Height, libimage.Managed.GeBitmap.GeResizeMethod.RESIZE_BILINEAR_FILTER);
                     ownsSource = true;
                 }
                 // Pixels are read as 32-bit words, so compressed or high dynamic range data must
@@ -254,7 +254,7 @@ namespace Alronor {
                     }
                     // Colour correction runs on the locked level 0, after padding and before
                     // unlocking. Images already tagged as sRGB are left unchanged.
-                    if (((ImaginaWorkspace.Instance.PersistentState().m_Preferences.m_ColourManagement != 0) && (bitmap.EXIFProperties().ColourSpace() != libimage.Managed.GeEXIFProperties.GeColourSpace.sRGB)) && (colourManagement != null)) {
+                    if (((ImaginaWorkspace.Instance.PersistentState().m_Preferences.m_ColourManagement != 0) && (bitmap.EXIFProperties().ColourSpace() != libimage.Managed.GeEXIFProperties.GeColourSpace.COLOUR_SPACE_SRGB)) && (colourManagement != null)) {
                         colourManagement.BitsToMonitorProfile(ImaginaWorkspace.Instance.PersistentState().ColourManagementOptions(), ImaginaWorkspace.Instance.WindowHandle(), (byte*) pixels.InternalDataPointer, width, height, width * 4, bitmap.EXIFProperties().ColourSpace());
                     }
                     texture.UnlockRectangle(0);

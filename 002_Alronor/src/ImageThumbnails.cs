@@ -380,7 +380,7 @@ namespace Alronor
 						}
 						
 						libimage.Managed.GeBitmap bitmap = new libimage.Managed.GeBitmap();
-						bitmap.Create(libimage.Managed.GeBitmap.GePixelFormat.Byte, 32, width, height);
+						bitmap.Create(libimage.Managed.GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, width, height);
 						// Pixel bytes are copied as-is at 4 per pixel, so a 252x189 preview needs
 						// 190512 bytes after the header.
 						int numBytes = width * height * 4;
@@ -803,12 +803,12 @@ namespace Alronor
                         m_Doing = "Thumbnails: converting image\r\n";
                         // This is the 32-bit layout that Write stores and Read reads back byte for
                         // byte.
-                        bitmap.Convert(libimage.Managed.GeBitmap.GeConversionQuality.Fast, 
-							libimage.Managed.GeBitmap.GePixelFormat.Byte, 32, 0xff0000, 0xff00, 0xff, 0xff000000);
+                        bitmap.Convert(libimage.Managed.GeBitmap.GeConversionQuality.QUALITY_LOW, 
+							libimage.Managed.GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, 0xff0000, 0xff00, 0xff, 0xff000000);
                         if ((newWidth  < bitmap.Width) || (newHeight < bitmap.Height))
                         {
                             m_Doing = "Thumbnails: resizing image "  + bitmap.Width + " x " + bitmap.Height + " to " + newWidth + " x " + newHeight + "\r\n";
-                            bitmap.Resize(newWidth, newHeight, libimage.Managed.GeBitmap.GeResizeMethod.Lanczos);
+                            bitmap.Resize(newWidth, newHeight, libimage.Managed.GeBitmap.GeResizeMethod.RESIZE_OPTIMAL_THUMBNAILS);
                         }
                         thumbnail.Bitmap(bitmap);
                         // Priority returns to Normal for the disk write, and the finally restores

@@ -333,7 +333,7 @@ namespace Alronor
 									{
 										// Non-HDR images are converted to 32-bit ARGB with the
 										// shown channel masks before the texture is built.
-										m_CurrentRendering.Bitmap.Convert(GeBitmap.GeConversionQuality.FAST, GeBitmap.GePixelFormat.ARGB, 32, 0xff0000U, 0x00ff00U, 0x0000ffU, 0xff000000U);
+										m_CurrentRendering.Bitmap.Convert(GeBitmap.GeConversionQuality.QUALITY_LOW, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, 0xff0000U, 0x00ff00U, 0x0000ffU, 0xff000000U);
 									}
 									ImageTexture.UpdateTexture(m_CurrentRendering, m_D3DDevice, 3, false, true, null);
 								}

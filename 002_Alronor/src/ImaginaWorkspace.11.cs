@@ -19,7 +19,7 @@ namespace Alronor
 			GeBitmap.GeFileFormat fileFormat = GeBitmap.FileFormat(m_FileName);
 			// Raw development is offered only while the picture has no undo history, because
 			// editing replaces the raw data with a processed bitmap.
-			bool isRAWFormat = fileFormat == GeBitmap.GeFileFormat.IDTYPE_RAW && !m_UndoRedo.HasUndo();
+			bool isRAWFormat = fileFormat == GeBitmap.GeFileFormat.FILE_FORMAT_RAW && !m_UndoRedo.HasUndo();
 			
 			// An unedited picture that is neither raw nor high dynamic range may have a raw
 			// companion file, and that file is opened instead.
@@ -27,7 +27,7 @@ namespace Alronor
 			{
 				string developmentFileName = FileForDevelopment(m_FileName);
 				fileFormat = GeBitmap.FileFormat(developmentFileName);
-				isRAWFormat = fileFormat == GeBitmap.GeFileFormat.IDTYPE_RAW;
+				isRAWFormat = fileFormat == GeBitmap.GeFileFormat.FILE_FORMAT_RAW;
 
 				if (isRAWFormat)
 				{
@@ -118,9 +118,9 @@ namespace Alronor
 				PersistentState().m_3DVisuals = false;
 				// The 2D and 3D views each remember whether they were at best fit, so leaving a
 				// view stores its state and entering one restores its own.
-				m_ViewStyle = PersistentState().m_3DVisuals ? ViewStyleType.View3D : ViewStyleType.View2D;
+				m_ViewStyle = PersistentState().m_3DVisuals ? ViewStyleType.Desktop3D : ViewStyleType.Basic2D;
 				m_BestFit3D = m_ViewScale == ViewScaleType.BestFit;
-				m_ViewScale = m_BestFit2D ? ViewScaleType.BestFit : ViewScaleType.Hundred;
+				m_ViewScale = m_BestFit2D ? ViewScaleType.BestFit : ViewScaleType.ActualSize;
 				// The 2D view shows a level picture that is not moving, so tilt and drag momentum
 				// are cleared first.
 				m_CurrentRendering.Straighten();
@@ -142,9 +142,9 @@ namespace Alronor
 			if (!PersistentState().m_3DVisuals) 
 			{
 				PersistentState().m_3DVisuals = true;
-				m_ViewStyle = PersistentState().m_3DVisuals ? ViewStyleType.View3D : ViewStyleType.View2D;
+				m_ViewStyle = PersistentState().m_3DVisuals ? ViewStyleType.Desktop3D : ViewStyleType.Basic2D;
 				m_BestFit2D = m_ViewScale == ViewScaleType.BestFit;
-				m_ViewScale = m_BestFit3D ? ViewScaleType.BestFit : ViewScaleType.Hundred;
+				m_ViewScale = m_BestFit3D ? ViewScaleType.BestFit : ViewScaleType.ActualSize;
                 m_CurrentRendering.DragInertia(new Vector2(0, 0));
 				// The 3D flag is set again here, although it was already set above.
 				PersistentState().m_3DVisuals = true;

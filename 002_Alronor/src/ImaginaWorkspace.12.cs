@@ -281,8 +281,8 @@ namespace Alronor
 					// The target is resized to the pasted size and converted to BGRA32 before
 					// copying, so both sides hold 4 bytes per pixel and the copy below can move
 					// one uint per pixel.
-					m_CurrentRendering.Bitmap.Resize(bitmapIn.Width, bitmapIn.Height, GeBitmap.GeResizeMethod.HighQualityNearest);
-					m_CurrentRendering.Bitmap.Convert(GeBitmap.GeConversionQuality.Fast, GeBitmap.GePixelFormat.BGRA32);
+					m_CurrentRendering.Bitmap.Resize(bitmapIn.Width, bitmapIn.Height, GeBitmap.GeResizeMethod.RESIZE_POINT_SAMPLE);
+					m_CurrentRendering.Bitmap.Convert(GeBitmap.GeConversionQuality.QUALITY_LOW, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA);
 
 					Rectangle rectangle	= new Rectangle(0, 0, bitmapIn.Width, bitmapIn.Height);
 					// The bits must be unlocked after the copy; the unsafe pointers are only valid
@@ -726,7 +726,7 @@ namespace Alronor
 
 						// Embedded images are normalised to 32-bit BGRA with alpha in the top
 						// byte, matching the texture format.
-						bitmap.Convert(GeBitmap.GeConversionQuality.HighQualityFloat, GeBitmap.GePixelFormat.BGRA32, 32, 0x00ff0000, 0x0000ff00, 0x000000ff, 0xff000000);
+						bitmap.Convert(GeBitmap.GeConversionQuality.QUALITY_HIGH, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, 0x00ff0000, 0x0000ff00, 0x000000ff, 0xff000000);
 
 						return bitmap;
 					}

@@ -158,11 +158,11 @@ namespace Alronor
             m_PropertiesShotLabel1.Text += "Focal Length: " + exifProperties.FocalLengthText(true);
           }
 
-          if (exifProperties.ColourSpace() == GeEXIFProperties.GeColourSpace.Srgb)
+          if (exifProperties.ColourSpace() == GeEXIFProperties.GeColourSpace.COLOUR_SPACE_SRGB)
           {
             m_ShortFileProperties += "  [sRGB colour]";
           }
-          else if (exifProperties.ColourSpace() == GeEXIFProperties.GeColourSpace.AdobeRgb)
+          else if (exifProperties.ColourSpace() == GeEXIFProperties.GeColourSpace.COLOUR_SPACE_ADOBE_RGB)
           {
             m_ShortFileProperties += "  [Adobe RGB colour]";
           }
@@ -443,7 +443,7 @@ namespace Alronor
       {
         libimage.Managed.GeBitmap.GeFileFormat format = libimage.Managed.GeBitmap.FileFormat(m_FileName);
 
-        bool canDevelopRaw = (format == libimage.Managed.GeBitmap.GeFileFormat.FileFormatRaw) && !m_UndoRedo.HasUndo();
+        bool canDevelopRaw = (format == libimage.Managed.GeBitmap.GeFileFormat.FILE_FORMAT_RAW) && !m_UndoRedo.HasUndo();
 
         if (!canDevelopRaw && (!m_UndoRedo.HasUndo() && !m_CurrentRendering.m_RequiresExposure))
         {
@@ -498,7 +498,7 @@ namespace Alronor
       {
         libimage.Managed.GeBitmap.GeFileFormat format = libimage.Managed.GeBitmap.FileFormat(m_FileName);
 
-        bool canDevelopRaw = (format == libimage.Managed.GeBitmap.GeFileFormat.FileFormatRaw) && !m_UndoRedo.HasUndo();
+        bool canDevelopRaw = (format == libimage.Managed.GeBitmap.GeFileFormat.FILE_FORMAT_RAW) && !m_UndoRedo.HasUndo();
 
         // A non-raw image with no undo and no exposure need can still be developed if a raw file
         // with the same base name is in the project folder.
@@ -544,7 +544,7 @@ namespace Alronor
           if (libimage.Managed.GeBitmap.CanOpen(file))
           {
             libimage.Managed.GeBitmap.GeFileFormat format = libimage.Managed.GeBitmap.FileFormat(file);
-            if (format == libimage.Managed.GeBitmap.GeFileFormat.FileFormatRaw)
+            if (format == libimage.Managed.GeBitmap.GeFileFormat.FILE_FORMAT_RAW)
             {
               return file;
             }
@@ -632,7 +632,7 @@ namespace Alronor
 
       // Resize is skipped after a failed crop. A failed resize shows an error but still leaves
       // result true.
-      if (result && !m_CurrentRendering.Bitmap.Resize(physicalWidth, physicalHeight, GeBitmap.GeResizeMethod.ResizeMethodBicubic))
+      if (result && !m_CurrentRendering.Bitmap.Resize(physicalWidth, physicalHeight, GeBitmap.GeResizeMethod.RESIZE_BICUBIC_FILTER))
       {
         GeneralError();
       }

@@ -161,7 +161,7 @@ namespace Alronor
         {
             // One bin per 8-bit level, so bin i covers brightness i/256 to (i+1)/256.
             float[]             histogram = new float[256];
-            bitmap.Histogram(histogram, false, Instance.UseLuminanceForBrightness() ? GeBitmap.GeColourAttribute.Luminance : GeBitmap.GeColourAttribute.Combined);
+            bitmap.Histogram(histogram, false, Instance.UseLuminanceForBrightness() ? GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS);
             float               minValue = 0,
                                 maxValue = 1.0f;
             float               oldTotal = 0;
@@ -183,7 +183,7 @@ namespace Alronor
             // so the image is stretched. With maxValue 0.797 the call maps centre 0.398 and range
             // 0.797 onto centre 0.5 and range 1.
             if (Math.Abs(maxValue - minValue) < 0.999f)
-            { bitmap.Stretch((maxValue + minValue) * 0.5f, maxValue - minValue, 0.5f, 1.0f, Instance.UseLuminanceForBrightness() ? GeBitmap.GeColourAttribute.Luminance : GeBitmap.GeColourAttribute.Combined); }
+            { bitmap.Stretch((maxValue + minValue) * 0.5f, maxValue - minValue, 0.5f, 1.0f, Instance.UseLuminanceForBrightness() ? GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS); }
             
             // The image is changed in place on the worker thread, so the display resources must be
             // rebuilt from it before the dialog returns.
@@ -495,7 +495,7 @@ namespace Alronor
         {
             // Equalises the histogram in place, using luminance or combined channels to match the
             // brightness preference.
-            bitmap.EqualiseBrightness(Instance.UseLuminanceForBrightness() ? GeBitmap.GeColourAttribute.Luminance : GeBitmap.GeColourAttribute.Combined);
+            bitmap.EqualiseBrightness(Instance.UseLuminanceForBrightness() ? GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS);
 
             Instance.UpdateBitmapResources();
             return true;

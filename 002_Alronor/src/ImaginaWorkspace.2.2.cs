@@ -183,10 +183,10 @@ namespace Alronor
 			
 			// The compression setting is used only for JPEG; every other format keeps 1.0.
 			saveParams.compression = 1.0f;
-			bool isDDSFormat = GeBitmap.FileFormat(m_FileName) == GeBitmap.GeFileFormat.IDTYPE_DDS;
-			bool isPNGFormat = GeBitmap.FileFormat(m_FileName) == GeBitmap.GeFileFormat.IDTYPE_PNG;
-			bool isTGAFormat = GeBitmap.FileFormat(m_FileName) == GeBitmap.GeFileFormat.IDTYPE_TARGA;
-			bool isJPGFormat = GeBitmap.FileFormat(m_FileName) == GeBitmap.GeFileFormat.IDTYPE_JPEG;
+			bool isDDSFormat = GeBitmap.FileFormat(m_FileName) == GeBitmap.GeFileFormat.FILE_FORMAT_DDS;
+			bool isPNGFormat = GeBitmap.FileFormat(m_FileName) == GeBitmap.GeFileFormat.FILE_FORMAT_PNG;
+			bool isTGAFormat = GeBitmap.FileFormat(m_FileName) == GeBitmap.GeFileFormat.FILE_FORMAT_TGA;
+			bool isJPGFormat = GeBitmap.FileFormat(m_FileName) == GeBitmap.GeFileFormat.FILE_FORMAT_JPG;
 			if (isDDSFormat)
 			{
 				// Each format's options dialog appears unless the user has turned it off, either
@@ -253,10 +253,10 @@ namespace Alronor
 		{
 			ImaginaWorkspace.SaveParams saveParams = baseArguments as ImaginaWorkspace.SaveParams;
 			bool ok = false;
-			bool isDDSFormat = GeBitmap.FileFormat(m_FileName) == GeBitmap.GeFileFormat.IDTYPE_DDS;
-			bool isPNGFormat = GeBitmap.FileFormat(m_FileName) == GeBitmap.GeFileFormat.IDTYPE_PNG;
-			bool isTGAFormat = GeBitmap.FileFormat(m_FileName) == GeBitmap.GeFileFormat.IDTYPE_TARGA;
-			bool isJPGFormat = GeBitmap.FileFormat(m_FileName) == GeBitmap.GeFileFormat.IDTYPE_JPEG;
+			bool isDDSFormat = GeBitmap.FileFormat(m_FileName) == GeBitmap.GeFileFormat.FILE_FORMAT_DDS;
+			bool isPNGFormat = GeBitmap.FileFormat(m_FileName) == GeBitmap.GeFileFormat.FILE_FORMAT_PNG;
+			bool isTGAFormat = GeBitmap.FileFormat(m_FileName) == GeBitmap.GeFileFormat.FILE_FORMAT_TGA;
+			bool isJPGFormat = GeBitmap.FileFormat(m_FileName) == GeBitmap.GeFileFormat.FILE_FORMAT_JPG;
 			// Any pending rotation is baked into the pixels before encoding, because format
 			// conversions work on the stored bitmap.
 			if ((m_CurrentRendering.Orientation() != 0) || (m_CurrentRendering.ChangedOrientation()))
@@ -297,47 +297,47 @@ namespace Alronor
 					{
 						case 0:
 						{
-							ddsMipmap.Convert(GeBitmap.GeConversionQuality.Best, GeBitmap.GePixelFormat.MaskTypeBitmask, 16, 0xf800, 0x07e0, 0x001f, 0x0000);
+							ddsMipmap.Convert(GeBitmap.GeConversionQuality.QUALITY_HIGH, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 16, 0xf800, 0x07e0, 0x001f, 0x0000);
 							break;
 						}
 						case 1:
 						{
-							ddsMipmap.Convert(GeBitmap.GeConversionQuality.Best, GeBitmap.GePixelFormat.MaskTypeBitmask, 16, 0x7c00, 0x03e0, 0x001f, 0x8000);
+							ddsMipmap.Convert(GeBitmap.GeConversionQuality.QUALITY_HIGH, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 16, 0x7c00, 0x03e0, 0x001f, 0x8000);
 							break;
 						}
 						case 2:
 						{
-							ddsMipmap.Convert(GeBitmap.GeConversionQuality.Best, GeBitmap.GePixelFormat.MaskTypeBitmask, 16, 0x0f00, 0x00f0, 0x000f, 0xf000);
+							ddsMipmap.Convert(GeBitmap.GeConversionQuality.QUALITY_HIGH, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 16, 0x0f00, 0x00f0, 0x000f, 0xf000);
 							break;
 						}
 						case 3:
 						{
-							ddsMipmap.Convert(GeBitmap.GeConversionQuality.Best, GeBitmap.GePixelFormat.MaskTypeBitmask, 24, 0xff0000, 0x00ff00, 0x0000ff, 0x000000);
+							ddsMipmap.Convert(GeBitmap.GeConversionQuality.QUALITY_HIGH, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 24, 0xff0000, 0x00ff00, 0x0000ff, 0x000000);
 							break;
 						}
 						case 4:
 						{
-							ddsMipmap.Convert(GeBitmap.GeConversionQuality.Best, GeBitmap.GePixelFormat.MaskTypeBitmask, 32, 0x00ff0000, 0x0000ff00, 0x000000ff, 0xff000000);
+							ddsMipmap.Convert(GeBitmap.GeConversionQuality.QUALITY_HIGH, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, 0x00ff0000, 0x0000ff00, 0x000000ff, 0xff000000);
 							break;
 						}
 						case 5:
 						{
-							ddsMipmap.Convert(GeBitmap.GeConversionQuality.Best, GeBitmap.GePixelFormat.MaskTypeR10G11B11S4, 64, 0, 0x00000001, 0x00000002, 0x00000003);
+							ddsMipmap.Convert(GeBitmap.GeConversionQuality.QUALITY_HIGH, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA_HDR, 64, 0, 0x00000001, 0x00000002, 0x00000003);
 							break;
 						}
 						case 6:
 						{
-							ddsMipmap.Convert(GeBitmap.GeConversionQuality.Best, GeBitmap.GePixelFormat.MaskTypeR10G11B11S4, 128, 0, 0x00000001, 0x00000002, 0x00000003);
+							ddsMipmap.Convert(GeBitmap.GeConversionQuality.QUALITY_HIGH, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA_HDR, 128, 0, 0x00000001, 0x00000002, 0x00000003);
 							break;
 						}
 						case 7:
 						{
-							ddsMipmap.Convert(GeBitmap.GeConversionQuality.Best, GeBitmap.GePixelFormat.CompressionTypeDXT);
+							ddsMipmap.Convert(GeBitmap.GeConversionQuality.QUALITY_HIGH, GeBitmap.GePixelFormat.PIXEL_FORMAT_DXT1);
 							break;
 						}
 						case 8:
 						{
-							ddsMipmap.Convert(GeBitmap.GeConversionQuality.Best, GeBitmap.GePixelFormat.CompressionTypeBC6H);
+							ddsMipmap.Convert(GeBitmap.GeConversionQuality.QUALITY_HIGH, GeBitmap.GePixelFormat.PIXEL_FORMAT_DXT3);
 							break;
 						}
 					}
@@ -353,7 +353,7 @@ namespace Alronor
 				{
 					case 0:
 					{
-						pngBitmap.Convert(GeBitmap.GeConversionQuality.Best, GeBitmap.GePixelFormat.MaskTypeBitmask, 24, 0x000000ff, 0x0000ff00, 0x00ff0000, 0x00000000);
+						pngBitmap.Convert(GeBitmap.GeConversionQuality.QUALITY_HIGH, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 24, 0x000000ff, 0x0000ff00, 0x00ff0000, 0x00000000);
 						break;
 					}
 				}
@@ -368,12 +368,12 @@ namespace Alronor
 				{
 					case 0:
 					{
-						tgaBitmap.Convert(GeBitmap.GeConversionQuality.Best, GeBitmap.GePixelFormat.MaskTypeBitmask, 16, 0x7c00, 0x03e0, 0x001f, 0x0000);
+						tgaBitmap.Convert(GeBitmap.GeConversionQuality.QUALITY_HIGH, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 16, 0x7c00, 0x03e0, 0x001f, 0x0000);
 						break;
 					}
 					case 1:
 					{
-						tgaBitmap.Convert(GeBitmap.GeConversionQuality.Best, GeBitmap.GePixelFormat.MaskTypeBitmask, 24, 0x000000ff, 0x0000ff00, 0x00ff0000, 0x00000000);
+						tgaBitmap.Convert(GeBitmap.GeConversionQuality.QUALITY_HIGH, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 24, 0x000000ff, 0x0000ff00, 0x00ff0000, 0x00000000);
 						break;
 					}
 				}

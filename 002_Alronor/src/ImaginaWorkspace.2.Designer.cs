@@ -488,7 +488,7 @@ namespace Alronor
             this.MinimumSize = new System.Drawing.Size(400, 400);
             this.Name = "ImaginaWorkspace";
             this.StartPosition = FormStartPosition.Manual;
-            this.Load += new System.EventHandler(this.ImaginaLoad);
+            this.Load += new System.EventHandler(this.AlronorLoad);
             this.MouseWheel += new System.Windows.Forms.MouseEventHandler(this.Imagina_MouseWheel);
             this.Shown += new EventHandler(this.OnShown);
             this.Closing += new System.ComponentModel.CancelEventHandler(this.Imagina_Closing);

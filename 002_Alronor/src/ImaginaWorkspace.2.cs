@@ -14,9 +14,6 @@ namespace Alronor {
     using DevComponents.AdvTree;
     using DevComponents.DotNetBar.Rendering;
     using DevComponents.DotNetBar;
-    using Director;
-    using GPSTrack;
-    using ImaginaExplorer;
     using Alronor.Properties;
     
     public sealed partial class ImaginaWorkspace : DevComponents.DotNetBar.Office2007RibbonForm {

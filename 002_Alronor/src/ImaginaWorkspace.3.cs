@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using Microsoft.Win32;
 using Alronor.Forms;
-using Imagina.Children;
 using DevComponents.DotNetBar;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;

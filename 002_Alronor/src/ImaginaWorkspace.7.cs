@@ -602,9 +602,9 @@ namespace Alronor
 			// The first entry lists every pattern joined by ';', starting with the image formats,
 			// then movie formats when allowed. One entry per format follows it.
 			dialog.Filter = "All Supported Files (*.*)|";
-			for (int format = 0; format < GeBitmap.NumSupportedFormats(); ++format)
+			for (int format = 0; format < libimage.Managed.GeBitmap.NumSupportedFormats(); ++format)
 			{
-				string	extension = GeBitmap.SupportedFormat(format, false);
+				string	extension = libimage.Managed.GeBitmap.SupportedFormat(format, false);
 				if (format != 0)
 					dialog.Filter += ";";
 				dialog.Filter += "*." + extension;
@@ -620,9 +620,9 @@ namespace Alronor
 				}
 			}
 
-			for (int format = 0; format < GeBitmap.NumSupportedFormats(); ++format)
+			for (int format = 0; format < libimage.Managed.GeBitmap.NumSupportedFormats(); ++format)
 			{
-				string	extension = GeBitmap.SupportedFormat(format, false);
+				string	extension = libimage.Managed.GeBitmap.SupportedFormat(format, false);
 				dialog.Filter += "|" + extension.ToUpper() + " Image Files|*." + extension;
 			}
 
@@ -644,7 +644,7 @@ namespace Alronor
 			dialog.Title = "Open File";
 			// Choosing a file that cannot be opened shows the dialog again. Cancel returns null.
 			while (dialog.ShowDialog(this) == DialogResult.OK)
-				if (GeBitmap.CanOpen(dialog.FileName) ||
+				if (libimage.Managed.GeBitmap.CanOpen(dialog.FileName) ||
 					(allowMovies && IsMovie(dialog.FileName)))
 					return dialog.FileName;
 

@@ -254,8 +254,8 @@ namespace Alronor
 		#region File System Utilities
 		public static string FolderOnly(string fullFileName) 
 		{
-			// Only '\\' is treated as a separator. A path with no separator is returned unchanged.
-			int s = fullFileName.LastIndexOf('\\');
+			// Both '\\' and '/' are separators. A path with no separator is returned unchanged.
+			int s = fullFileName.LastIndexOfAny(new char[] { '\\', '/' });
 			
 			if (s >= 0)
 			{
@@ -267,7 +267,7 @@ namespace Alronor
 
 		public static string FileNameOnly(string fullFileName) 
 		{
-			int s = fullFileName.LastIndexOf('\\');
+			int s = fullFileName.LastIndexOfAny(new char[] { '\\', '/' });
 			
 			if (s >= 0)
 			{
@@ -305,7 +305,7 @@ namespace Alronor
 					libimage.Managed.GeBitmap histogramBitmap = null;
 					libimage.Managed.GeBitmap image = ImageCache.LoadedImage(m_CurrentRendering.m_WaitingFor, ref orientation, ref requiresExposure, ref loadState, ref histogramBitmap);
 					
-					if (loadState == ImageCached.LoadState.NotLoaded) 
+					if (loadState == ImageCached.LoadState.Unknown) 
 					{
 						// An empty m_WaitingFor has nothing to fetch, so the rendering is marked
 						// loaded rather than queued. This prevents the poll loop from spinning
@@ -321,7 +321,7 @@ namespace Alronor
 						}
 					}
 
-					else if (loadState >= ImageCached.LoadState.LoadIncomplete) 
+					else if (loadState >= ImageCached.LoadState.Loaded) 
 					{
 						m_CurrentRendering.Orientation(orientation);
 						m_CurrentRendering.HistogramBitmap = histogramBitmap;
@@ -341,7 +341,7 @@ namespace Alronor
 							
 							else 
 							{
-								if (format == libimage.Managed.GeBitmap.GeFileFormat.GeFormatPSD) 
+								if (format == libimage.Managed.GeBitmap.GeFileFormat.FILE_FORMAT_RAW) 
 								{
 									giveColour = (new Alronor.Forms.ImageDevelopment(m_CurrentRendering.Bitmap, m_CurrentRendering, m_CurrentRendering.m_WaitingFor, controlledLoad, false, false).ShowDialog(this) == System.Windows.Forms.DialogResult.OK);
 								}
@@ -377,7 +377,7 @@ namespace Alronor
 									// bitmap and the file itself are high dynamic range.
 									m_CurrentRendering.m_RequiresExposure = (m_CurrentRendering.Bitmap.IsHighDynamicRange && libimage.Managed.GeBitmap.IsFileHighDynamicRange(m_CurrentRendering.m_WaitingFor));
 									
-									if (format != libimage.Managed.GeBitmap.GeFileFormat.GeFormatPSD) 
+									if (format != libimage.Managed.GeBitmap.GeFileFormat.FILE_FORMAT_RAW) 
 									{
 										// The exposure is frozen on load only when development
 										// runs without asking. A successful freeze leaves the
@@ -494,12 +494,12 @@ namespace Alronor
 					
 					// The cache has evicted or never queued the preload, so the preload is
 					// dropped. AttemptLoadNextImage may queue it again later.
-					if (loadState == ImageCached.LoadState.NotLoaded)
+					if (loadState == ImageCached.LoadState.Unknown)
 					{
 						AbortNextRendering();
 					}
 
-					else if (loadState >= ImageCached.LoadState.LoadIncomplete) 
+					else if (loadState >= ImageCached.LoadState.Loaded) 
 					{
 						m_NextRendering.Orientation(orientation);
 						m_NextRendering.HistogramBitmap = histogramBitmap;
@@ -932,7 +932,7 @@ namespace Alronor
 					m_CurrentRendering.ResetRotation(false);
 				}
 
-				if (m_ViewScale == ViewScaleType.ViewScaleBestFit) 
+				if (m_ViewScale == ViewScaleType.BestFit) 
 				{
 					PerformBestFit();
 				}

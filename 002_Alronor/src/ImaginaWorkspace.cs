@@ -58,7 +58,7 @@ namespace Alronor
 					ClientSize = new Size(PersistentState().m_WindowWidth, PersistentState().m_WindowHeight);
 				}
 
-				m_ViewStyle = PersistentState().m_3DVisuals ? ViewStyleType.Normal3D : ViewStyleType.Flat2D;
+				m_ViewStyle = PersistentState().m_3DVisuals ? ViewStyleType.Desktop3D : ViewStyleType.Basic2D;
 				m_MenuViewThumbnailsOff.Checked = !PersistentState().m_ViewThumbnails && !PersistentState().m_ViewThumbnailsAlways;
 				m_MenuViewThumbnailsNavigating.Checked = PersistentState().m_ViewThumbnails;
 				m_MenuViewThumbnailsAlways.Checked = PersistentState().m_ViewThumbnailsAlways;
@@ -319,6 +319,7 @@ namespace Alronor
 		{
 			get
 			{
+				if (instance == null) instance = new ImaginaWorkspace();
 				return instance;
 			}
 		}

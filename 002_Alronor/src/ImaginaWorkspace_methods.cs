@@ -64,7 +64,7 @@ namespace Alronor
 		{
 			// Stretch ignores aspect, so the picture ends up exactly at the primary screen's pixel
 			// size and may be distorted.
-			if (!m_CurrentRendering.Bitmap.Resize(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height, libimage.Managed.GeBitmap.GeResizeMethod.GE_RESIZE_STRETCH))
+			if (!m_CurrentRendering.Bitmap.Resize(System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height, libimage.Managed.GeBitmap.GeResizeMethod.RESIZE_BILINEAR_FILTER))
 				GeneralError();
 
 			UpdateBitmapResources(m_D3DDevice);
@@ -454,7 +454,7 @@ namespace Alronor
 				string Folder = FolderOnly(fileName);
 				if (Folder.Length > 0)
 				{
-					int Index = Folder.LastIndexOf('\\');
+					int Index = Folder.LastIndexOfAny(new char[] { '\\', '/' });
 					if (Index >= 0)
 						Folder = Folder.Substring(Index+1);
 					Title = Folder + FixedTitle;
@@ -883,9 +883,9 @@ namespace Alronor
 				else
 				{
 					libimage.Managed.GeBitmap.GeFileFormat FileFormat = libimage.Managed.GeBitmap.FileFormat(m_FileName);
-					if (FileFormat == libimage.Managed.GeBitmap.GeFileFormat.GE_FILE_RAW)
+					if (FileFormat == libimage.Managed.GeBitmap.GeFileFormat.FILE_FORMAT_RAW)
 						this.PersistentState().m_BrowseRaw = 2;
-					else if (FileFormat == libimage.Managed.GeBitmap.GeFileFormat.GE_FILE_FLOAT)
+					else if (FileFormat == libimage.Managed.GeBitmap.GeFileFormat.FILE_FORMAT_EXR)
 						this.PersistentState().m_BrowseHDR = 2;
 					else
 						this.PersistentState().m_BrowseStandard = 2;

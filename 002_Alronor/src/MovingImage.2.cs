@@ -77,11 +77,11 @@ namespace Alronor
 
 				// Created a 256 x 64 bitmap to hold the histogram info
 				m_HistogramBitmap = new libimage.Managed.GeBitmap();
-				m_HistogramBitmap.Create(libimage.Managed.GeBitmap.GePixelFormat.PIX_GREYSCALE, 32, 256, 64);
+				m_HistogramBitmap.Create(libimage.Managed.GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, 256, 64);
 
 				// The bucket count matches the 256-pixel width of the histogram image.
 				float[] buckets = new float[256];
-				m_Bitmap.Histogram(buckets, ImaginaWorkspace.Instance.AccurateHistograms(), ImaginaWorkspace.Instance.UseLuminanceForBrightness() ? libimage.Managed.GeBitmap.GeColourAttribute.ATTRIB_LUMINANCE : libimage.Managed.GeBitmap.GeColourAttribute.ATTRIB_BRIGHTNESS);
+				m_Bitmap.Histogram(buckets, ImaginaWorkspace.Instance.AccurateHistograms(), ImaginaWorkspace.Instance.UseLuminanceForBrightness() ? libimage.Managed.GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : libimage.Managed.GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS);
 				m_HistogramBitmap.FromHistogram(buckets);
 			}
 		}

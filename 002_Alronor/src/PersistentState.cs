@@ -114,6 +114,7 @@ public class PersistentState
 	public int m_PeriodStyleNoise2 = 50;
 	public int m_PeriodStyleEdgeFading2 = 20;
 	public int m_PeriodStyleDamage2 = 50;
+	public float m_Sepia = 0.5f;
 	public float m_Smooth = 0.5f;
 	public float m_EdgePreservation = 0.5f;
 	public int m_ExposureIndex = 2;
@@ -121,6 +122,8 @@ public class PersistentState
 	public int m_ExposureRange = 50;
 	public int m_ExposurePoint = 50;
 	public float m_ExposureAbsoluteGamma = 1.0f;
+	public float m_ExposureBrightness = 0.0f;
+	public float m_ExposureGamma = 0.0f;
 	public bool m_ExposureFreeze = false;
 	public bool m_ExposureFreezeOnLoad = false;
 	public bool m_FastImageScaling = true;
@@ -293,7 +296,7 @@ public class MergeBackground
 	};
 public MergeBackground m_MergeBackground = new MergeBackground();
 
-public PersistentState(AlronorWorkspace alronor)
+public PersistentState(ImaginaWorkspace alronor)
 	{
 	// The properties panel and its toolbar are shown by default only when the primary working area
 	// is larger than 1024 by 768.
@@ -419,6 +422,7 @@ public PersistentState(AlronorWorkspace alronor)
 				case "m_PeriodStyleNoise2": m_PeriodStyleNoise2 = Convert.ToInt32(reg.GetValue(valueName)); continue;
 				case "m_PeriodStyleEdgeFading2": m_PeriodStyleEdgeFading2 = Convert.ToInt32(reg.GetValue(valueName)); continue;
 				case "m_PeriodStyleDamage2": m_PeriodStyleDamage2 = Convert.ToInt32(reg.GetValue(valueName)); continue;
+				case "m_Sepia": m_Sepia = Convert.ToSingle(reg.GetValue(valueName)); continue;
 				case "m_Smooth": m_Smooth = Convert.ToSingle(reg.GetValue(valueName)); continue;
 				case "m_EdgePreservation": m_EdgePreservation = Convert.ToSingle(reg.GetValue(valueName)); continue;
 				case "m_ExposureIndex": m_ExposureIndex = Convert.ToInt32(reg.GetValue(valueName)); continue;
@@ -426,6 +430,8 @@ public PersistentState(AlronorWorkspace alronor)
 				case "m_ExposureRange": m_ExposureRange = Convert.ToInt32(reg.GetValue(valueName)); continue;
 				case "m_ExposurePoint": m_ExposurePoint = Convert.ToInt32(reg.GetValue(valueName)); continue;
 				case "m_ExposureAbsoluteGamma": m_ExposureAbsoluteGamma = Convert.ToSingle(reg.GetValue(valueName)); continue;
+				case "m_ExposureBrightness": m_ExposureBrightness = Convert.ToSingle(reg.GetValue(valueName)); continue;
+				case "m_ExposureGamma": m_ExposureGamma = Convert.ToSingle(reg.GetValue(valueName)); continue;
 				case "m_ExposureFreeze": m_ExposureFreeze = Convert.ToBoolean(reg.GetValue(valueName)); continue;
 				case "m_ExposureFreezeOnLoad": m_ExposureFreezeOnLoad = Convert.ToBoolean(reg.GetValue(valueName)); continue;
 				case "m_ViewProperties": m_ViewProperties = Convert.ToBoolean(reg.GetValue(valueName)); continue;
@@ -614,10 +620,10 @@ public PersistentState(AlronorWorkspace alronor)
 		m_BrowseFiles.Add(new FileTypeIndicator(GeBitmap.SupportedFormat(i, false)));
 		m_AssociateFiles.Add(new FileTypeIndicator(GeBitmap.SupportedFormat(i, false)));
 		}
-	for (int i = 0; (i < AlronorWorkspace.NumSupportedVideoFormats()); i++)
+	for (int i = 0; (i < ImaginaWorkspace.NumSupportedVideoFormats()); i++)
 		{
-		m_BrowseFiles.Add(new FileTypeIndicator(AlronorWorkspace.SupportedVideoFormat(i)));
-		m_AssociateFiles.Add(new FileTypeIndicator(AlronorWorkspace.SupportedVideoFormat(i)));
+		m_BrowseFiles.Add(new FileTypeIndicator(ImaginaWorkspace.SupportedVideoFormat(i)));
+		m_AssociateFiles.Add(new FileTypeIndicator(ImaginaWorkspace.SupportedVideoFormat(i)));
 		}
 
 	reg = Registry.CurrentUser.OpenSubKey(RegistrySubKey(1));
@@ -739,6 +745,7 @@ public void Commit(bool fileAssociationsOnly)
 			reg.SetValue("m_PeriodStyleNoise2", m_PeriodStyleNoise2);
 			reg.SetValue("m_PeriodStyleEdgeFading2", m_PeriodStyleEdgeFading2);
 			reg.SetValue("m_PeriodStyleDamage2", m_PeriodStyleDamage2);
+			reg.SetValue("m_Sepia", m_Sepia);
 			reg.SetValue("m_Smooth", m_Smooth);
 			reg.SetValue("m_EdgePreservation", m_EdgePreservation);
 			reg.SetValue("m_ExposureIndex", m_ExposureIndex);
@@ -746,6 +753,8 @@ public void Commit(bool fileAssociationsOnly)
 			reg.SetValue("m_ExposureRange", m_ExposureRange);
 			reg.SetValue("m_ExposurePoint", m_ExposurePoint);
 			reg.SetValue("m_ExposureAbsoluteGamma", m_ExposureAbsoluteGamma);
+			reg.SetValue("m_ExposureBrightness", m_ExposureBrightness);
+			reg.SetValue("m_ExposureGamma", m_ExposureGamma);
 			reg.SetValue("m_ExposureFreeze", m_ExposureFreeze);
 			reg.SetValue("m_ExposureFreezeOnLoad", m_ExposureFreezeOnLoad);
 			reg.SetValue("m_ViewProperties", m_ViewProperties);
@@ -858,9 +867,9 @@ public void Commit(bool fileAssociationsOnly)
 			reg.SetValue("m_LRUIndex", m_LRUIndex);
 			// These three values come from the live workspace singleton, so Commit must only run
 			// while the workspace instance exists.
-			reg.SetValue("m_QatLayout", AlronorWorkspace.Instance.RibbonControl.QatLayout);
-			reg.SetValue("m_RibbonControlExpanded", AlronorWorkspace.Instance.RibbonControl.Expanded);
-			reg.SetValue("m_StatusBarVisible", AlronorWorkspace.Instance.StatusBarVisible);
+			reg.SetValue("m_QatLayout", ImaginaWorkspace.Instance.RibbonControl.QatLayout);
+			reg.SetValue("m_RibbonControlExpanded", ImaginaWorkspace.Instance.RibbonControl.Expanded);
+			reg.SetValue("m_StatusBarVisible", ImaginaWorkspace.Instance.StatusBarVisible);
 			// All old recent-file entries up to the maximum are removed first, so a shorter list
 			// leaves no stale higher-numbered names behind. DeleteValue throws when a name is
 			// absent, and that is ignored.
@@ -882,12 +891,12 @@ public void Commit(bool fileAssociationsOnly)
 
 		// Each window stores its layout under its own subkey of the main key, mirroring the
 		// RestoreState calls in the constructor.
-		if (AlronorWorkspace.Instance.PropertiesWindow != null)
-			AlronorWorkspace.Instance.PropertiesWindow.StoreState(RegistrySubKey(0) + "\\Properties Window");
-		if (AlronorWorkspace.Instance.ThumbnailsWindow != null)
-			AlronorWorkspace.Instance.ThumbnailsWindow.StoreState(RegistrySubKey(0) + "\\Thumbnails Window");
-		if (AlronorWorkspace.Instance.ImageWindow != null)
-			AlronorWorkspace.Instance.ImageWindow.StoreState(RegistrySubKey(0) + "\\Image Window");
+		if (ImaginaWorkspace.Instance.PropertiesWindow != null)
+			ImaginaWorkspace.Instance.PropertiesWindow.StoreState(RegistrySubKey(0) + "\\Properties Window");
+		if (ImaginaWorkspace.Instance.ThumbnailsWindow != null)
+			ImaginaWorkspace.Instance.ThumbnailsWindow.StoreState(RegistrySubKey(0) + "\\Thumbnails Window");
+		if (ImaginaWorkspace.Instance.ImageWindow != null)
+			ImaginaWorkspace.Instance.ImageWindow.StoreState(RegistrySubKey(0) + "\\Image Window");
 
 		reg = Registry.CurrentUser.OpenSubKey(RegistrySubKey(3), true);
 		if (reg == null)
@@ -1124,7 +1133,7 @@ public bool BrowseFileType(string extension)
 /// </summary>
 public bool BrowseFileName(string fileName, string extension)
 	{
-	if (AlronorWorkspace.IsMovie(fileName))
+	if (ImaginaWorkspace.IsMovie(fileName))
 		{
 		// The category values use the same 0, 1 and other meaning for raw, HDR and standard images
 		// below.
@@ -1136,14 +1145,14 @@ public bool BrowseFileName(string fileName, string extension)
 	else
 		{
 		GeBitmap.GeFileFormat format = GeBitmap.FileFormat(fileName);
-		if (format == GeBitmap.GeFileFormat.RawFormat)
+		if (format == GeBitmap.GeFileFormat.FILE_FORMAT_RAW)
 			{
 			if (m_BrowseRaw == 0)
 				return true;
 			else if (m_BrowseRaw == 1)
 				return false;
 			}
-		else if (format == GeBitmap.GeFileFormat.HdrFormat)
+		else if (format == GeBitmap.GeFileFormat.FILE_FORMAT_EXR)
 			{
 			if (m_BrowseHDR == 0)
 				return true;

@@ -121,16 +121,16 @@ namespace Alronor
 		{
 			try
 			{
-				// Only Pending entries are loaded. The state then moves to Loading and ends as
+				// Only Queued entries are loaded. The state then moves to Loading and ends as
 				// Loaded or LoadFailed.
 				if ((imageCached != null) &&
-					(imageCached.m_LoadState == ImageLoader.LoadState.Pending))
+					(imageCached.m_LoadState == ImageLoader.LoadState.Queued))
 				{
 					imageCached.m_LoadState = ImageLoader.LoadState.Loading;
 					imageCached.m_Bitmap = new GeBitmap();
 
 					imageCached.m_Bitmap.RawDevelopment(
-						AlronorWorkspace.Instance.PersistentState().m_RawDevelopment);
+						ImaginaWorkspace.Instance.PersistentState().m_RawDevelopment);
 					imageCached.m_Bitmap.Load(imageCached.m_FileName);
 					imageCached.m_RequiresExposure = false;
 
@@ -147,7 +147,7 @@ namespace Alronor
 						{
 							// Converts to 32 bits per pixel with red, green, blue and alpha masks
 							// of 0xff0000, 0xff00, 0xff and 0xff000000.
-							imageCached.m_Bitmap.Convert(GeBitmap.GeConversionQuality.Normal, GeBitmap.GePixelFormat.Bits32, 32, 0xff0000, 0xff00, 0xff, 0xff000000);
+							imageCached.m_Bitmap.Convert(GeBitmap.GeConversionQuality.QUALITY_MEDIUM, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, 0xff0000, 0xff00, 0xff, 0xff000000);
 						}
 					}
 					imageCached.m_LoadState = imageCached.m_Bitmap.IsValid ? ImageLoader.LoadState.Loaded : ImageLoader.LoadState.LoadFailed;

@@ -30,7 +30,7 @@ namespace Alronor
 				GeBitmap w = new GeBitmap (bitmap);
 
 				// need 24bpp for rotate operations
-				w.Convert (GeBitmap.GeConversionQuality.kBelowNormalQuality, GeBitmap.GePixelFormat.k24BitsPerPixel);
+				w.Convert (GeBitmap.GeConversionQuality.QUALITY_LOW, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA);
 
 				// Any orientation other than 1, 2 or 3 leaves the image as it is.
 				switch (orientation)
@@ -111,12 +111,12 @@ namespace Alronor
 						}
 					}
 
-					w.Resize (sw, sh, GeBitmap.GeResizeMethod.kResampleBilinearGammaNoIndex);
+					w.Resize (sw, sh, GeBitmap.GeResizeMethod.RESIZE_BILINEAR_FILTER);
 
 					// Correction runs only when it is enabled and the source's EXIF colour space
-					// is not linear; it reads the source bitmap's profile, not the copy's.
+					// is not sRGB; it reads the source bitmap's profile, not the copy's.
 					if (ImaginaWorkspace.Instance.PersistentState().m_Preferences.m_ColourManagement != ColourManagement.ColourMode.None &&
-						bitmap.EXIFProperties().ColourSpace() != GeEXIFProperties.GeColourSpace.kColourSpaceDefaultLinear)
+						bitmap.EXIFProperties().ColourSpace() != GeEXIFProperties.GeColourSpace.COLOUR_SPACE_SRGB)
 					{
 						ColourManagement colours = new ColourManagement();
 						byte * src = w.Pixels();

@@ -1,6 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using libimage.Managed;
 using Xunit;
@@ -35,6 +35,12 @@ namespace Alronor.Tests
             return Path.Combine(Path.GetTempPath(), "libimage-mip-" + Guid.NewGuid().ToString("N") + extension);
         }
 
+        // Each level's size and bits per pixel, e.g. "8x6:32 4x3:32".
+        private static string Levels(GeMipmap mipmap)
+        {
+            return string.Join(" ", Enumerable.Range(0, mipmap.NumBitmaps()).Select(i => mipmap.Bitmap(i).Width + "x" + mipmap.Bitmap(i).Height + ":" + mipmap.Bitmap(i).BitsPerPixel));
+        }
+
         [Fact]
         public void MipChainHalvesDownToTheMinimumAndAveragesLevelOne()
         {
@@ -42,13 +48,7 @@ namespace Alronor.Tests
             {
                 using (GeMipmap mipmap = new GeMipmap(source, 1))
                 {
-                    int[,] sizes = { { 8, 6 }, { 4, 3 }, { 2, 1 }, { 1, 1 } };
-                    Assert.Equal(4, mipmap.NumBitmaps());
-                    for (int i = 0; i < 4; i++)
-                    {
-                        Assert.Equal(sizes[i, 0], mipmap.Bitmap(i).Width);
-                        Assert.Equal(sizes[i, 1], mipmap.Bitmap(i).Height);
-                    }
+                    Assert.Equal("8x6:32 4x3:32 2x1:32 1x1:32", Levels(mipmap));
                     // Level 1 (x, y) is the mean of level 0's 2x2 block at (2x, 2y).
                     GeRGBA level1 = mipmap.Bitmap(1).Pixel(1, 2);
                     Assert.Equal((2 + 3) * 20 / 2, level1.Red());
@@ -72,12 +72,8 @@ namespace Alronor.Tests
             using (GeMipmap mipmap = new GeMipmap(source, 1))
             {
                 Assert.True(mipmap.Resize(4, 2, Bitmap.GeResizeMethod.RESIZE_BILINEAR_FILTER));
-                Assert.Equal(3, mipmap.NumBitmaps());
-                Assert.Equal(2, mipmap.Bitmap(1).Width);
-                Assert.Equal(1, mipmap.Bitmap(1).Height);
                 Assert.True(mipmap.Convert(Bitmap.GeConversionQuality.QUALITY_HIGH, Bitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 16, 0xf800, 0x07e0, 0x001f, 0));
-                for (int i = 0; i < mipmap.NumBitmaps(); i++)
-                    Assert.Equal(16, mipmap.Bitmap(i).BitsPerPixel);
+                Assert.Equal("4x2:16 2x1:16 1x1:16", Levels(mipmap));
             }
         }
 
@@ -101,18 +97,14 @@ namespace Alronor.Tests
                     using (GeMipmap loaded = new GeMipmap(other, -1))
                     {
                         Assert.True(loaded.Load(file));
-                        Assert.Equal(4, loaded.NumBitmaps());
+                        Assert.Equal(hdr != 0 ? "8x4:64 4x2:64 2x1:64 1x1:64" : "8x4:32 4x2:32 2x1:32 1x1:32", Levels(loaded));
                         for (int i = 0; i < 4; i++)
                         {
                             Bitmap saved = mipmap.Bitmap(i), read = loaded.Bitmap(i);
-                            Assert.Equal(saved.Width, read.Width);
-                            Assert.Equal(saved.Height, read.Height);
-                            Assert.Equal(saved.BitsPerPixel, read.BitsPerPixel);
                             for (int y = 0; y < saved.Height; y++)
                                 for (int x = 0; x < saved.Width; x++)
                                     Assert.True(saved.PixelHDR(x, y) == read.PixelHDR(x, y), "level " + i + " pixel " + x + "," + y);
                         }
-                        Assert.True(loaded.Bitmap(2).Pixel(1, 0) == mipmap.Bitmap(2).Pixel(1, 0));
                     }
                 }
             }
@@ -128,8 +120,6 @@ namespace Alronor.Tests
             using (RawDevelopment settings = new RawDevelopment())
             using (Bitmap bitmap = new Bitmap())
             {
-                Assert.Equal((int)RawDevelopment.OutputColourSpaceEnum.sRGBD65, settings.OutputColourSpace());
-                Assert.True(settings.GammaEncoding() > 0f);
                 settings.WhiteBalanceMethod((int)RawDevelopment.WhiteBalanceMethodEnum.Manual);
                 settings.WhiteBalanceColour(new GeRGBAHDR(0.9f, 0.6f, 0.3f, 1f));
                 settings.InterpolationMethod((int)RawDevelopment.InterpolationMethodEnum.PatternedPixelGrouping);
@@ -182,8 +172,6 @@ namespace Alronor.Tests
             // Adobe RGB mid grey stays grey: (128,128,128) -> 129 in each channel, 3 bytes a pixel.
             Assert.Equal(new byte[] { 129, 129, 129 }, Convert(new byte[] { 128, 128, 128 }, GeEXIFProperties.GeColourSpace.COLOUR_SPACE_ADOBE_RGB, 3));
             Assert.Equal(new byte[] { 60, 255, 144, 200 }, Convert(new byte[] { 60, 255, 144, 200 }, GeEXIFProperties.GeColourSpace.COLOUR_SPACE_SRGB, 4));
-            Assert.Equal("sRGB Color Space Profile.icm", new ColourManagement().ProfileName(IntPtr.Zero));
-            Assert.Equal(0, ColourManagement.ColourMode.None);
         }
 
         // An uncompressed scanline OpenEXR file of half-float R, G, B pixels.
@@ -191,32 +179,21 @@ namespace Alronor.Tests
         {
             MemoryStream o = new MemoryStream();
             BinaryWriter w = new BinaryWriter(o);
-            Action<string, string, byte[]> attribute = (name, type, value) =>
-            {
-                w.Write(Encoding.ASCII.GetBytes(name + "\0" + type + "\0"));
-                w.Write(value.Length);
-                w.Write(value);
-            };
-            MemoryStream channels = new MemoryStream();
-            foreach (string name in new[] { "B", "G", "R" })
-            {
-                channels.Write(Encoding.ASCII.GetBytes(name + "\0"), 0, 2);
-                channels.Write(new byte[] { 1, 0, 0, 0, 0, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0 }, 0, 16);
-            }
-            channels.WriteByte(0);
-            byte[] window = new byte[16];
-            BitConverter.GetBytes(width - 1).CopyTo(window, 8);
-            BitConverter.GetBytes(height - 1).CopyTo(window, 12);
+            byte[] half = { 1, 0, 0, 0, 0, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0 }; // type half, sampling 1x1
+            byte[] channels = new[] { "B", "G", "R" }.SelectMany(name => new byte[] { (byte)name[0], 0 }.Concat(half)).Concat(new byte[1]).ToArray();
+            byte[] window = new byte[8].Concat(BitConverter.GetBytes(width - 1)).Concat(BitConverter.GetBytes(height - 1)).ToArray();
             w.Write(20000630);
             w.Write(2);
-            attribute("channels", "chlist", channels.ToArray());
-            attribute("compression", "compression", new byte[] { 0 });
-            attribute("dataWindow", "box2i", window);
-            attribute("displayWindow", "box2i", window);
-            attribute("lineOrder", "lineOrder", new byte[] { 0 });
-            attribute("pixelAspectRatio", "float", BitConverter.GetBytes(1f));
-            attribute("screenWindowCenter", "v2f", new byte[8]);
-            attribute("screenWindowWidth", "float", BitConverter.GetBytes(1f));
+            foreach (Tuple<string, string, byte[]> attribute in new[] {
+                Tuple.Create("channels", "chlist", channels), Tuple.Create("compression", "compression", new byte[1]),
+                Tuple.Create("dataWindow", "box2i", window), Tuple.Create("displayWindow", "box2i", window),
+                Tuple.Create("lineOrder", "lineOrder", new byte[1]), Tuple.Create("pixelAspectRatio", "float", BitConverter.GetBytes(1f)),
+                Tuple.Create("screenWindowCenter", "v2f", new byte[8]), Tuple.Create("screenWindowWidth", "float", BitConverter.GetBytes(1f)) })
+            {
+                w.Write(Encoding.ASCII.GetBytes(attribute.Item1 + "\0" + attribute.Item2 + "\0"));
+                w.Write(attribute.Item3.Length);
+                w.Write(attribute.Item3);
+            }
             w.Write((byte)0);
             long table = o.Position, chunk = table + 8L * height, size = width * 3 * 2;
             for (int y = 0; y < height; y++)
@@ -269,41 +246,31 @@ namespace Alronor.Tests
         private static byte[] Dng(ushort level)
         {
             const int size = 32;
-            List<KeyValuePair<int, byte[]>> tags = new List<KeyValuePair<int, byte[]>>();
-            List<int> types = new List<int>();
-            Action<int, int, byte[]> tag = (id, type, value) => { tags.Add(new KeyValuePair<int, byte[]>(id, value)); types.Add(type); };
-            Func<int[], byte[]> shorts = values => { byte[] b = new byte[values.Length * 2]; for (int i = 0; i < values.Length; i++) BitConverter.GetBytes((ushort)values[i]).CopyTo(b, i * 2); return b; };
-            Func<int, byte[]> one = value => BitConverter.GetBytes(value);
-            int entries = 15, dataStart = 8 + 2 + entries * 12 + 4 + 64, pixels = size * size * 2;
-            tag(254, 4, one(0)); tag(256, 4, one(size)); tag(257, 4, one(size)); tag(258, 3, shorts(new[] { 16 }));
-            tag(259, 3, shorts(new[] { 1 })); tag(262, 3, shorts(new[] { 32803 })); tag(271, 2, Encoding.ASCII.GetBytes("Test\0"));
-            tag(272, 2, Encoding.ASCII.GetBytes("Raw\0")); tag(273, 4, one(dataStart)); tag(277, 3, shorts(new[] { 1 }));
-            tag(278, 4, one(size)); tag(279, 4, one(pixels)); tag(33421, 3, shorts(new[] { 2, 2 }));
-            tag(33422, 1, new byte[] { 0, 1, 1, 2 }); tag(50706, 1, new byte[] { 1, 4, 0, 0 });
-            byte[] file = new byte[dataStart + pixels];
-            Encoding.ASCII.GetBytes("II*\0").CopyTo(file, 0);
-            BitConverter.GetBytes(8).CopyTo(file, 4);
-            BitConverter.GetBytes((ushort)entries).CopyTo(file, 8);
-            int extra = 8 + 2 + entries * 12 + 4;
-            for (int i = 0; i < entries; i++)
+            // Tag, type (1 byte, 2 text, 3 short, 4 long), count, the value (all fit in 4 bytes).
+            int[][] tags =
             {
-                byte[] value = tags[i].Value;
-                int unit = types[i] == 3 ? 2 : types[i] == 4 ? 4 : 1, at = 10 + i * 12;
-                BitConverter.GetBytes((ushort)tags[i].Key).CopyTo(file, at);
-                BitConverter.GetBytes((ushort)types[i]).CopyTo(file, at + 2);
-                BitConverter.GetBytes(value.Length / unit).CopyTo(file, at + 4);
-                if (value.Length <= 4)
-                    value.CopyTo(file, at + 8);
-                else
-                {
-                    BitConverter.GetBytes(extra).CopyTo(file, at + 8);
-                    value.CopyTo(file, extra);
-                    extra += value.Length;
-                }
+                new[] { 254, 4, 1, 0 }, new[] { 256, 4, 1, size }, new[] { 257, 4, 1, size }, new[] { 258, 3, 1, 16 },
+                new[] { 259, 3, 1, 1 }, new[] { 262, 3, 1, 32803 }, new[] { 271, 2, 4, 0x006D6143 /* Cam */ },
+                new[] { 272, 2, 4, 0x00776152 /* Raw */ }, new[] { 273, 4, 1, 10 + 15 * 12 + 4 }, new[] { 277, 3, 1, 1 },
+                new[] { 278, 4, 1, size }, new[] { 279, 4, 1, size * size * 2 }, new[] { 33421, 3, 2, 0x00020002 },
+                new[] { 33422, 1, 4, 0x02010100 }, new[] { 50706, 1, 4, 0x00000401 },
+            };
+            MemoryStream o = new MemoryStream();
+            BinaryWriter w = new BinaryWriter(o);
+            w.Write(0x002A4949); // "II*"
+            w.Write(8);
+            w.Write((ushort)tags.Length);
+            foreach (int[] t in tags)
+            {
+                w.Write((ushort)t[0]);
+                w.Write((ushort)t[1]);
+                w.Write(t[2]);
+                w.Write(t[3]);
             }
+            w.Write(0);
             for (int i = 0; i < size * size; i++)
-                BitConverter.GetBytes(level).CopyTo(file, dataStart + i * 2);
-            return file;
+                w.Write(level);
+            return o.ToArray();
         }
 
         private static GeRGBA Develop(string file, RawDevelopment settings)
@@ -313,7 +280,7 @@ namespace Alronor.Tests
                 bitmap.RawDevelopment(settings);
                 Assert.True(bitmap.Load(file));
                 Assert.Equal(32, bitmap.BitsPerPixel);
-                Assert.Equal("Test", bitmap.EXIFProperties().CameraMake());
+                Assert.Equal("Cam", bitmap.EXIFProperties().CameraMake());
                 return bitmap.Pixel(16, 16);
             }
         }

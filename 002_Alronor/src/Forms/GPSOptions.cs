@@ -221,12 +221,12 @@ namespace Alronor.Forms
       InitializeComponent();
       RibbonPredefinedColorSchemes.ApplyOffice2007ColorTable(this);
       ImageManipulation.SetupSuperTooltips(m_ToolTip, this);
-      m_DontAsk.Checked = AlronorWorkspace.Instance.PersistentState().m_GPSOptions.m_DontAsk;
-      m_DontAskTemporarily.Checked = AlronorWorkspace.Instance.PersistentState().m_GPSOptions.m_DontAskTemporarily;
+      m_DontAsk.Checked = ImaginaWorkspace.Instance.PersistentState().m_GPSOptions.m_DontAsk;
+      m_DontAskTemporarily.Checked = ImaginaWorkspace.Instance.PersistentState().m_GPSOptions.m_DontAskTemporarily;
       // Loads the saved shift into a control limited to -24..24 hours, so the stored value should
       // stay in that range; positive values move track times forward, negative values move them
       // back.
-      m_Hours.Value = AlronorWorkspace.Instance.PersistentState().m_GPSOptions.m_Hours;
+      m_Hours.Value = ImaginaWorkspace.Instance.PersistentState().m_GPSOptions.m_Hours;
     }
 
     private void button1_Click(object sender, System.EventArgs e)
@@ -236,9 +236,9 @@ namespace Alronor.Forms
       DialogResult = System.Windows.Forms.DialogResult.OK;
       // Choices are written to the persistent state only here, on OK, so nothing changes until the
       // dialog is accepted.
-      AlronorWorkspace.Instance.PersistentState().m_GPSOptions.m_DontAsk = m_DontAsk.Checked;
-      AlronorWorkspace.Instance.PersistentState().m_GPSOptions.m_DontAskTemporarily =  m_DontAskTemporarily.Checked;
-      AlronorWorkspace.Instance.PersistentState().m_GPSOptions.m_Hours = m_Hours.Value;
+      ImaginaWorkspace.Instance.PersistentState().m_GPSOptions.m_DontAsk = m_DontAsk.Checked;
+      ImaginaWorkspace.Instance.PersistentState().m_GPSOptions.m_DontAskTemporarily =  m_DontAskTemporarily.Checked;
+      ImaginaWorkspace.Instance.PersistentState().m_GPSOptions.m_Hours = m_Hours.Value;
       Close();
     }
   }

@@ -66,16 +66,16 @@ namespace Alronor.Forms
 			ImageManipulation.SetupSuperTooltips(m_ToolTip, this);
 
 			// Restore the controls
-			m_ColourSaturation.Value = (int)(AlronorWorkspace.Instance.PersistentState().m_ColourSaturation * 100.0f);
-			m_ColourTemperature.Value = (int)(AlronorWorkspace.Instance.PersistentState().m_ColourTemperature * 100.0f);
-			m_Hue.Value = (int)(AlronorWorkspace.Instance.PersistentState().m_ColourHue * 100.0f);
+			m_ColourSaturation.Value = (int)(ImaginaWorkspace.Instance.PersistentState().m_ColourSaturation * 100.0f);
+			m_ColourTemperature.Value = (int)(ImaginaWorkspace.Instance.PersistentState().m_ColourTemperature * 100.0f);
+			m_Hue.Value = (int)(ImaginaWorkspace.Instance.PersistentState().m_ColourHue * 100.0f);
 			// Both saturation sliders restore from the one persisted value, since basic and
 			// advanced modes share m_ColourSaturation.
-			m_Saturation.Value = (int)(AlronorWorkspace.Instance.PersistentState().m_ColourSaturation * 100.0f);
-			m_Red.Value = (int)(AlronorWorkspace.Instance.PersistentState().m_ColourRed * 100.0f);
-			m_Green.Value = (int)(AlronorWorkspace.Instance.PersistentState().m_ColourGreen * 100.0f);
-			m_Blue.Value = (int)(AlronorWorkspace.Instance.PersistentState().m_ColourBlue * 100.0f);
-			m_PreserveWhite.Checked = AlronorWorkspace.Instance.PersistentState().m_ColourPreserveWhite;
+			m_Saturation.Value = (int)(ImaginaWorkspace.Instance.PersistentState().m_ColourSaturation * 100.0f);
+			m_Red.Value = (int)(ImaginaWorkspace.Instance.PersistentState().m_ColourRed * 100.0f);
+			m_Green.Value = (int)(ImaginaWorkspace.Instance.PersistentState().m_ColourGreen * 100.0f);
+			m_Blue.Value = (int)(ImaginaWorkspace.Instance.PersistentState().m_ColourBlue * 100.0f);
+			m_PreserveWhite.Checked = ImaginaWorkspace.Instance.PersistentState().m_ColourPreserveWhite;
 
 			// Starting location
 			m_AdvancedControls.Location = m_BasicControls.Location;
@@ -89,7 +89,7 @@ namespace Alronor.Forms
 
 			// Stored as the inverse because the toggle call below flips it back, so the panel
 			// shown, button caption and saturation copy all match the saved mode.
-			m_UsingAdvancedControls = !AlronorWorkspace.Instance.PersistentState().m_ColourAdvanced;
+			m_UsingAdvancedControls = !ImaginaWorkspace.Instance.PersistentState().m_ColourAdvanced;
 			// Runs before the processing form exists, so m_ProcessingForm is still null here and
 			// no preview is requested.
 			m_Advanced_Click(null, new EventArgs());
@@ -814,20 +814,20 @@ namespace Alronor.Forms
 		/// </summary>
 		private void m_OK_Click(object sender, EventArgs e)
 		{
-			AlronorWorkspace.Instance.PersistentState().m_ColourAdvanced = m_UsingAdvancedControls;
+			ImaginaWorkspace.Instance.PersistentState().m_ColourAdvanced = m_UsingAdvancedControls;
 			if (m_UsingAdvancedControls)
 			{
-				AlronorWorkspace.Instance.PersistentState().m_ColourHue = m_Hue.Value / 100.0f;
-				AlronorWorkspace.Instance.PersistentState().m_ColourSaturation = m_Saturation.Value / 100.0f;
-				AlronorWorkspace.Instance.PersistentState().m_ColourRed = m_Red.Value / 100.0f;
-				AlronorWorkspace.Instance.PersistentState().m_ColourGreen = m_Green.Value / 100.0f;
-				AlronorWorkspace.Instance.PersistentState().m_ColourBlue = m_Blue.Value / 100.0f;
+				ImaginaWorkspace.Instance.PersistentState().m_ColourHue = m_Hue.Value / 100.0f;
+				ImaginaWorkspace.Instance.PersistentState().m_ColourSaturation = m_Saturation.Value / 100.0f;
+				ImaginaWorkspace.Instance.PersistentState().m_ColourRed = m_Red.Value / 100.0f;
+				ImaginaWorkspace.Instance.PersistentState().m_ColourGreen = m_Green.Value / 100.0f;
+				ImaginaWorkspace.Instance.PersistentState().m_ColourBlue = m_Blue.Value / 100.0f;
 			}
 			else
 			{
-				AlronorWorkspace.Instance.PersistentState().m_ColourSaturation = m_ColourSaturation.Value / 100.0f;
-				AlronorWorkspace.Instance.PersistentState().m_ColourTemperature = m_ColourTemperature.Value / 100.0f;
-				AlronorWorkspace.Instance.PersistentState().m_ColourPreserveWhite = m_PreserveWhite.Checked;
+				ImaginaWorkspace.Instance.PersistentState().m_ColourSaturation = m_ColourSaturation.Value / 100.0f;
+				ImaginaWorkspace.Instance.PersistentState().m_ColourTemperature = m_ColourTemperature.Value / 100.0f;
+				ImaginaWorkspace.Instance.PersistentState().m_ColourPreserveWhite = m_PreserveWhite.Checked;
 			}
 
 			// Arguments are gathered after persisting; the full-image work then runs through the
@@ -858,7 +858,7 @@ namespace Alronor.Forms
 
 				if (args.m_UpdateBitmapResources)
 				{
-					AlronorWorkspace.Instance.UpdateBitmapResources();
+					ImaginaWorkspace.Instance.UpdateBitmapResources();
 				}
 			}
 			else
@@ -870,7 +870,7 @@ namespace Alronor.Forms
 
 				if (args.m_UpdateBitmapResources)
 				{
-					AlronorWorkspace.Instance.UpdateBitmapResources();
+					ImaginaWorkspace.Instance.UpdateBitmapResources();
 				}
 			}
 			return true;

@@ -93,7 +93,7 @@ namespace Alronor.Forms {
 		/// </summary>
 		private ProcessArguments				m_LastArguments = new ProcessArguments();
 
-		public ImageColourSaturation( bool silently, libimage.Managed.GeBitmap bitmap, Alronor.Forms.ImageRendering rendering, bool hdr ) {
+		public ImageColourSaturation( bool silently, libimage.Managed.GeBitmap bitmap, Alronor.ImageRendering rendering, bool hdr ) {
 			InitializeComponent();
 
 			// Saved values are fractions scaled to the -100..100 slider range, e.g. 0.35 becomes
@@ -854,7 +854,7 @@ namespace Alronor.Forms {
 					// determine extents of visible region
 					int		x = -1, y = -1, w = -1, h = -1;
 					// Only the visible region is processed, which keeps the live preview fast.
-					m_ProcessingForm.GetVisiblePortion( ref x, ref y, ref w, ref h, true );
+					m_ProcessingForm.GetVisiblePortion( ref x, ref y, ref w, ref h, true, inputBitmap );
 					// process image
 					ProcessArguments	arguments = processImageContainer.m_ProcessingArguments as ProcessArguments;
 					// Red/green/blue balance runs only after hue/saturation succeeds. The preview

@@ -8,9 +8,6 @@ using DevComponents.DotNetBar;
 using DevComponents.DotNetBar.Controls;
 
 using Alronor;
-using Imagina.Controls;
-using Imagina.Branding;
-using Imagina.CommandProcessing;
 
 namespace Alronor.Forms
 {

@@ -64,26 +64,26 @@ namespace Alronor.Forms
         private DevComponents.DotNetBar.Controls.CheckBoxX m_StretchLight;
         int m_HistogramFooter;
 
-        public bool m_UseLuminance = AlronorWorkspace.Instance.UseLuminanceForBrightness();
+        public bool m_UseLuminance = ImaginaWorkspace.Instance.UseLuminanceForBrightness();
 
         private void SetupBitmaps(object sender, EventArgs e)
         {
-            m_BlackArrow = new libimage.Managed.GeBitmap(AlronorWorkspace.Instance.Bitmap("black arrow.tga"));
-            m_WhiteArrow = new libimage.Managed.GeBitmap(AlronorWorkspace.Instance.Bitmap("white arrow.tga"));
+            m_BlackArrow = new libimage.Managed.GeBitmap(ImaginaWorkspace.Instance.Bitmap("black arrow.tga"));
+            m_WhiteArrow = new libimage.Managed.GeBitmap(ImaginaWorkspace.Instance.Bitmap("white arrow.tga"));
             m_ArrowHeight = m_ScaleHeight = m_BlackArrow.Height;
             // The footer is one separator row, the scale strip, another separator and the arrow
             // strip. With arrows h pixels high it is 2 + 2h rows.
             m_HistogramFooter = 1 + m_ScaleHeight + 1 + m_ArrowHeight;
 
             m_HistogramBitmap = new libimage.Managed.GeBitmap();
-            m_HistogramBitmap.Create(libimage.Managed.GeBitmap.GePixelFormat.GE_PF_RGBA, 32, m_InputBitmap.ClientSize.Width, m_InputBitmap.ClientSize.Height - m_HistogramFooter);
+            m_HistogramBitmap.Create(libimage.Managed.GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, m_InputBitmap.ClientSize.Width, m_InputBitmap.ClientSize.Height - m_HistogramFooter);
             m_InputSelectedBitmap = new libimage.Managed.GeBitmap();
-            m_InputSelectedBitmap.Create(libimage.Managed.GeBitmap.GePixelFormat.GE_PF_RGBA, 32, m_InputBitmap.ClientSize.Width, m_InputBitmap.ClientSize.Height);
+            m_InputSelectedBitmap.Create(libimage.Managed.GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, m_InputBitmap.ClientSize.Width, m_InputBitmap.ClientSize.Height);
             // The histogram has one bin per histogram column, so bin i is drawn in column i.
             m_Histogram = new float[m_HistogramBitmap.Width];
             if (m_ProcessingForm.OriginalBitmap() != null)
             {
-                m_ProcessingForm.OriginalBitmap().Histogram(m_Histogram, false, m_UseLuminance ? libimage.Managed.GeBitmap.GeColourAttribute.GE_CA_LUMINANCE : libimage.Managed.GeBitmap.GeColourAttribute.GE_CA_BRIGHTNESS);
+                m_ProcessingForm.OriginalBitmap().Histogram(m_Histogram, false, m_UseLuminance ? libimage.Managed.GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : libimage.Managed.GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS);
                 m_HistogramBitmap.FromHistogram(m_Histogram);
             }
             // The picture boxes get 32-bit ARGB images at client size, matching the Ge bitmaps
@@ -91,11 +91,11 @@ namespace Alronor.Forms
             m_InputBitmap.Image = new Bitmap(m_InputBitmap.ClientSize.Width, m_InputBitmap.ClientSize.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
 
             m_OutputScaleSelectedBitmap = new libimage.Managed.GeBitmap();
-            m_OutputScaleSelectedBitmap.Create(libimage.Managed.GeBitmap.GePixelFormat.GE_PF_RGBA, 32, m_OutputBitmap.ClientSize.Width, m_OutputBitmap.ClientSize.Height);
+            m_OutputScaleSelectedBitmap.Create(libimage.Managed.GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, m_OutputBitmap.ClientSize.Width, m_OutputBitmap.ClientSize.Height);
             m_OutputBitmap.Image = new Bitmap(m_OutputBitmap.ClientSize.Width, m_OutputBitmap.ClientSize.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
 
             m_CurveDisplayBitmap = new libimage.Managed.GeBitmap();
-            m_CurveDisplayBitmap.Create(libimage.Managed.GeBitmap.GePixelFormat.GE_PF_RGBA, 32, m_CurveBitmap.ClientSize.Width, m_CurveBitmap.ClientSize.Height);
+            m_CurveDisplayBitmap.Create(libimage.Managed.GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, m_CurveBitmap.ClientSize.Width, m_CurveBitmap.ClientSize.Height);
             m_CurveBitmap.Image = new Bitmap(m_CurveBitmap.ClientSize.Width, m_CurveBitmap.ClientSize.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
 
             AutomaticallyClampInput();
@@ -171,30 +171,30 @@ namespace Alronor.Forms
 
             // The stored effect index is clamped to 8, the last entry ("Custom") in the effect
             // list.
-            if (AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_CurveEffect > 8)
+            if (ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_CurveEffect > 8)
             {
-                AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_CurveEffect = 8;
+                ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_CurveEffect = 8;
             }
             
             // Ranges are persisted as a centre and a width, and converted here to start and end.
             // For example, position 0.5 with range 0.6 gives 0.2 to 0.8.
-            m_InputRangeStart = AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_InputPosition - AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_InputRange * 0.5f;
-            m_InputRangeEnd = AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_InputPosition + AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_InputRange * 0.5f;
-            m_OutputRangeStart = AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_OutputPosition - AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_OutputRange * 0.5f;
-            m_OutputRangeEnd = AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_OutputPosition + AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_OutputRange * 0.5f;
-            m_CurveEffect.SelectedIndex = AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_CurveEffect;
-            m_ApplyTo.SelectedIndex = AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_ApplyTo;
-            m_EffectMagnitude.Value = AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_EffectMagnitude;
-            m_StretchDark.Checked = AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_StretchDark;
-            m_StretchLight.Checked = AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_StretchLight;
+            m_InputRangeStart = ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_InputPosition - ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_InputRange * 0.5f;
+            m_InputRangeEnd = ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_InputPosition + ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_InputRange * 0.5f;
+            m_OutputRangeStart = ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_OutputPosition - ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_OutputRange * 0.5f;
+            m_OutputRangeEnd = ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_OutputPosition + ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_OutputRange * 0.5f;
+            m_CurveEffect.SelectedIndex = ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_CurveEffect;
+            m_ApplyTo.SelectedIndex = ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_ApplyTo;
+            m_EffectMagnitude.Value = ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_EffectMagnitude;
+            m_StretchDark.Checked = ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_StretchDark;
+            m_StretchLight.Checked = ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_StretchLight;
 
             // The curve length comes from the saved band count, so it may differ from
             // m_NumCurvePoints.
-            m_BandCurvePoints = new Microsoft.DirectX.Vector2[AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_NumBands];
+            m_BandCurvePoints = new Microsoft.DirectX.Vector2[ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_NumBands];
             for (int i = 0; i < m_BandCurvePoints.Length; i++)
             {
-                m_BandCurvePoints[i].X = AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_BandsX[i];
-                m_BandCurvePoints[i].Y = AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_BandsY[i];
+                m_BandCurvePoints[i].X = ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_BandsX[i];
+                m_BandCurvePoints[i].Y = ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_BandsY[i];
             }
 
             // Index 8 is Custom, so the stored curve also becomes the editable user point set.
@@ -230,24 +230,24 @@ namespace Alronor.Forms
         {
             // The ranges are saved as width and centre, the inverse of the conversion done in the
             // constructor.
-            AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_InputRange = m_InputRangeEnd - m_InputRangeStart;
-            AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_InputPosition = (m_InputRangeEnd + m_InputRangeStart) * 0.5f;
-            AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_OutputRange = m_OutputRangeEnd - m_OutputRangeStart;
-            AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_OutputPosition = (m_OutputRangeEnd + m_OutputRangeStart) * 0.5f;
-            AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_CurveEffect = m_CurveEffect.SelectedIndex;
-            AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_ApplyTo = m_ApplyTo.SelectedIndex;
-            AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_EffectMagnitude = m_EffectMagnitude.Value;
-            AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_StretchDark = m_StretchDark.Checked;
-            AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_StretchLight = m_StretchLight.Checked;
+            ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_InputRange = m_InputRangeEnd - m_InputRangeStart;
+            ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_InputPosition = (m_InputRangeEnd + m_InputRangeStart) * 0.5f;
+            ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_OutputRange = m_OutputRangeEnd - m_OutputRangeStart;
+            ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_OutputPosition = (m_OutputRangeEnd + m_OutputRangeStart) * 0.5f;
+            ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_CurveEffect = m_CurveEffect.SelectedIndex;
+            ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_ApplyTo = m_ApplyTo.SelectedIndex;
+            ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_EffectMagnitude = m_EffectMagnitude.Value;
+            ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_StretchDark = m_StretchDark.Checked;
+            ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_StretchLight = m_StretchLight.Checked;
 
-            AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_NumBands = m_BandCurvePoints.Length;
-            AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_BandsX = new float[m_BandCurvePoints.Length];
-            AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_BandsY = new float[m_BandCurvePoints.Length];
+            ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_NumBands = m_BandCurvePoints.Length;
+            ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_BandsX = new float[m_BandCurvePoints.Length];
+            ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_BandsY = new float[m_BandCurvePoints.Length];
 
             for (int i = 0; i < m_BandCurvePoints.Length; i++)
             {
-                AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_BandsX[i] = m_BandCurvePoints[i].X;
-                AlronorWorkspace.Instance.PersistentState().m_Equaliser.m_BandsY[i] = m_BandCurvePoints[i].Y;
+                ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_BandsX[i] = m_BandCurvePoints[i].X;
+                ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_BandsY[i] = m_BandCurvePoints[i].Y;
             }
 
             m_ProcessingForm.OKClick(GatherArguments(), new BackgroundProcessImageDelegate(BackgroundProcessImage), new CancelProcessImageDelegate(CancelProcessImage));
@@ -270,7 +270,7 @@ namespace Alronor.Forms
                 arguments.m_InputRangeEnd - arguments.m_InputRangeStart,
                 (arguments.m_OutputRangeEnd + arguments.m_OutputRangeStart) * 0.5f,
                 arguments.m_OutputRangeEnd - arguments.m_OutputRangeStart,
-                arguments.m_UseLuminance ? libimage.Managed.GeBitmap.GeColourAttribute.GE_CA_LUMINANCE : libimage.Managed.GeBitmap.GeColourAttribute.GE_CA_BRIGHTNESS, x, y,
+                arguments.m_UseLuminance ? libimage.Managed.GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : libimage.Managed.GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS, x, y,
                 (libimage.Managed.GeBitmap.GeColourAttribute)arguments.m_ApplyTo,
                 arguments.m_DarkToLight, 1.0f))
             {
@@ -280,7 +280,7 @@ namespace Alronor.Forms
             // construction.
             if (arguments.m_UpdateBitmapResources)
             {
-                AlronorWorkspace.Instance.UpdateBitmapResources();
+                ImaginaWorkspace.Instance.UpdateBitmapResources();
             }
             return true;
         }
@@ -301,7 +301,7 @@ namespace Alronor.Forms
             arguments.m_OutputRangeStart = m_OutputRangeStart;
             arguments.m_OutputRangeEnd = m_OutputRangeEnd;
             arguments.m_DarkToLight = m_DarkToLight.Checked;
-            arguments.m_UseLuminance = AlronorWorkspace.Instance.UseLuminanceForBrightness();
+            arguments.m_UseLuminance = ImaginaWorkspace.Instance.UseLuminanceForBrightness();
 
             arguments.m_BandCurvePoints = new Microsoft.DirectX.Vector2[m_BandCurvePoints.Length];
             for (int i = 0; i < m_BandCurvePoints.Length; i++)
@@ -366,7 +366,7 @@ namespace Alronor.Forms
                                 arguments.m_InputRangeEnd - arguments.m_InputRangeStart,
                                 (arguments.m_OutputRangeEnd + arguments.m_OutputRangeStart) * 0.5f,
                                 arguments.m_OutputRangeEnd - arguments.m_OutputRangeStart,
-                                m_UseLuminance ? libimage.Managed.GeBitmap.GeColourAttribute.GE_CA_LUMINANCE : libimage.Managed.GeBitmap.GeColourAttribute.GE_CA_BRIGHTNESS, cx, cy,
+                                m_UseLuminance ? libimage.Managed.GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : libimage.Managed.GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS, cx, cy,
                                 (libimage.Managed.GeBitmap.GeColourAttribute)arguments.m_ApplyTo,
                                 arguments.m_DarkToLight, 0.25f, x, y, width, height))
                     {
@@ -406,7 +406,7 @@ namespace Alronor.Forms
             }
 
             m_ProcessingForm.UnblockProperties();
-            m_ProcessingForm.ProcessImage();
+            m_ProcessingForm.ProcessImage(null, false);
 
             SetupInputBitmap();
         }
@@ -536,7 +536,7 @@ namespace Alronor.Forms
             float newBrightnessScale = (m_OutputRangeEnd - m_OutputRangeStart);
 
             int outputBitmapWidth = (int)((m_OutputBitmap.Image.Width) * newBrightnessScale);
-            m_OutputHistogramBitmap.Resize(outputBitmapWidth, m_OutputHistogramBitmap.Height, libimage.Managed.GeBitmap.GeResizeMethod.GE_RM_NEAREST_NEIGHBOUR);
+            m_OutputHistogramBitmap.Resize(outputBitmapWidth, m_OutputHistogramBitmap.Height, libimage.Managed.GeBitmap.GeResizeMethod.RESIZE_POINT_SAMPLE);
 
             int start, end;
             RangeValues(m_OutputRangeStart, m_OutputRangeEnd, out start, out end, m_OutputBitmap.Image.Width);
@@ -704,7 +704,7 @@ namespace Alronor.Forms
                         for (int i = 0; i < m_Histogram.Length; i++)
                         {
                             tot += m_Histogram[i];
-                            if (tot >= AlronorWorkspace.Instance.PersistentState().m_HistogramMin)
+                            if (tot >= ImaginaWorkspace.Instance.PersistentState().m_HistogramMin)
                             {
                                 m_InputRangeStart = (float)i / m_Histogram.Length;
                                 break;
@@ -722,7 +722,7 @@ namespace Alronor.Forms
                         for (int i = m_Histogram.Length - 1; i >= 0; i--)
                         {
                             tot += m_Histogram[i];
-                            if (tot >= AlronorWorkspace.Instance.PersistentState().m_HistogramMax)
+                            if (tot >= ImaginaWorkspace.Instance.PersistentState().m_HistogramMax)
                             {
                                 // The light end uses i / length. With 256 bins, a hit in the last
                                 // bin gives 255/256, which the 1% snap then turns into 1.
@@ -741,7 +741,7 @@ namespace Alronor.Forms
             if (m_ProcessingForm != null)
             {
                 m_ProcessingForm.UnblockProperties();
-                m_ProcessingForm.ProcessImage();
+                m_ProcessingForm.ProcessImage(null, false);
             }
         }
 
@@ -931,7 +931,7 @@ namespace Alronor.Forms
             if (m_ProcessingForm != null)
             {
                 m_ProcessingForm.UnblockProperties();
-                m_ProcessingForm.ProcessImage();
+                m_ProcessingForm.ProcessImage(null, false);
             }
         }
 
@@ -1103,7 +1103,7 @@ namespace Alronor.Forms
             if (m_ProcessingForm != null)
             {
                 m_ProcessingForm.UnblockProperties();
-                m_ProcessingForm.ProcessImage();
+                m_ProcessingForm.ProcessImage(null, false);
             }
         }
 
@@ -1299,7 +1299,7 @@ namespace Alronor.Forms
                 // The No cursor shows that releasing the mouse now leaves the point removed.
                 m_CurveBitmap.Cursor = m_CurUserBandCurvePointVisible ? Cursors.Hand : Cursors.No;
 
-                m_ProcessingForm.ProcessImage();
+                m_ProcessingForm.ProcessImage(null, false);
             }
             else
             {
@@ -1397,7 +1397,7 @@ namespace Alronor.Forms
             normalisedStart = newStart;
             normalisedEnd = newEnd;
             m_ProcessingForm.UnblockProperties();
-            m_ProcessingForm.ProcessImage();
+            m_ProcessingForm.ProcessImage(null, false);
         }
 
         private void InputBitmapMouseDown(object sender, MouseEventArgs e)

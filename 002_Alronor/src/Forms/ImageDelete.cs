@@ -5,7 +5,6 @@ using System.Drawing;
 using Alronor;
 using Alronor.Forms;
 using libimage.Managed;
-using libimage.Managed.AutoExceptions;
 using DevComponents.DotNetBar;
 
 namespace Alronor.Forms
@@ -212,7 +211,7 @@ namespace Alronor.Forms
                 {
                     // Items are matched by file name without the folder. If two tagged files share
                     // a name, only the first item gets the thumbnail.
-                    if (item.Text.Equals(AlronorWorkspace.FileNameOnly(fileName)))
+                    if (item.Text.Equals(ImaginaWorkspace.FileNameOnly(fileName)))
                     {
                         item.ImageIndex = imageIndex;
                         break;
@@ -226,8 +225,8 @@ namespace Alronor.Forms
             ImageManipulation.StartWorking();
 
             int counter = 1;
-            int count = AlronorWorkspace.Instance.TaggedList().Count;
-            foreach (TaggedImage taggedImage in AlronorWorkspace.Instance.TaggedList())
+            int count = ImaginaWorkspace.Instance.TaggedList().Count;
+            foreach (TaggedImage taggedImage in ImaginaWorkspace.Instance.TaggedList())
             {
                 // Ensure that the file will be deleted.
                 string fileName = taggedImage.m_FileName;
@@ -235,7 +234,7 @@ namespace Alronor.Forms
                 // status numbers match list positions.
                 if (System.IO.File.Exists(fileName))
                 {
-                    AlronorWorkspace.Instance.StatusText("Deleting image " + counter + " of " + count);
+                    ImaginaWorkspace.Instance.StatusText("Deleting image " + counter + " of " + count);
                     System.IO.FileAttributes attributes = System.IO.File.GetAttributes(fileName);
                     // Only the ReadOnly bit is cleared. Other attributes are kept.
                     System.IO.File.SetAttributes(fileName, attributes & ~System.IO.FileAttributes.ReadOnly);
@@ -244,19 +243,19 @@ namespace Alronor.Forms
                     RecycleBin.Delete(fileName);
 
                     // Delete the file from the cache.
-                    AlronorWorkspace.Instance.ImageCache.Invalidate(fileName);
+                    ImaginaWorkspace.Instance.ImageCache.Invalidate(fileName);
                     // Each deleted file is purged from the image cache, the thumbnails and the
                     // recent-files list, so none of them points at a file that is gone.
-                    AlronorWorkspace.Instance.ImageThumbnails.Invalidate(fileName, true);
-                    AlronorWorkspace.Instance.PersistentState().RemoveLRUFile(fileName);
-                    AlronorWorkspace.Instance.UpdateLRUFiles();
+                    ImaginaWorkspace.Instance.ImageThumbnails.Invalidate(fileName, true);
+                    ImaginaWorkspace.Instance.PersistentState().RemoveLRUFile(fileName);
+                    ImaginaWorkspace.Instance.UpdateLRUFiles();
                 }
 
                 counter++;
             }
 
             // Clear the tagged list.
-            AlronorWorkspace.Instance.TaggedList().Clear();
+            ImaginaWorkspace.Instance.TaggedList().Clear();
             ImageManipulation.FinishWorking();
             DialogResult = DialogResult.OK;
             Close();
@@ -280,14 +279,14 @@ namespace Alronor.Forms
         {
             // Removes at the same index from both lists to keep them aligned. The worker skips the
             // removed image through its m_Index.
-            AlronorWorkspace.Instance.TaggedList().RemoveAt(m_CurrentImage);
+            ImaginaWorkspace.Instance.TaggedList().RemoveAt(m_CurrentImage);
             m_TaggedImageList.Items.RemoveAt(m_CurrentImage);
             m_TaggedImageList.SelectedIndices.Clear();
 
             // Removing the last entry moves the selection to the new last entry.
-            if (m_CurrentImage >= AlronorWorkspace.Instance.TaggedList().Count)
+            if (m_CurrentImage >= ImaginaWorkspace.Instance.TaggedList().Count)
             {
-                m_CurrentImage = AlronorWorkspace.Instance.TaggedList().Count - 1;
+                m_CurrentImage = ImaginaWorkspace.Instance.TaggedList().Count - 1;
             }
 
             // The list is now empty. Closing also stops the worker through FormClosing.

@@ -59,13 +59,13 @@ namespace Alronor.Forms
 
 			// Stored inverted on purpose: the m_Advanced_Click call further down flips it back to
 			// the persisted value and shows or hides the advanced groups to match.
-			m_UsingAdvancedControls = !AlronorWorkspace.Instance.PersistentState().m_DevelopmentAdvanced;
+			m_UsingAdvancedControls = !ImaginaWorkspace.Instance.PersistentState().m_DevelopmentAdvanced;
 
 			if (!m_FromMenu)
 			{
 				// When the dialog is not opened from the menu, the saved defaults replace the
 				// bitmap's own settings before the controls are filled from it.
-				bitmap.RawDevelopment(AlronorWorkspace.Instance.PersistentState().m_RawDevelopment);
+				bitmap.RawDevelopment(ImaginaWorkspace.Instance.PersistentState().m_RawDevelopment);
 			}
 
 			m_WhiteBalanceColour = bitmap.RawDevelopment().WhiteBalanceColour();
@@ -75,8 +75,8 @@ namespace Alronor.Forms
 			// from the menu.
 			m_RawDevelopment.Assign(bitmap.RawDevelopment());
 
-			m_DontAsk.Checked = AlronorWorkspace.Instance.PersistentState().m_DontAskRaw;
-			m_DontAskTemporarily.Checked = AlronorWorkspace.Instance.PersistentState().m_DontAskTemporarilyRaw;
+			m_DontAsk.Checked = ImaginaWorkspace.Instance.PersistentState().m_DontAskRaw;
+			m_DontAskTemporarily.Checked = ImaginaWorkspace.Instance.PersistentState().m_DontAskTemporarilyRaw;
 
 			// Called here, after the flag was inverted above, so the button text and group
 			// visibility match the saved basic/advanced choice before the first preview.
@@ -107,7 +107,7 @@ namespace Alronor.Forms
 			}
 			else
 			{
-				Text += " for " + AlronorWorkspace.FileNameOnly(fileName);
+				Text += " for " + ImaginaWorkspace.FileNameOnly(fileName);
 				m_Cancel.Text = "Skip";
 			}
 
@@ -124,12 +124,12 @@ namespace Alronor.Forms
 
 		private void m_OK_Click(object sender, EventArgs e)
 		{
-			AlronorWorkspace.Instance.PersistentState().m_DevelopmentAdvanced = m_UsingAdvancedControls;
+			ImaginaWorkspace.Instance.PersistentState().m_DevelopmentAdvanced = m_UsingAdvancedControls;
 			// Taken from the original bitmap, which ProcessImage updates with every processed
 			// argument set, so the last previewed settings become the saved defaults.
-			AlronorWorkspace.Instance.PersistentState().m_RawDevelopment.Assign(m_ProcessingForm.OriginalBitmap().RawDevelopment());
-			AlronorWorkspace.Instance.PersistentState().m_DontAskRaw = m_DontAsk.Checked;
-			AlronorWorkspace.Instance.PersistentState().m_DontAskTemporarilyRaw = m_DontAskTemporarily.Checked;
+			ImaginaWorkspace.Instance.PersistentState().m_RawDevelopment.Assign(m_ProcessingForm.OriginalBitmap().RawDevelopment());
+			ImaginaWorkspace.Instance.PersistentState().m_DontAskRaw = m_DontAsk.Checked;
+			ImaginaWorkspace.Instance.PersistentState().m_DontAskTemporarilyRaw = m_DontAskTemporarily.Checked;
 			
 			m_ProcessingForm.OKClick(null, null, null, false);
 		}
@@ -282,7 +282,7 @@ namespace Alronor.Forms
 		/// </summary>
 		private void RenderThumbnailWarning(GeBitmap bitmap)
 		{
-			GeBitmap thumbnailPreview = AlronorWorkspace.Instance.ThumbnailPreview();
+			GeBitmap thumbnailPreview = ImaginaWorkspace.Instance.ThumbnailPreview();
 
 			int destX = m_DestinationPreview.Width / 2;
 			int destY = 4;
@@ -537,19 +537,19 @@ namespace Alronor.Forms
 			m_HCSaturationSlider.Value = (int)Math.Round((double)(rawDevelopment.HighlightSaturationPoint() * (float)m_HCSaturationSlider.Maximum));
 
 			// Exposure
-			if (rawDevelopment.ExposureMethod() == GeBitmap.GeExposureMethod.None)
+			if (rawDevelopment.ExposureMethod() == GeBitmap.GeExposureMethod.EXPOSURE_CLAMP)
 			{
 				m_EMNone.Checked = true;
 			}
-			else if (rawDevelopment.ExposureMethod() == GeBitmap.GeExposureMethod.Normalise)
+			else if (rawDevelopment.ExposureMethod() == GeBitmap.GeExposureMethod.EXPOSURE_NORMALISE)
 			{
 				m_EMNormalise.Checked = true;
 			}
-			else if (rawDevelopment.ExposureMethod() == GeBitmap.GeExposureMethod.PhotoreceptorPhysiology)
+			else if (rawDevelopment.ExposureMethod() == GeBitmap.GeExposureMethod.EXPOSURE_PHOTORECEPTOR_PHYSIOLOGY)
 			{
 				m_EMPhotoreceptorPhysiology.Checked = true;
 			}
-			else if (rawDevelopment.ExposureMethod() == GeBitmap.GeExposureMethod.NonLinearMasking)
+			else if (rawDevelopment.ExposureMethod() == GeBitmap.GeExposureMethod.EXPOSURE_NON_LINEAR_MASK)
 			{
 				m_EMNonLinearMasking.Checked = true;
 			}
@@ -691,19 +691,19 @@ namespace Alronor.Forms
 			// Exposure
 			if (m_EMNone.Checked)
 			{
-				rawDevelopment.ExposureMethod(GeBitmap.GeExposureMethod.None);
+				rawDevelopment.ExposureMethod(GeBitmap.GeExposureMethod.EXPOSURE_CLAMP);
 			}
 			else if (m_EMNormalise.Checked)
 			{
-				rawDevelopment.ExposureMethod(GeBitmap.GeExposureMethod.Normalise);
+				rawDevelopment.ExposureMethod(GeBitmap.GeExposureMethod.EXPOSURE_NORMALISE);
 			}
 			else if (m_EMPhotoreceptorPhysiology.Checked)
 			{
-				rawDevelopment.ExposureMethod(GeBitmap.GeExposureMethod.PhotoreceptorPhysiology);
+				rawDevelopment.ExposureMethod(GeBitmap.GeExposureMethod.EXPOSURE_PHOTORECEPTOR_PHYSIOLOGY);
 			}
 			else if (m_EMNonLinearMasking.Checked)
 			{
-				rawDevelopment.ExposureMethod(GeBitmap.GeExposureMethod.NonLinearMasking);
+				rawDevelopment.ExposureMethod(GeBitmap.GeExposureMethod.EXPOSURE_NON_LINEAR_MASK);
 			}
 
 			rawDevelopment.ExposureBrightness((float)m_EMBrightness.Value / (float)m_EMBrightness.Maximum);

@@ -154,10 +154,10 @@ namespace Alronor.Forms
 			
 			// Create Input Bitmap
 			m_HistogramBitmap = new GeBitmap();
-			m_HistogramBitmap.Create(GeBitmap.GePixelFormat.PF_R8G8B8A8, 32, m_InputBitmap.ClientSize.Width, m_InputBitmap.ClientSize.Height - m_HistogramFooter);
+			m_HistogramBitmap.Create(GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, m_InputBitmap.ClientSize.Width, m_InputBitmap.ClientSize.Height - m_HistogramFooter);
 
 			m_InputSelectedBitmap = new GeBitmap();
-			m_InputSelectedBitmap.Create(GeBitmap.GePixelFormat.PF_R8G8B8A8, 32, m_InputBitmap.ClientSize.Width, m_InputBitmap.ClientSize.Height);
+			m_InputSelectedBitmap.Create(GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, m_InputBitmap.ClientSize.Width, m_InputBitmap.ClientSize.Height);
 			
 			//Histogram
 
@@ -165,20 +165,20 @@ namespace Alronor.Forms
 			
 			if(bitmap != null)
 			{
-				bitmap.Histogram(m_Histogram, false, m_UseLuminance ? GeBitmap.GeColourAttribute.CA_Luminance : GeBitmap.GeColourAttribute.CA_Value);
+				bitmap.Histogram(m_Histogram, false, m_UseLuminance ? GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS);
 				m_HistogramBitmap.FromHistogram(m_Histogram);
 			}
 
 			m_InputBitmap.Image = new Bitmap(m_InputBitmap.ClientSize.Width, m_InputBitmap.ClientSize.Height, PixelFormat.Format32bppArgb);
 
 			m_OutputScaleSelectedBitmap = new GeBitmap();
-			m_OutputScaleSelectedBitmap.Create(GeBitmap.GePixelFormat.PF_R8G8B8A8, 32, m_OutputBitmap.ClientSize.Width, m_OutputBitmap.ClientSize.Height);
+			m_OutputScaleSelectedBitmap.Create(GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, m_OutputBitmap.ClientSize.Width, m_OutputBitmap.ClientSize.Height);
 			
 			m_OutputBitmap.Image = new Bitmap(m_OutputBitmap.ClientSize.Width, m_OutputBitmap.ClientSize.Height, PixelFormat.Format32bppArgb);
 			
 			
 			m_CurveDisplayBitmap = new GeBitmap();
-			m_CurveDisplayBitmap.Create(GeBitmap.GePixelFormat.PF_R8G8B8A8, 32, m_CurveBitmap.ClientSize.Width, m_CurveBitmap.ClientSize.Height);
+			m_CurveDisplayBitmap.Create(GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, m_CurveBitmap.ClientSize.Width, m_CurveBitmap.ClientSize.Height);
 
 			m_CurveBitmap.Image = new Bitmap(m_CurveBitmap.ClientSize.Width, m_CurveBitmap.ClientSize.Height, PixelFormat.Format32bppArgb);
 			
@@ -858,7 +858,7 @@ namespace Alronor.Forms
 				arguments.m_InputRangeEnd - arguments.m_InputRangeStart,
 				(arguments.m_OutputRangeEnd + arguments.m_OutputRangeStart) * 0.5f,
 				arguments.m_OutputRangeEnd - arguments.m_OutputRangeStart,
-				arguments.m_UseLuminance ? GeBitmap.GeColourAttribute.CA_Luminance : GeBitmap.GeColourAttribute.CA_Value,
+				arguments.m_UseLuminance ? GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS,
 				inputPositions,
 				outputMagnitudes,
 				(GeBitmap.GeColourAttribute)arguments.m_ApplyTo,
@@ -937,7 +937,7 @@ namespace Alronor.Forms
 					int sampleWidth = -1;
 					int sampleHeight = -1;
 					// Only the part of the image visible in the preview is processed.
-					m_ProcessingForm.GetVisiblePortion(ref sampleX, ref sampleY, ref sampleWidth, ref sampleHeight, true);
+					m_ProcessingForm.GetVisiblePortion(ref sampleX, ref sampleY, ref sampleWidth, ref sampleHeight, true, bitmapCopy);
 
 					ProcessArguments arguments = processImageContainer.m_ProcessingArguments as ProcessArguments;
 
@@ -955,7 +955,7 @@ namespace Alronor.Forms
 								arguments.m_InputRangeEnd - arguments.m_InputRangeStart,
 								(arguments.m_OutputRangeEnd + arguments.m_OutputRangeStart) * 0.5f,
 								arguments.m_OutputRangeEnd - arguments.m_OutputRangeStart,
-								m_UseLuminance ? GeBitmap.GeColourAttribute.CA_Luminance : GeBitmap.GeColourAttribute.CA_Value,
+								m_UseLuminance ? GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS,
 								inputPositions,
 								outputMagnitudes,
 								(GeBitmap.GeColourAttribute)arguments.m_ApplyTo,
@@ -1022,22 +1022,22 @@ namespace Alronor.Forms
 				end = m_SettingRangeMax;
 			}
 			
-			GeBitmap.GeRGBAHDR unselectedColour = new GeBitmap.GeRGBAHDR(0.25f, 0.25f, 0.75f, 0.5f);
-			GeBitmap.GeRGBAHDR selectedColour = new GeBitmap.GeRGBAHDR(0.5f, 0.5f, 0.875f, 0.5f);
-			GeBitmap.GeRGBAHDR histogramColour = new GeBitmap.GeRGBAHDR(0.75f, 0.75f, 1.0f, 1.0f);
-			GeBitmap.GeRGBA arrowColour = new GeBitmap.GeRGBA(SystemColors.Control.R, SystemColors.Control.G, SystemColors.Control.B, 255);
+			GeRGBAHDR unselectedColour = new GeRGBAHDR(0.25f, 0.25f, 0.75f, 0.5f);
+			GeRGBAHDR selectedColour = new GeRGBAHDR(0.5f, 0.5f, 0.875f, 0.5f);
+			GeRGBAHDR histogramColour = new GeRGBAHDR(0.75f, 0.75f, 1.0f, 1.0f);
+			GeRGBA arrowColour = new GeRGBA(SystemColors.Control.R, SystemColors.Control.G, SystemColors.Control.B, 255);
 			for(int x = 0; x < m_HistogramBitmap.Width; x++)
 			{
 				int y = 0;
 				
 				float f = (float)x / (float)m_HistogramBitmap.Width;
-				GeBitmap.GeRGBAHDR geColour = new GeBitmap.GeRGBAHDR(f, f, f, 1);
+				GeRGBAHDR geColour = new GeRGBAHDR(f, f, f, 1);
 				
 				y = 0;
 				
 				for(; y < m_HistogramBitmap.Height; y++)
 				{
-					GeBitmap.GeRGBAHDR selectedColourPixel = m_HistogramBitmap.PixelHDR(x, y);
+					GeRGBAHDR selectedColourPixel = m_HistogramBitmap.PixelHDR(x, y);
 					
 					// Pixels with alpha in the histogram bitmap are bars. Bars and background each
 					// get one colour inside the selected columns and another outside.
@@ -1070,7 +1070,7 @@ namespace Alronor.Forms
 				
 				// Below the histogram: a separator row, the scale rows, a second separator and the
 				// arrow rows. Together they fill m_HistogramFooter.
-				m_InputSelectedBitmap.Pixel(x, y++, new GeBitmap.GeRGBA(192,192,192,255));
+				m_InputSelectedBitmap.Pixel(x, y++, new GeRGBA(192,192,192,255));
 				
 				
 				f = 0.0f;
@@ -1087,14 +1087,14 @@ namespace Alronor.Forms
 					f = 1.0f;
 				}
 				
-				geColour = new GeBitmap.GeRGBAHDR(f, f, f, 1);
+				geColour = new GeRGBAHDR(f, f, f, 1);
 				
 				for(int scaleIndex = 0; scaleIndex < m_ScaleHeight; scaleIndex++)
 				{
 					m_InputSelectedBitmap.PixelHDR(x, y++, geColour);
 				}
 				
-				m_InputSelectedBitmap.Pixel(x, y++, new GeBitmap.GeRGBA(192,192,192,255));
+				m_InputSelectedBitmap.Pixel(x, y++, new GeRGBA(192,192,192,255));
 				
 				for(int arrowIndex = 0; arrowIndex < m_ArrowHeight; arrowIndex++)
 				{
@@ -1149,15 +1149,15 @@ namespace Alronor.Forms
 				end = m_SettingRangeMax;
 			}
 			
-			GeBitmap.GeRGBAHDR unselectedColour = new GeBitmap.GeRGBAHDR(0.25f, 0.25f, 0.75f, 0.5f);
-			GeBitmap.GeRGBAHDR histogramColour = new GeBitmap.GeRGBAHDR(0.75f, 0.75f, 1.0f, 1.0f);
-			GeBitmap.GeRGBA arrowColour = new GeBitmap.GeRGBA(SystemColors.Control.R, SystemColors.Control.G, SystemColors.Control.B, 255);
+			GeRGBAHDR unselectedColour = new GeRGBAHDR(0.25f, 0.25f, 0.75f, 0.5f);
+			GeRGBAHDR histogramColour = new GeRGBAHDR(0.75f, 0.75f, 1.0f, 1.0f);
+			GeRGBA arrowColour = new GeRGBA(SystemColors.Control.R, SystemColors.Control.G, SystemColors.Control.B, 255);
 			for(int x = 0; x < m_OutputBitmap.ClientSize.Width; x++)
 			{
 				int y = 0;
 				
 				float f = (float)x / (float)m_OutputBitmap.ClientSize.Width;
-				GeBitmap.GeRGBAHDR geColour = new GeBitmap.GeRGBAHDR(f, f, f, 1);
+				GeRGBAHDR geColour = new GeRGBAHDR(f, f, f, 1);
 				
 				y = 0;
 				
@@ -1182,14 +1182,14 @@ namespace Alronor.Forms
 					}
 				}
 				
-				m_OutputScaleSelectedBitmap.Pixel(x, y++, new GeBitmap.GeRGBA(192,192,192,255));
+				m_OutputScaleSelectedBitmap.Pixel(x, y++, new GeRGBA(192,192,192,255));
 
 				for(int scaleIndex = 0; scaleIndex < m_ScaleHeight; scaleIndex++)
 				{
 					m_OutputScaleSelectedBitmap.PixelHDR(x, y++, geColour);
 				}
 				
-				m_OutputScaleSelectedBitmap.Pixel(x, y++, new GeBitmap.GeRGBA(192,192,192,255));
+				m_OutputScaleSelectedBitmap.Pixel(x, y++, new GeRGBA(192,192,192,255));
 
 				for(int arrowIndex = 0; arrowIndex < m_ArrowHeight; arrowIndex++)
 				{
@@ -1226,7 +1226,7 @@ namespace Alronor.Forms
 				
 				unsafe
 				{
-					GeBitmap.GeRGBA white = new GeBitmap.GeRGBA(255, 255, 255, 255);
+					GeRGBA white = new GeRGBA(255, 255, 255, 255);
 					// Fills the bitmap 32 bits at a time by reading the white GeRGBA as a uint.
 					// This relies on GeRGBA being exactly four bytes.
 					uint white32 = *(uint*)&white;
@@ -1240,9 +1240,9 @@ namespace Alronor.Forms
 	                }
 				}
 				
-				GeBitmap.GeRGBA halfGrayColour = new GeBitmap.GeRGBA(210, 210, 210, 255);
-				GeBitmap.GeRGBA grayColour = new GeBitmap.GeRGBA(128, 128, 128, 255);
-				GeBitmap.GeRGBA userColour = new GeBitmap.GeRGBA(64, 64, 255, 255);
+				GeRGBA halfGrayColour = new GeRGBA(210, 210, 210, 255);
+				GeRGBA grayColour = new GeRGBA(128, 128, 128, 255);
+				GeRGBA userColour = new GeRGBA(64, 64, 255, 255);
 
                 int x;
 				
@@ -1357,7 +1357,7 @@ namespace Alronor.Forms
 			}
 		}
 		
-		void DrawVerticalLine(GeBitmap bitmap, GeBitmap.GeRGBA colour, int x)
+		void DrawVerticalLine(GeBitmap bitmap, GeRGBA colour, int x)
 		{
 			for(int y = 0; y < bitmap.Height; y++)
 			{
@@ -1365,7 +1365,7 @@ namespace Alronor.Forms
 			}
 		}
 		
-		void DrawHorizontalLine(GeBitmap bitmap, GeBitmap.GeRGBA colour, int y)
+		void DrawHorizontalLine(GeBitmap bitmap, GeRGBA colour, int y)
 		{
 			for(int x = 0; x < bitmap.Width; x++)
 			{
@@ -1373,7 +1373,7 @@ namespace Alronor.Forms
 			}
 		}
 		
-		void DrawDiagonalLine(GeBitmap bitmap, GeBitmap.GeRGBA colour, int x, int y, int xDelta, int yDelta)
+		void DrawDiagonalLine(GeBitmap bitmap, GeRGBA colour, int x, int y, int xDelta, int yDelta)
 		{
 			while(x >= 0 && y >= 0 && x < bitmap.Width && y < bitmap.Height)
 			{
@@ -1384,7 +1384,7 @@ namespace Alronor.Forms
 			}
 		}
 		
-		void DrawControlPoint(GeBitmap bitmap, GeBitmap.GeRGBA colour, int x, int y)
+		void DrawControlPoint(GeBitmap bitmap, GeRGBA colour, int x, int y)
 		{
 			for(int yStep = -1; yStep <= 1; yStep++)
 			{
@@ -1432,7 +1432,7 @@ namespace Alronor.Forms
 			}
 		}
 		
-		void DrawPixel(GeBitmap bitmap, GeBitmap.GeRGBA colour, int x, int y)
+		void DrawPixel(GeBitmap bitmap, GeRGBA colour, int x, int y)
 		{
 			if(x >= 0 && y >= 0 && x < bitmap.Width && y < bitmap.Height)
 			{

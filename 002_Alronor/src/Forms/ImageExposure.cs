@@ -816,16 +816,16 @@ namespace Alronor.Forms
 					switch (arguments.m_OptionSelected)
 					{
 						case 0:
-							success &= newBitmap.Expose(GeBitmap.GeExposureMethod.geExpoMethod_NoExpo, arguments.m_Brightness, 0.0f, 0.0f, 0.0f, false, GeBitmap.GePixelFormat.geBMPx_Default, 32, 0x00ff0000, 0x0000ff00, 0x000000ff, 0xff000000);
+							success &= newBitmap.Expose(GeBitmap.GeExposureMethod.EXPOSURE_CLAMP, arguments.m_Brightness, 0.0f, 0.0f, 0.0f, false, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, 0x00ff0000, 0x0000ff00, 0x000000ff, 0xff000000);
 							break;
 						case 1:
-							success &= newBitmap.Expose(GeBitmap.GeExposureMethod.geExpoMethod_Normalise, arguments.m_Brightness, 0.0f, 0.0f, 0.0f, false, GeBitmap.GePixelFormat.geBMPx_Default, 32, 0x00ff0000, 0x0000ff00, 0x000000ff, 0xff000000);
+							success &= newBitmap.Expose(GeBitmap.GeExposureMethod.EXPOSURE_NORMALISE, arguments.m_Brightness, 0.0f, 0.0f, 0.0f, false, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, 0x00ff0000, 0x0000ff00, 0x000000ff, 0xff000000);
 							break;
 						case 2:
-							success &= newBitmap.Expose(GeBitmap.GeExposureMethod.geExpoMethod_PhotoreceptorPhysiology, arguments.m_Brightness, 0.0f, 0.0f, 0.0f, false, GeBitmap.GePixelFormat.geBMPx_Default, 32, 0x00ff0000, 0x0000ff00, 0x000000ff, 0xff000000);
+							success &= newBitmap.Expose(GeBitmap.GeExposureMethod.EXPOSURE_PHOTORECEPTOR_PHYSIOLOGY, arguments.m_Brightness, 0.0f, 0.0f, 0.0f, false, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, 0x00ff0000, 0x0000ff00, 0x000000ff, 0xff000000);
 							break;
 						case 3:
-							success &= newBitmap.Expose(GeBitmap.GeExposureMethod.geExpoMethod_NonLinearMasking, arguments.m_Brightness, 0.0f, 0.0f, 0.0f, false, GeBitmap.GePixelFormat.geBMPx_Default, 32, 0x00ff0000, 0x0000ff00, 0x000000ff, 0xff000000);
+							success &= newBitmap.Expose(GeBitmap.GeExposureMethod.EXPOSURE_NON_LINEAR_MASK, arguments.m_Brightness, 0.0f, 0.0f, 0.0f, false, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, 0x00ff0000, 0x0000ff00, 0x000000ff, 0xff000000);
 							break;
 					}
 					

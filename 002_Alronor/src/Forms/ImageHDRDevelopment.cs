@@ -39,17 +39,17 @@ namespace Alronor.Forms
             m_RestoreOnCancel = restoreOnCancel;
 
             // set various defaults from the last known state
-            m_Brightness = AlronorWorkspace.Instance.PersistentState().m_ExposureAdjustment;
+            m_Brightness = ImaginaWorkspace.Instance.PersistentState().m_ExposureAdjustment;
 
             // m_Brightness and m_Range must be restored before a method button is checked.
             // Checking a button fires OnExposureMethodChanged, which reloads the shared slider
             // from these fields.
-            m_Range = AlronorWorkspace.Instance.PersistentState().m_ExposureRange;
+            m_Range = ImaginaWorkspace.Instance.PersistentState().m_ExposureRange;
             m_EMBrightness.Value = m_Range;
 
-            m_ExposurePoint.Value = AlronorWorkspace.Instance.PersistentState().m_ExposurePoint;
+            m_ExposurePoint.Value = ImaginaWorkspace.Instance.PersistentState().m_ExposurePoint;
 
-            float fGELevel = AlronorWorkspace.Instance.PersistentState().m_ExposureAbsoluteGamma;
+            float fGELevel = ImaginaWorkspace.Instance.PersistentState().m_ExposureAbsoluteGamma;
             if (fGELevel >= 1.0f)
             {
                 // This reverses the mapping in GatherArguments. Powers of 1 or more sit on the
@@ -69,22 +69,22 @@ namespace Alronor.Forms
             // m_OK_Click saves it back to the same key.
             if (fromMenu)
             {
-                m_FreezeExposure.Checked = AlronorWorkspace.Instance.PersistentState().m_ExposureFreeze;
+                m_FreezeExposure.Checked = ImaginaWorkspace.Instance.PersistentState().m_ExposureFreeze;
             }
             else
             {
-                m_FreezeExposure.Checked = AlronorWorkspace.Instance.PersistentState().m_ExposureFreezeOnLoad;
+                m_FreezeExposure.Checked = ImaginaWorkspace.Instance.PersistentState().m_ExposureFreezeOnLoad;
             }
 
-            switch (AlronorWorkspace.Instance.PersistentState().m_ExposureIndex)
+            switch (ImaginaWorkspace.Instance.PersistentState().m_ExposureIndex)
             {
                 case 1: m_EMNormalise.Checked = true; break;
                 case 2: m_EMPhotoreceptorPhysiology.Checked = true; break;
                 case 3: m_EMNonLinearMasking.Checked = true; break;
                 default: m_EMNone.Checked = true; break;
             }
-            m_DontAsk.Checked = AlronorWorkspace.Instance.PersistentState().m_DontAskRaw;
-            m_DontAskTemporarily.Checked = AlronorWorkspace.Instance.PersistentState().m_DontAskTemporarilyRaw;
+            m_DontAsk.Checked = ImaginaWorkspace.Instance.PersistentState().m_DontAskRaw;
+            m_DontAskTemporarily.Checked = ImaginaWorkspace.Instance.PersistentState().m_DontAskTemporarilyRaw;
 
             // The comparison state is seeded from the restored controls before the processing form
             // is built. A later call that is not forced then treats unchanged settings as already
@@ -104,7 +104,7 @@ namespace Alronor.Forms
             }
             else
             {
-                Text += " for " + AlronorWorkspace.FileNameOnly(fileName);
+                Text += " for " + ImaginaWorkspace.FileNameOnly(fileName);
                 m_Cancel.Text = "Skip";
             }
         }
@@ -821,21 +821,21 @@ namespace Alronor.Forms
             ProcessArguments arguments = GatherArguments() as ProcessArguments;
 
             // save these parameters for next time
-            AlronorWorkspace.Instance.PersistentState().m_ExposureIndex = arguments.m_OptionSelected;
-            AlronorWorkspace.Instance.PersistentState().m_ExposureAdjustment = m_Brightness;
-            AlronorWorkspace.Instance.PersistentState().m_ExposureRange = m_Range;
-            AlronorWorkspace.Instance.PersistentState().m_ExposurePoint = m_ExposurePoint.Value;
-            AlronorWorkspace.Instance.PersistentState().m_ExposureAbsoluteGamma = arguments.m_Gamma;
+            ImaginaWorkspace.Instance.PersistentState().m_ExposureIndex = arguments.m_OptionSelected;
+            ImaginaWorkspace.Instance.PersistentState().m_ExposureAdjustment = m_Brightness;
+            ImaginaWorkspace.Instance.PersistentState().m_ExposureRange = m_Range;
+            ImaginaWorkspace.Instance.PersistentState().m_ExposurePoint = m_ExposurePoint.Value;
+            ImaginaWorkspace.Instance.PersistentState().m_ExposureAbsoluteGamma = arguments.m_Gamma;
             if (m_FromMenu)
             {
-                AlronorWorkspace.Instance.PersistentState().m_ExposureFreeze = m_FreezeExposure.Checked;
+                ImaginaWorkspace.Instance.PersistentState().m_ExposureFreeze = m_FreezeExposure.Checked;
             }
             else
             {
-                AlronorWorkspace.Instance.PersistentState().m_ExposureFreezeOnLoad = m_FreezeExposure.Checked;
+                ImaginaWorkspace.Instance.PersistentState().m_ExposureFreezeOnLoad = m_FreezeExposure.Checked;
             }
-            AlronorWorkspace.Instance.PersistentState().m_DontAskRaw = m_DontAsk.Checked;
-            AlronorWorkspace.Instance.PersistentState().m_DontAskTemporarilyRaw = m_DontAskTemporarily.Checked;
+            ImaginaWorkspace.Instance.PersistentState().m_DontAskRaw = m_DontAsk.Checked;
+            ImaginaWorkspace.Instance.PersistentState().m_DontAskTemporarilyRaw = m_DontAskTemporarily.Checked;
 
             // The background step is only handed over when freezing was requested. Otherwise OK
             // just accepts the previewed result.
@@ -865,18 +865,18 @@ namespace Alronor.Forms
             {
                 // A stored "don't ask" answer counts as consent. Otherwise the user is asked, and
                 // the answer is saved back into the same flag.
-                bool okToExpose = AlronorWorkspace.Instance.PersistentState().m_DontAskFreezeExposure;
+                bool okToExpose = ImaginaWorkspace.Instance.PersistentState().m_DontAskFreezeExposure;
                 if (okToExpose == false)
                 {
                     QuestionYesNo question = new QuestionYesNo("Freeze Exposure", 
                         "This will freeze the exposure of the image and reduce the range of the colours that are then "
                         + "available; down from a large range to a normalised range that can be edited properly.\r\n\r\n"
                         + "Are you sure that this is what you want to do?", 
-                        AlronorWorkspace.Instance.PersistentState().m_DontAskFreezeExposure, 
-                        AlronorWorkspace.Instance.PersistentState().m_DontAskFreezeExposure, false);
+                        ImaginaWorkspace.Instance.PersistentState().m_DontAskFreezeExposure, 
+                        ImaginaWorkspace.Instance.PersistentState().m_DontAskFreezeExposure, false);
                     okToExpose = (question.ShowDialog() == DialogResult.Yes);
-                    question.Result(ref AlronorWorkspace.Instance.PersistentState().m_DontAskFreezeExposure,
-                                    ref AlronorWorkspace.Instance.PersistentState().m_DontAskFreezeExposure);
+                    question.Result(ref ImaginaWorkspace.Instance.PersistentState().m_DontAskFreezeExposure,
+                                    ref ImaginaWorkspace.Instance.PersistentState().m_DontAskFreezeExposure);
                 }
 
                 if (okToExpose)
@@ -884,14 +884,14 @@ namespace Alronor.Forms
                     ImageManipulation.StartWorking();
                     // An undo step is recorded before the original bitmap is changed. If that
                     // fails, the exposure is not frozen at all.
-                    if (AlronorWorkspace.Instance.SaveToUndo("Freeze Exposure"))
+                    if (ImaginaWorkspace.Instance.SaveToUndo("Freeze Exposure"))
                     {
                         // expose the image 
 
                         // this updates the original bitmap that was loaded with the new values
                         if (ImageTexture.ExposeBitmap(m_ProcessingForm.OriginalBitmap(), true, false, false) == false)
                         {
-                            AlronorWorkspace.GeneralError();
+                            ImaginaWorkspace.GeneralError();
                         }
                         else
                         {
@@ -907,7 +907,7 @@ namespace Alronor.Forms
                 else
                 {
                     // don't freeze on load anyway
-                    AlronorWorkspace.Instance.PersistentState().m_ExposureFreezeOnLoad = false;
+                    ImaginaWorkspace.Instance.PersistentState().m_ExposureFreezeOnLoad = false;
                 }
             }
 
@@ -1005,31 +1005,31 @@ namespace Alronor.Forms
                         case 0:
                             // Output is 32 bits per pixel, with the channel masks given as red,
                             // green, blue, then alpha.
-                            result = destination.Expose(GeBitmap.GeExposureMethod.GeExposureMethod_None, 
+                            result = destination.Expose(GeBitmap.GeExposureMethod.EXPOSURE_CLAMP, 
                                                         parameters.m_Brightness, 
                                                         parameters.m_ExposurePoint,
-                                                        0, 0, false, GeBitmap.GePixelFormat.GePixelFormat_RGBA, 
+                                                        0, 0, false, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 
                                                         32, 0x00ff0000, 0x0000ff00, 0x000000ff, 0xff000000);
                             break;
                         case 1:
-                            result = destination.Expose(GeBitmap.GeExposureMethod.GeExposureMethod_Normalise, 
+                            result = destination.Expose(GeBitmap.GeExposureMethod.EXPOSURE_NORMALISE, 
                                                         parameters.m_Brightness, 
                                                         parameters.m_ExposurePoint,
-                                                        0, 0, false, GeBitmap.GePixelFormat.GePixelFormat_RGBA,
+                                                        0, 0, false, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA,
                                                         32, 0x00ff0000, 0x0000ff00, 0x000000ff, 0xff000000);
                             break;
                         case 2:
-                            result = destination.Expose(GeBitmap.GeExposureMethod.GeExposureMethod_PhotoreceptorPhysiology, 
+                            result = destination.Expose(GeBitmap.GeExposureMethod.EXPOSURE_PHOTORECEPTOR_PHYSIOLOGY, 
                                                         parameters.m_Brightness, 
                                                         parameters.m_ExposurePoint,
-                                                        0, 0, false, GeBitmap.GePixelFormat.GePixelFormat_RGBA, 
+                                                        0, 0, false, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 
                                                         32, 0x00ff0000, 0x0000ff00, 0x000000ff, 0xff000000);
                             break;
                         case 3:
-                            result = destination.Expose(GeBitmap.GeExposureMethod.GeExposureMethod_NonLinearMasking, 
+                            result = destination.Expose(GeBitmap.GeExposureMethod.EXPOSURE_NON_LINEAR_MASK, 
                                                         parameters.m_Brightness, 
                                                         parameters.m_ExposurePoint,  
-                                                        0, 0, false, GeBitmap.GePixelFormat.GePixelFormat_RGBA, 
+                                                        0, 0, false, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 
                                                         32, 0x00ff0000, 0x0000ff00, 0x000000ff, 0xff000000);
                             break;
                     }

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel;
 using libimage.Managed;
-using libimage.Managed.AutoExceptions;
 using DevComponents.DotNetBar;
 
 namespace Alronor.Forms
@@ -77,10 +76,10 @@ namespace Alronor.Forms
             // Numbers the tagged images 0, 1, 2… The worker uses m_Index to find the next image
             // still present after removals.
             int imageIndex = 0;
-            foreach (TaggedImage taggedImage in AlronorWorkspace.Instance.TaggedList())
+            foreach (TaggedImage taggedImage in ImaginaWorkspace.Instance.TaggedList())
             {
                 taggedImage.m_Index = imageIndex++;
-                listView.Items.Add(AlronorWorkspace.FileNameOnly(taggedImage.m_FileName));
+                listView.Items.Add(ImaginaWorkspace.FileNameOnly(taggedImage.m_FileName));
             }
 
             // The worker reads the list view and delegate from these statics, so they must be set
@@ -126,7 +125,7 @@ namespace Alronor.Forms
                 string fileName = null;
                 // Rescans the live tagged list each pass, finding the first image numbered at or
                 // above imageIndex. Images removed from the list meanwhile are skipped.
-                foreach (TaggedImage taggedImage in AlronorWorkspace.Instance.TaggedList())
+                foreach (TaggedImage taggedImage in ImaginaWorkspace.Instance.TaggedList())
                 {
                     if (taggedImage.m_Index >= imageIndex)
                     {
@@ -169,10 +168,10 @@ namespace Alronor.Forms
 
                 // Convert the bitmap to 32bpp display format so that we can get it into an 
                 // ImageList which only accepts 32bpp ARGB format images.
-                bitmap.Convert(GeBitmap.GeConversionQuality.Display, GeBitmap.GePixelFormat.A8R8G8B8, 32);
+                bitmap.Convert(GeBitmap.GeConversionQuality.QUALITY_MEDIUM, GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32);
 
                 // Generate a thumbnail.
-                bitmap.Resize(x1, y1, GeBitmap.GeResizeMethod.ResizeBicubic);
+                bitmap.Resize(x1, y1, GeBitmap.GeResizeMethod.RESIZE_BICUBIC_FILTER);
                 // Centres the scaled image in the cell. The offsets for the examples are (0, 2)
                 // and (16, 0).
                 bitmap.Preview(0, 0, width, height, thumbnail, (width - x1) / 2, (height - y1) / 2);
@@ -197,7 +196,7 @@ namespace Alronor.Forms
                 thumbnail.Dispose();
             }
 
-            AlronorWorkspace.GarbageCollect(false);
+            ImaginaWorkspace.GarbageCollect(false);
         }
 
         public static void StartWorking()

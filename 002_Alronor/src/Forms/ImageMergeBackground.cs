@@ -41,7 +41,7 @@ namespace Alronor.Forms
 
 			// This gives the field a small valid bitmap until a file is loaded, so the gathered
 			// arguments never carry a null background.
-			m_BackgroundBitmap.Create(GeBitmap.GePixelFormat.F32_ABGR, 32, 32, 32);
+			m_BackgroundBitmap.Create(GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, 32, 32);
 
 			// Create the initial arguments
 			m_LastArguments = GatherArguments() as ProcessArguments;
@@ -955,7 +955,7 @@ namespace Alronor.Forms
 
 				// Linear resampling stretches the background to exactly the foreground size,
 				// ignoring aspect ratio.
-				m_ResizedBackgroundBitmap = new GeBitmap(m_BackgroundBitmap, bitmap.Width, bitmap.Height, GeBitmap.GeResizeMethod.Linear);
+				m_ResizedBackgroundBitmap = new GeBitmap(m_BackgroundBitmap, bitmap.Width, bitmap.Height, GeBitmap.GeResizeMethod.RESIZE_BILINEAR_FILTER);
 			}
 		}
 

@@ -968,13 +968,13 @@ namespace Alronor.Forms
                 {
                     return false;
                 }
-                if (!bitmap.Stretch((0.5f - (num4 * 0.7f)), num3, (num5 + ((1f - num5) * 0.5f)), (1f - num5), arguments.m_UseLuminance ? GeBitmap.GeColourAttribute.GE_COLOUR_ATTRIBUTE_Y : GeBitmap.GeColourAttribute.GE_COLOUR_ATTRIBUTE_VALUE))
+                if (!bitmap.Stretch((0.5f - (num4 * 0.7f)), num3, (num5 + ((1f - num5) * 0.5f)), (1f - num5), arguments.m_UseLuminance ? GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS))
                 {
                     return false;
                 }
                 // The noise scale is one pixel relative to the longer side. For a 4000×3000 image
                 // it is 1/4000 = 0.00025, so grain size is independent of resolution.
-                if (!bitmap.AddNoise(arguments.m_Noise1, 0f, 1f / ((float) Math.Max(bitmap.Width, bitmap.Height)), m_RandomSeed, GeBitmap.GeNoiseType.GE_NOISE_TYPE_ADD, arguments.m_EdgeFading1))
+                if (!bitmap.AddNoise(arguments.m_Noise1, 0f, 1f / ((float) Math.Max(bitmap.Width, bitmap.Height)), m_RandomSeed, GeBitmap.GeNoiseType.NOISE_1800_TO_1950, arguments.m_EdgeFading1))
                 {
                     return false;
                 }
@@ -998,7 +998,7 @@ namespace Alronor.Forms
                 {
                     return false;
                 }
-                if (!bitmap.AddNoise(arguments.m_Noise2, 0f, 1f / ((float) Math.Max(bitmap.Width, bitmap.Height)), m_RandomSeed, GeBitmap.GeNoiseType.GE_NOISE_TYPE_REMOVE, arguments.m_EdgeFading2))
+                if (!bitmap.AddNoise(arguments.m_Noise2, 0f, 1f / ((float) Math.Max(bitmap.Width, bitmap.Height)), m_RandomSeed, GeBitmap.GeNoiseType.NOISE_1960_TO_1980, arguments.m_EdgeFading2))
                 {
                     return false;
                 }
@@ -1114,11 +1114,11 @@ namespace Alronor.Forms
                         {
                             return false;
                         }
-                        if (!bitmap.Stretch((0.5f - (num8 * 0.7f)), num7, (num9 + ((1f - num9) * 0.5f)), (1f - num9), arguments.m_UseLuminance ? GeBitmap.GeColourAttribute.GE_COLOUR_ATTRIBUTE_Y : GeBitmap.GeColourAttribute.GE_COLOUR_ATTRIBUTE_VALUE, left, top, right, bottom))
+                        if (!bitmap.Stretch((0.5f - (num8 * 0.7f)), num7, (num9 + ((1f - num9) * 0.5f)), (1f - num9), arguments.m_UseLuminance ? GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS, left, top, right, bottom))
                         {
                             return false;
                         }
-                        if (!bitmap.AddNoise(arguments.m_Noise1, 0f, 1f / ((float) Math.Max(bitmap.Width, bitmap.Height)), m_RandomSeed, GeBitmap.GeNoiseType.GE_NOISE_TYPE_ADD, arguments.m_EdgeFading1, left, top, right, bottom))
+                        if (!bitmap.AddNoise(arguments.m_Noise1, 0f, 1f / ((float) Math.Max(bitmap.Width, bitmap.Height)), m_RandomSeed, GeBitmap.GeNoiseType.NOISE_1800_TO_1950, arguments.m_EdgeFading1, left, top, right, bottom))
                         {
                             return false;
                         }
@@ -1143,7 +1143,7 @@ namespace Alronor.Forms
                         {
                             return false;
                         }
-                        if (!bitmap.AddNoise(arguments.m_Noise2, 0f, 1f / ((float) Math.Max(bitmap.Width, bitmap.Height)), m_RandomSeed, GeBitmap.GeNoiseType.GE_NOISE_TYPE_REMOVE, arguments.m_EdgeFading2, left, top, right, bottom))
+                        if (!bitmap.AddNoise(arguments.m_Noise2, 0f, 1f / ((float) Math.Max(bitmap.Width, bitmap.Height)), m_RandomSeed, GeBitmap.GeNoiseType.NOISE_1960_TO_1980, arguments.m_EdgeFading2, left, top, right, bottom))
                         {
                             return false;
                         }

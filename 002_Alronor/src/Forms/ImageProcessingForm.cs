@@ -453,7 +453,7 @@ namespace Alronor.Forms
 			
 			if(useForm)
 			{
-				Screen screen = Screen.FromControl(AlronorWorkspace.Instance);
+				Screen screen = Screen.FromControl(ImaginaWorkspace.Instance);
 				float imageAspect = m_OriginalBitmap != null ? (float)m_OriginalBitmap.Width / (float)m_OriginalBitmap.Height : 1.0f;
 				
 				int height, width;
@@ -598,7 +598,7 @@ namespace Alronor.Forms
 			
 			m_ParentForm = null;			
 			
-			AlronorWorkspace.GarbageCollect(true);
+			ImaginaWorkspace.GarbageCollect(true);
 		}
 		
 #region Processing
@@ -777,7 +777,7 @@ namespace Alronor.Forms
 			site = site.Replace("/", "");
 			site = site.Replace("&", "");
 
-			AlronorWorkspace.WebSite(@"LiveHelp/What/" + site + ".html");
+			ImaginaWorkspace.WebSite(@"LiveHelp/What/" + site + ".html");
 		}
 		
 		private void HowClick(object sender, EventArgs e)
@@ -787,7 +787,7 @@ namespace Alronor.Forms
 			site = site.Replace("/", "");
 			site = site.Replace("&", "");
 
-			AlronorWorkspace.WebSite(@"LiveHelp/How/" + site + ".html");
+			ImaginaWorkspace.WebSite(@"LiveHelp/How/" + site + ".html");
 		}
 #endregion
 
@@ -834,8 +834,8 @@ namespace Alronor.Forms
 							if(m_ScaledBitmap.Preview(ScaledX(), ScaledY(), preview.Width, preview.Height, preview, 0, 0) != null)
 							{
 								// Tweak the colours according to the current options for the monitor's profile
-								if(AlronorWorkspace.Instance.PersistentState().m_Preferences.m_ColourManagement != 0)
-									m_ColourManagement.BitmapToMonitorProfile(AlronorWorkspace.Instance.PersistentState().ColourManagementOptions(), m_PreviewWindow.Handle, preview, m_OriginalBitmap.EXIFProperties().ColourSpace());
+								if(ImaginaWorkspace.Instance.PersistentState().m_Preferences.m_ColourManagement != 0)
+									m_ColourManagement.BitmapToMonitorProfile(ImaginaWorkspace.Instance.PersistentState().ColourManagementOptions(), m_PreviewWindow.Handle, preview, m_OriginalBitmap.EXIFProperties().ColourSpace());
 	
 								m_PreviewWindow.Refresh();
 							}
@@ -943,8 +943,8 @@ namespace Alronor.Forms
 						else
 						{                     			
                      		// Tweak the colours according to the current options for the monitor's profile
-                     		if(AlronorWorkspace.Instance.PersistentState().m_Preferences.m_ColourManagement != 0)
-                     			m_ColourManagement.BitmapToMonitorProfile(AlronorWorkspace.Instance.PersistentState().ColourManagementOptions(), m_PreviewWindow.Handle, preview, m_OriginalBitmap.EXIFProperties().ColourSpace());
+                     		if(ImaginaWorkspace.Instance.PersistentState().m_Preferences.m_ColourManagement != 0)
+                     			m_ColourManagement.BitmapToMonitorProfile(ImaginaWorkspace.Instance.PersistentState().ColourManagementOptions(), m_PreviewWindow.Handle, preview, m_OriginalBitmap.EXIFProperties().ColourSpace());
                      		
 							if(newPreviewBitmap)
 							{
@@ -1377,10 +1377,10 @@ namespace Alronor.Forms
 		{
 			if(!m_QualityScaling)
 			{
-				return GeBitmap.GeResizeMethod.RESIZE_SIMPLE;
+				return GeBitmap.GeResizeMethod.RESIZE_POINT_SAMPLE;
 			}
 			
-			return GeBitmap.GeResizeMethod.RESIZE_BICUBIC_BSPLINE;
+			return GeBitmap.GeResizeMethod.RESIZE_BICUBIC_FILTER;
 		}
 		
 		public bool Shown()

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using DevComponents.DotNetBar.Controls;
 using DevComponents.DotNetBar;
 using System.Diagnostics;
-using Alronor.GlassPane;
 
 namespace Alronor.Forms {
   public class ImageReduceNoise : ImageProcessingParentForm {
@@ -59,21 +58,21 @@ namespace Alronor.Forms {
       InitializeComponent();
       DevComponents.DotNetBar.RibbonPredefinedColorSchemes.ApplyOffice2007ColorTable(this);
       ImageManipulation.SetupSuperTooltips(m_ToolTip, this);
-      m_IntelligentFilter.Checked = AlronorWorkspace.Instance.PersistentState().m_NoiseReduction.m_IntelligentFilter;
+      m_IntelligentFilter.Checked = ImaginaWorkspace.Instance.PersistentState().m_NoiseReduction.m_IntelligentFilter;
       m_MedianFilter.Checked = !m_IntelligentFilter.Checked;
-      m_NoiseReduction.Value = AlronorWorkspace.Instance.PersistentState().m_NoiseReduction.m_NoiseReduction;
+      m_NoiseReduction.Value = ImaginaWorkspace.Instance.PersistentState().m_NoiseReduction.m_NoiseReduction;
       // The stored values are in filter units, not slider ticks. They are mapped back by value /
       // max * slider.Maximum and truncated to int. For example, a stored noise size of 5 with a
       // maximum of 10 and a slider Maximum of 100 gives 50 ticks.
-      m_NoiseSize.Value = (int)(AlronorWorkspace.Instance.PersistentState().m_NoiseReduction.m_NoiseSize / m_MaxNoiseSize *
+      m_NoiseSize.Value = (int)(ImaginaWorkspace.Instance.PersistentState().m_NoiseReduction.m_NoiseSize / m_MaxNoiseSize *
                                 m_NoiseSize.Maximum);
-      m_ImageSmoothness.Value = (int)(AlronorWorkspace.Instance.PersistentState().m_NoiseReduction.m_ImageSmoothness / m_MaxImageSmoothness *
+      m_ImageSmoothness.Value = (int)(ImaginaWorkspace.Instance.PersistentState().m_NoiseReduction.m_ImageSmoothness / m_MaxImageSmoothness *
                                       m_ImageSmoothness.Maximum);
-      m_StructurePreservation.Value = (int)(AlronorWorkspace.Instance.PersistentState().m_NoiseReduction.m_StructurePreservation / m_MaxStructurePreservation *
+      m_StructurePreservation.Value = (int)(ImaginaWorkspace.Instance.PersistentState().m_NoiseReduction.m_StructurePreservation / m_MaxStructurePreservation *
                                             m_StructurePreservation.Maximum);
-      m_GeneralSmoothing.Value = (int)(AlronorWorkspace.Instance.PersistentState().m_NoiseReduction.m_GeneralSmoothing / m_MaxGeneralSmoothing *
+      m_GeneralSmoothing.Value = (int)(ImaginaWorkspace.Instance.PersistentState().m_NoiseReduction.m_GeneralSmoothing / m_MaxGeneralSmoothing *
                                        m_GeneralSmoothing.Maximum);
-      m_DirectionalSmoothing.Value = (int)(AlronorWorkspace.Instance.PersistentState().m_NoiseReduction.m_DirectionalSmoothing / m_MaxDirectionalSmoothing *
+      m_DirectionalSmoothing.Value = (int)(ImaginaWorkspace.Instance.PersistentState().m_NoiseReduction.m_DirectionalSmoothing / m_MaxDirectionalSmoothing *
                                            m_DirectionalSmoothing.Maximum);
       // The arguments are captured from the loaded state before the processing form is created, so
       // the first ProcessImage call sees no change unless forced.
@@ -684,16 +683,16 @@ namespace Alronor.Forms {
 
     private void m_OK_Click(object sender, EventArgs e) {
       ProcessArguments arguments = GatherArguments() as ProcessArguments;
-      AlronorWorkspace.Instance.PersistentState().m_NoiseReduction.m_IntelligentFilter = arguments.m_IntelligentFilter;
+      ImaginaWorkspace.Instance.PersistentState().m_NoiseReduction.m_IntelligentFilter = arguments.m_IntelligentFilter;
       // GatherArguments adds 1 to the slider value, so 1 is subtracted here to store the raw
       // slider position that the constructor loads back into m_NoiseReduction. Storing the
       // argument directly would raise the level by one on each OK.
-      AlronorWorkspace.Instance.PersistentState().m_NoiseReduction.m_NoiseReduction = (arguments.m_NoiseReduction - 1);
-      AlronorWorkspace.Instance.PersistentState().m_NoiseReduction.m_NoiseSize = arguments.m_NoiseSize;
-      AlronorWorkspace.Instance.PersistentState().m_NoiseReduction.m_ImageSmoothness = arguments.m_ImageSmoothness;
-      AlronorWorkspace.Instance.PersistentState().m_NoiseReduction.m_StructurePreservation = arguments.m_StructurePreservation;
-      AlronorWorkspace.Instance.PersistentState().m_NoiseReduction.m_GeneralSmoothing = arguments.m_GeneralSmoothing;
-      AlronorWorkspace.Instance.PersistentState().m_NoiseReduction.m_DirectionalSmoothing = arguments.m_DirectionalSmoothing;
+      ImaginaWorkspace.Instance.PersistentState().m_NoiseReduction.m_NoiseReduction = (arguments.m_NoiseReduction - 1);
+      ImaginaWorkspace.Instance.PersistentState().m_NoiseReduction.m_NoiseSize = arguments.m_NoiseSize;
+      ImaginaWorkspace.Instance.PersistentState().m_NoiseReduction.m_ImageSmoothness = arguments.m_ImageSmoothness;
+      ImaginaWorkspace.Instance.PersistentState().m_NoiseReduction.m_StructurePreservation = arguments.m_StructurePreservation;
+      ImaginaWorkspace.Instance.PersistentState().m_NoiseReduction.m_GeneralSmoothing = arguments.m_GeneralSmoothing;
+      ImaginaWorkspace.Instance.PersistentState().m_NoiseReduction.m_DirectionalSmoothing = arguments.m_DirectionalSmoothing;
       m_ProcessingForm.OKClick(arguments, new BackgroundProcessImageDelegate(BackgroundProcessImage),
                                new CancelProcessImageDelegate(CancelProcessImage));
     }
@@ -708,7 +707,7 @@ namespace Alronor.Forms {
         // Bitmap resources are refreshed only after a successful filter. On failure the method
         // returns before this point.
         if (arguments.m_UpdateBitmapResources) {
-          AlronorWorkspace.Instance.UpdateBitmapResources();
+          ImaginaWorkspace.Instance.UpdateBitmapResources();
         }
       } else {
         // The median filter takes a radius from 1 up to just under 4: 1 + size / 10 * 2.99. A size
@@ -717,7 +716,7 @@ namespace Alronor.Forms {
           return false;
         }
         if (arguments.m_UpdateBitmapResources) {
-          AlronorWorkspace.Instance.UpdateBitmapResources();
+          ImaginaWorkspace.Instance.UpdateBitmapResources();
         }
       }
       return true;

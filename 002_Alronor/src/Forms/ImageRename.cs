@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Alronor;
 using DevComponents.DotNetBar;
 using libimage.Managed;
-using libimage.Managed.AutoExceptions;
 
 namespace Alronor.Forms
 {
@@ -29,7 +28,7 @@ namespace Alronor.Forms
             DevComponents.DotNetBar.RibbonPredefinedColorSchemes.ApplyOffice2007ColorTable(this);
             ImageManipulation.SetupSuperTooltips(m_ToolTip, this);
 
-            m_FileName.Text = AlronorWorkspace.FileNameOnly(AlronorWorkspace.Instance.FileName());
+            m_FileName.Text = ImaginaWorkspace.FileNameOnly(ImaginaWorkspace.Instance.FileName());
             // Cuts at the last '.', so "a.b.jpg" shows as "a.b". A name without a dot is left
             // whole.
             for (int i = m_FileName.Text.Length - 1; i >= 0; i--)
@@ -168,12 +167,12 @@ namespace Alronor.Forms
             DialogResult = DialogResult.Yes;
 
             // Actually perform the rename operation.
-            string fileName = AlronorWorkspace.FolderOnly(AlronorWorkspace.Instance.FileName());
-            string extension = AlronorWorkspace.ExtensionOnly(AlronorWorkspace.Instance.FileName());
+            string fileName = ImaginaWorkspace.FolderOnly(ImaginaWorkspace.Instance.FileName());
+            string extension = ImaginaWorkspace.ExtensionOnly(ImaginaWorkspace.Instance.FileName());
             // The typed text is used as is, with '.' and the old extension appended. "beach" with
             // extension "jpg" becomes "beach.jpg" in the same folder, and an empty box yields just
             // ".jpg".
-            AlronorWorkspace.Instance.RenameFile(AlronorWorkspace.Instance.FileName(), fileName + "\\" + m_FileName.Text + "." + extension);
+            ImaginaWorkspace.Instance.RenameFile(ImaginaWorkspace.Instance.FileName(), fileName + "\\" + m_FileName.Text + "." + extension);
 
             Close();
         }

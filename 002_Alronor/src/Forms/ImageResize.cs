@@ -800,7 +800,7 @@ namespace Alronor.Forms
 			ImaginaWorkspace.Instance.PersistentState().m_ResizeWidthPercent = ( float ) m_Width.Value / m_Bitmap.Width;
 			ImaginaWorkspace.Instance.PersistentState().m_ResizeHeightPercent = ( float ) m_Height.Value / m_Bitmap.Height;
 
-			if ( !bitmap.Resize( (int)System.Math.Round( m_Width.Value ), (int)System.Math.Round( m_Height.Value ), GeBitmap.GeResizeMethod.GeMitchellResize ) )
+			if ( !bitmap.Resize( (int)System.Math.Round( m_Width.Value ), (int)System.Math.Round( m_Height.Value ), GeBitmap.GeResizeMethod.RESIZE_BICUBIC_FILTER ) )
 				ImaginaWorkspace.GeneralError();
 			else if ( m_UpdateBitmapResources )
 				ImaginaWorkspace.Instance.UpdateBitmapResources();
@@ -824,7 +824,7 @@ namespace Alronor.Forms
 					{
 						ImaginaWorkspace.Instance.StatusText( "Resizing image " + index + " of " + image_count + " ..." );
 
-						if ( bitmap.Resize( taggedImage.m_Width, taggedImage.m_Height, GeBitmap.GeResizeMethod.GeMitchellResize ) )
+						if ( bitmap.Resize( taggedImage.m_Width, taggedImage.m_Height, GeBitmap.GeResizeMethod.RESIZE_BICUBIC_FILTER ) )
 						{
 							// The file stays locked from save to unlock so nothing else touches it
 							// while it is rewritten.
@@ -835,7 +835,7 @@ namespace Alronor.Forms
 							else if ( ImaginaWorkspace.Instance.InvalidateImage( taggedImage.m_FileName ) )
 							{
 								if ( ImaginaWorkspace.Instance.SaveToUndo( Text ) )
-									ImaginaWorkspace.Instance.CurrentRendering.Bitmap.Resize( taggedImage.m_Width, taggedImage.m_Height, GeBitmap.GeResizeMethod.GeMitchellResize );
+									ImaginaWorkspace.Instance.CurrentRendering.Bitmap.Resize( taggedImage.m_Width, taggedImage.m_Height, GeBitmap.GeResizeMethod.RESIZE_BICUBIC_FILTER );
 							}
 
 							ImaginaWorkspace.Instance.UnlockImageFile( taggedImage.m_FileName );

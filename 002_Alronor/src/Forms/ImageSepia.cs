@@ -488,7 +488,7 @@ namespace Alronor.Forms
                     int W = -1;
                     int H = -1;
 
-                    m_ProcessingForm.GetVisiblePortion(ref X, ref Y, ref W, ref H, true);
+                    m_ProcessingForm.GetVisiblePortion(ref X, ref Y, ref W, ref H, true, bitmap);
 
                     ProcessArguments args = processImageContainer.m_ProcessingArguments as ProcessArguments;
 

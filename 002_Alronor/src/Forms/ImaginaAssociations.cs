@@ -160,7 +160,7 @@ namespace Alronor.Forms
 				// that is neither raw nor HDR goes into the standard lists.
 				string path = "test file."+type;
 				libimage.Managed.GeBitmap.GeFileFormat format = libimage.Managed.GeBitmap.FileFormat(path);
-				if (format == libimage.Managed.GeBitmap.GeFileFormat.FILE_RAW)
+				if (format == libimage.Managed.GeBitmap.GeFileFormat.FILE_FORMAT_RAW)
 				{
 					ListViewItem item = new ListViewItem(displayName);
 					// Each type gets two separate items: one holds its association flag and one
@@ -174,7 +174,7 @@ namespace Alronor.Forms
 
 					m_SelectedRawB.Items.Add(item);
 				}
-				else if (format == libimage.Managed.GeBitmap.GeFileFormat.FILE_HDR)
+				else if (format == libimage.Managed.GeBitmap.GeFileFormat.FILE_FORMAT_EXR)
 				{
 					ListViewItem item = new ListViewItem(displayName);
 					item.Checked = assocEnabled;

@@ -3,11 +3,9 @@ using System.IO;
 using System.Drawing;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
-using Imagina.PhysicsEngine;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 using DirectShowLib;
-using ManagedLibImage;
 
 namespace Alronor.Forms
 {

@@ -161,7 +161,7 @@ internal static unsafe partial class Module1
 		{
 			if(libraw_open_buffer(raw, data, (UIntPtr)(uint)length) != 0)
 				return false;
-			//X
+			ApplyRawDevelopment(raw, &b->m_RawDevelopment);
 			int error;
 			if(libraw_unpack(raw) != 0 || libraw_dcraw_process(raw) != 0 || (image = libraw_dcraw_make_mem_image(raw, out error)) == null)
 				return false;

@@ -1,0 +1,66 @@
+// DotNetBar stand-in: the two form base classes (plain WinForms Forms that also fire the Shortcuts of the
+// DotNetBar items they host) and the theme helpers StyleManager / RibbonPredefinedColorSchemes, which only
+// keep what they are given (nothing is re-coloured).
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace DevComponents.DotNetBar
+{
+	public class Office2007Form : Form
+	{
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+		{
+			return ItemShortcuts.Process(this, keyData) || base.ProcessCmdKey(ref msg, keyData);
+		}
+	}
+
+	public class Office2007RibbonForm : Form
+	{
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+		{
+			return ItemShortcuts.Process(this, keyData) || base.ProcessCmdKey(ref msg, keyData);
+		}
+	}
+
+	public class StyleManager : Component
+	{
+		public StyleManager(IContainer container)
+		{
+			container?.Add(this);
+		}
+
+		// the style currently applied to the whole application
+		internal static eStyle CurrentStyle { get; private set; }
+
+		public static Color ColorTint { get; set; }
+
+		public eStyle ManagerStyle
+		{
+			get { return CurrentStyle; }
+			set { CurrentStyle = value; }
+		}
+
+		public static void ChangeStyle(eStyle style, Color colorTint)
+		{
+			CurrentStyle = style;
+			ColorTint = colorTint;
+		}
+	}
+
+	public static class RibbonPredefinedColorSchemes
+	{
+		// colouring only: the WinForms controls keep their system colours
+		public static void ApplyOffice2007ColorTable(Control control)
+		{
+		}
+	}
+}
+
+// namespaces the code imports without using anything from them
+namespace DevComponents.DotNetBar.Metro { internal static class NamespaceMarker { } }
+namespace DevComponents.DotNetBar.SuperGrid { internal static class NamespaceMarker { } }
+namespace DevComponents.DotNetBar.Input { internal static class NamespaceMarker { } }
+namespace DevComponents.Editors.DateTimeAdv { internal static class NamespaceMarker { } }
+namespace DevComponents.AdvTree { internal static class NamespaceMarker { } }
+namespace DevComponents.Tree { internal static class NamespaceMarker { } }
