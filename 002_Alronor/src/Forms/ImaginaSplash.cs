@@ -44,5 +44,13 @@ namespace Alronor.Forms
 				Controls.Add(name);
 			}
 		}
+
+		protected override void SetVisibleCore(bool value)
+		{
+			base.SetVisibleCore(value);
+			// Main starts up without pumping messages while the splash is up, so it paints at once.
+			if (value)
+				Application.DoEvents();
+		}
 	}
 }

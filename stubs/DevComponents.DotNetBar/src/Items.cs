@@ -240,7 +240,7 @@ namespace DevComponents.DotNetBar
 
 		internal override ToolStripItem CreateView(bool inMenu)
 		{
-			bool hasSubItems = ShowSubItems && SubItems.Count > 0;
+			bool hasSubItems = SubItems.Count > 0;
 			ToolStripItem view;
 			if (inMenu)
 			{
@@ -256,7 +256,8 @@ namespace DevComponents.DotNetBar
 			}
 			else if (hasSubItems)
 			{
-				view = new ToolStripDropDownButton();
+				// ShowSubItems only shows or hides the arrow
+				view = new ToolStripDropDownButton { ShowDropDownArrow = ShowSubItems };
 			}
 			else
 			{
