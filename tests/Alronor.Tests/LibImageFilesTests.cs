@@ -355,7 +355,8 @@ namespace Alronor.Tests
             Assert.Equal(Bitmap.GeFileFormat.FILE_FORMAT_UNKNOWN, Bitmap.FileFormat(unknown));
             Assert.False(Bitmap.CanOpen(unknown));
             Assert.Equal(Bitmap.GeFileFormat.FILE_FORMAT_JPG, Bitmap.FileFormat("C:\\photos\\Holiday.JPEG"));
-            Assert.True(Bitmap.CanOpen("x.nef") && !Bitmap.CanSave("x.nef") && !Bitmap.CanSave("x.exr") && Bitmap.CanSave("x.dds"));
+            Assert.Equal(Bitmap.GeFileFormat.FILE_FORMAT_RAW, Bitmap.FileFormat("x.nef"));
+            Assert.True(!Bitmap.CanSave("x.nef") && !Bitmap.CanSave("x.exr") && Bitmap.CanSave("x.dds"));
             Assert.True(Bitmap.IsFileHighDynamicRange("x.exr"));
             List<string> saving = new List<string>();
             for (int i = 0; i < Bitmap.NumSupportedFormats(); i++)
