@@ -5,7 +5,7 @@ namespace Alronor.Forms
 {
 	/// <summary>
 	/// Asks whether the exposure may be frozen; ShowDialog returns Yes or No. The "don't ask
-	/// again" choice is stored in PersistentState.m_DontAskFreezeExposure when the dialog closes.
+	/// again" choice is stored in PersistentState.m_DontAskFreezeExposure.
 	/// </summary>
 	public class FreezeExposure : QuestionYesNo
 	{
@@ -19,11 +19,16 @@ namespace Alronor.Forms
 		{
 		}
 
-		protected override void OnFormClosed(FormClosedEventArgs e)
+		/// <summary>
+		/// Shows the question, then keeps the "don't ask again" choice, as the callers of
+		/// QuestionYesNo do with Result.
+		/// </summary>
+		public new DialogResult ShowDialog(IWin32Window owner)
 		{
+			DialogResult result = base.ShowDialog(owner);
 			Result(ref ImaginaWorkspace.Instance.PersistentState().m_DontAskFreezeExposure,
 				ref ImaginaWorkspace.Instance.PersistentState().m_DontAskFreezeExposure);
-			base.OnFormClosed(e);
+			return result;
 		}
 	}
 }
