@@ -184,7 +184,7 @@ namespace DevComponents.DotNetBar.Controls
 	// a TrackBar with its Text shown beside it (at LabelPosition)
 	public class Slider : Control, ISupportInitialize
 	{
-		readonly TrackBar m_Track = new TrackBar { AutoSize = false, TickStyle = TickStyle.None, Dock = DockStyle.Fill };
+		readonly TrackBar m_Track = new TrackBar { AutoSize = false, TickStyle = TickStyle.None, Dock = DockStyle.Fill, Maximum = 100 };
 		readonly Label m_Label = new Label { AutoSize = true };
 		eSliderLabelPosition m_LabelPosition;
 

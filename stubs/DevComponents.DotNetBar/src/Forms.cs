@@ -21,6 +21,15 @@ namespace DevComponents.DotNetBar
 		{
 			return ItemShortcuts.Process(this, keyData) || base.ProcessCmdKey(ref msg, keyData);
 		}
+
+		// Mono's Application.DoEvents (a frame loop run in place of Application.Run) does not
+		// pre-process keys, so ProcessCmdKey is not reached there; with KeyPreview the form's
+		// KeyDown fires the shortcuts instead.
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			if (ItemShortcuts.Process(this, e.KeyData)) e.Handled = true;
+			else base.OnKeyDown(e);
+		}
 	}
 
 	public class StyleManager : Component
