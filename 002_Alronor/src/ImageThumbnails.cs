@@ -1168,16 +1168,16 @@ namespace Alronor
         static private string ThumbnailFolder(bool appendSlash)
         {
             string folder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
-            folder += "\\Imagina";
-            if (appendSlash) folder += "\\";
+            folder += Path.DirectorySeparatorChar + "Imagina";
+            if (appendSlash) folder += Path.DirectorySeparatorChar;
             return folder;
         }
 
         static private string ThumbnailFolder(ImageThumbnailFolder folder, bool appendSlash)
         {
             string path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
-            path = path + "\\Imagina\\" + folder.m_ThumbnailFolder;
-            if (appendSlash) path += "\\"; 
+            path = path + Path.DirectorySeparatorChar + "Imagina" + Path.DirectorySeparatorChar + folder.m_ThumbnailFolder;
+            if (appendSlash) path += Path.DirectorySeparatorChar;
             return path;
         }
 

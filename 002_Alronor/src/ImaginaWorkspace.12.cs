@@ -141,9 +141,9 @@ namespace Alronor
 
 		private void m_MenuEditUndo_Click(object sender, System.EventArgs e)
 		{
-			// Outside region selection, Undo only leaves the current mode (straightening and
-			// similar) and does not touch the image history.
-			if (m_WindowOperation != WindowOperation.SelectRegion)
+			// During an operation (straightening and similar), Undo only leaves that mode and
+			// does not touch the image history.
+			if (m_WindowOperation != WindowOperation.None)
 			{
 				ResetMode();
 			}
@@ -374,6 +374,13 @@ namespace Alronor
 
 		public void UpdateBitmapResources()
 		{
+			// The tools call this from their worker threads; the status bar and histogram are
+			// controls, so it runs in the Forms thread context, as StatusText does.
+			if (InvokeRequired)
+			{
+				Invoke(new MethodInvoker(UpdateBitmapResources));
+				return;
+			}
 			UpdateBitmapResources(m_D3DDevice);
 		}
 
@@ -403,10 +410,10 @@ namespace Alronor
 
 		private void Imagina_MouseWheel(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			// Zooming happens only in region-select mode. Every notch moves by a fixed ±0.5
-			// whatever the size of Delta, and a zero Delta does nothing apart from switching to
-			// free scaling.
-			if (m_CurrentRendering != null && m_WindowOperation == WindowOperation.SelectRegion)
+			// Zooming happens only while no operation (cropping, straightening and similar) is
+			// under way. Every notch moves by a fixed ±0.5 whatever the size of Delta, and a zero
+			// Delta does nothing apart from switching to free scaling.
+			if (m_CurrentRendering != null && m_WindowOperation == WindowOperation.None)
 			{
                 // Any wheel zoom leaves best-fit or fixed scaling, so later resizes keep the
                 // user's zoom.

@@ -123,14 +123,26 @@ namespace Alronor
 				return;
 			}
 
-			Mutex mutex = null;
+			FileStream mutex = null;
 			// Two named mutexes allow at most two instances at once. A third launch finds both
 			// taken and returns at once. A mutex that is not newly created is dropped, so one held
 			// by another process is never used.
 			for (int j = 0; j < 2; j++)
 			{
 				bool createdNew = false;
-				mutex = new Mutex(true, "ImaginaInstance" + j, out createdNew);
+				// Mono's named mutexes are private to a process, so a locked file in the user's
+				// application-data folder stands for each one.
+				mutex = new FileStream(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "ImaginaInstance" + j), FileMode.OpenOrCreate);
+				try
+				{
+					mutex.Lock(0, 1);
+					createdNew = true;
+				}
+				catch (IOException)
+				{
+					mutex.Close();
+				}
+
 				if (createdNew)
 				{
 					break;
@@ -317,7 +329,9 @@ namespace Alronor
 		/// </summary>
 		public bool IsActive(bool manage, bool wasActive)
 		{
-			bool active = !m_Closing && Form.ActiveForm != null && (this == Form.ActiveForm || m_SlideShow == Form.ActiveForm);
+			// Without a window manager (X11 under Mono) no form is ever the active one, so the
+			// shown workspace or slideshow counts as active.
+			bool active = !m_Closing && (Form.ActiveForm == null ? Visible || m_SlideShow != null : (this == Form.ActiveForm || m_SlideShow == Form.ActiveForm));
 
 			if (manage)
 			{

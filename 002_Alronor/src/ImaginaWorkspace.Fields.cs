@@ -392,8 +392,8 @@ namespace Alronor
 		private int									m_CropY0;
 		private int									m_CropX1;
 		private int									m_CropY1;
-		private Vector2[]							m_CropPlanePositions;
-		private Vector2[]							m_CropPlaneNormals;
+		private Vector2[]							m_CropPlanePositions	= new Vector2[4];
+		private Vector2[]							m_CropPlaneNormals		= new Vector2[4];
 		private bool								m_StraighteningCropping;
 		private float								m_StraighteningAngle;
 		private int									m_StraightenStage;
