@@ -93,13 +93,13 @@ public class PersistentState
 
 	public bool m_DevelopmentAdvanced = false;
 	public bool m_ColourAdvanced = false;
-	public float m_ColourSaturation = 1.0f;
-	public float m_ColourTemperature = 6500.0f;
+	public float m_ColourSaturation = 0.0f;
+	public float m_ColourTemperature = 0.0f;
 	public float m_ColourHue = 0.0f;
 	public bool m_ColourPreserveWhite = true;
-	public float m_ColourRed = 1.0f;
-	public float m_ColourGreen = 1.0f;
-	public float m_ColourBlue = 1.0f;
+	public float m_ColourRed = 0.0f;
+	public float m_ColourGreen = 0.0f;
+	public float m_ColourBlue = 0.0f;
 	public int m_PeriodStyleType = 0;
 	public int m_PeriodStyleSepia1 = 100;
 	public int m_PeriodStyleDetailLoss1 = 3;

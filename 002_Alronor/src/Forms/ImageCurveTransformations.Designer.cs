@@ -84,7 +84,6 @@ namespace Alronor.Forms
             // 
             this.m_OK.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
             this.m_OK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.m_OK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.m_OK.FocusCuesEnabled = false;
             this.m_OK.Location = new System.Drawing.Point(896, 16);
             this.m_OK.Name = "m_OK";

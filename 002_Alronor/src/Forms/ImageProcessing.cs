@@ -209,7 +209,9 @@ namespace Alronor.Forms
                 Invoke(new ProcessingFinishedDelegate(ProcessingFinished));
             else
             {
-                Close();
+                // Closes through the dialog result, which Mono honours even while another modal
+                // form is the active one (a plain Close is then ignored).
+                DialogResult = Succeeded() ? DialogResult.OK : DialogResult.Cancel;
                 m_Bitmap = null;
                 m_Arguments = null;
                 ImaginaWorkspace.GarbageCollect(true);

@@ -596,8 +596,6 @@ namespace Alronor.Forms
 			m_ProcessImage = null;
 			m_ProcessArguments = null;
 			
-			m_ParentForm = null;			
-			
 			ImaginaWorkspace.GarbageCollect(true);
 		}
 		
