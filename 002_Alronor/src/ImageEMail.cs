@@ -28,7 +28,7 @@ namespace Alronor
 				}
 
 				// The image is appended first so that imageIndex can refer to it.
-				imageList.Images.Add(image);
+				imageList.Images.Add((Image)image.Clone()); // Mono keeps the image given, which the caller disposes
 				foreach (ListViewItem item in m_TaggedImageList.Items)
 				{
 					if(item.Text.Equals(ImaginaWorkspace.FileNameOnly(fileName)))

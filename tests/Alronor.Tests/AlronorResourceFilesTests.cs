@@ -14,8 +14,9 @@ namespace Alronor.Tests
 {
     /// <summary>
     /// 002_Alronor's resources, checked from the files themselves: every key a form reads through
-    /// ComponentResourceManager, and every Properties.Resources entry, is in its .resx and loads as
-    /// the type the code casts it to; every picture ImaginaWorkspace.Bitmap() is asked for is shipped
+    /// ComponentResourceManager is in its .resx (FormsOpenTests loads them by opening every form),
+    /// every Properties.Resources entry is in its .resx and loads as the type the code casts it to;
+    /// every picture ImaginaWorkspace.Bitmap() is asked for is shipped
     /// and libimage decodes it.
     /// </summary>
     public class AlronorResourceFilesTests
@@ -66,7 +67,7 @@ namespace Alronor.Tests
         }
 
         [Fact]
-        public void EveryFormResourceKeyIsInItsResxAndLoads()
+        public void EveryFormResourceKeyIsInItsResx()
         {
             var sites = new Regex(@"ComponentResourceManager\s*\(\s*typeof\s*\(\s*([\w.]+)\s*\)\s*\)");
             var reads = new Regex(@"resources\.(GetObject|GetString)\s*\(\s*""([^""]+)""");
@@ -86,16 +87,11 @@ namespace Alronor.Tests
                 foreach (Match read in reads.Matches(text))
                 {
                     string key = read.Groups[2].Value;
+                    // A missing key reads as null without an error; loading and casting the
+                    // entries is done by FormsOpenTests, which opens every form.
                     Assert.True(entries.ContainsKey(key), cls + ".resx lacks " + key);
-                    object value = Load(found[0], entries[key]);
                     if (read.Groups[1].Value == "GetString")
-                        Assert.False(string.IsNullOrEmpty(value as string), cls + ": " + key);
-                    else if (key == "$this.Icon")
-                        Assert.IsType<Icon>(value);
-                    else if (key.EndsWith(".Image"))
-                        Assert.IsAssignableFrom<Image>(value);
-                    else if (key.EndsWith(".ImageStream"))
-                        Assert.Equal("System.Windows.Forms.ImageListStreamer", value.GetType().FullName);
+                        Assert.False(string.IsNullOrEmpty((string)entries[key].Element("value")), cls + ": " + key);
                     checkedKeys++;
                 }
             }

@@ -206,7 +206,7 @@ namespace Alronor.Forms
             }
             else
             {
-                imageList.Images.Add(image);
+                imageList.Images.Add((Image)image.Clone()); // Mono keeps the image given, which the caller disposes
                 foreach (ListViewItem item in m_TaggedImageList.Items)
                 {
                     // Items are matched by file name without the folder. If two tagged files share

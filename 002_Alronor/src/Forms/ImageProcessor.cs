@@ -38,6 +38,10 @@ namespace Alronor.Forms
 			
 			if (m_WaitIcon != null)
 				m_WaitIconVisible = m_WaitIcon.Visible = false;
+			// Mono answers InvokeRequired from the control's own handle, which a hidden control
+			// lacks; without it the worker would show the icon, and lay out the form, itself.
+			if (m_WaitIcon != null)
+				GC.KeepAlive(m_WaitIcon.Handle);
 
 			m_ExitDelegate = null;
 			m_WorkerThread = new BackgroundWorker();

@@ -72,7 +72,7 @@ namespace Alronor.Forms
 			}
 			else
 			{
-				imageList.Images.Add( image );
+				imageList.Images.Add( (Image)image.Clone() ); // Mono keeps the image given, which the caller disposes
 	
 				foreach( System.Windows.Forms.ListViewItem item in m_TaggedImageList.Items )
 				{
