@@ -91,6 +91,8 @@ namespace Alronor
 
 			// display window
 			Show();
+			// Under Mono only a window manager maximises, so the borderless window covers the screen itself.
+			Bounds = Screen.PrimaryScreen.Bounds;
 			LoadImage(m_CurrentImage, false);
 			// Preloading of the following file begins once the first image has faded in.
 			m_PreloadImage = m_CurrentImage+1;

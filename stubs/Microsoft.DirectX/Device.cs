@@ -1,5 +1,6 @@
 // Stand-in for Managed DirectX (Microsoft.DirectX.Direct3D device, adapters, states): it draws nothing.
-// Device creation succeeds, states hold what is set, Present/Clear/Draw* do nothing.
+// Device creation succeeds, states hold what is set, Clear/Draw* do nothing, Present only keeps the
+// refresh pace of PresentInterval.One.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -181,7 +182,12 @@ namespace Microsoft.DirectX.Direct3D
 
         public void BeginScene() { }
         public void EndScene() { }
-        public void Present() { }
+        /// <summary>Shows nothing; with PresentInterval.One it waits out a 60 Hz refresh, as for the vertical blank.</summary>
+        public void Present()
+        {
+            if (m_Params != null && m_Params.Length > 0 && m_Params[0].PresentationInterval == PresentInterval.One)
+                System.Threading.Thread.Sleep(1000 / 60);
+        }
         public void Clear(ClearFlags flags, Color color, float zdepth, int stencil) { }
         public void DrawPrimitives(PrimitiveType primitiveType, int startVertex, int primitiveCount) { }
         public void SetStreamSource(int streamNumber, VertexBuffer streamData, int offsetInBytes) { }
