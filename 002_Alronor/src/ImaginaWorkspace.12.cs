@@ -256,6 +256,10 @@ namespace Alronor
 		private void DoPasteImage(object sender, System.EventArgs e)
 		{
 			Image temp = Clipboard.GetImage();
+			if (temp == null && Clipboard.ContainsData("PNG"))
+			{
+				temp = Image.FromStream(new MemoryStream((byte[])Clipboard.GetData("PNG")));
+			}
 
 			new ImageProcessing("Paste", 
 				m_CurrentRendering.Bitmap,
@@ -359,8 +363,13 @@ namespace Alronor
 			{
 				bitmap.Preview(0, 0, bitmap.Width, bitmap.Height, temp, 0, 0);
 				
+				// Mono's X11 clipboard carries no bitmaps, so a PNG copy goes with it for Paste.
+				DataObject data = new DataObject(temp);
+				MemoryStream png = new MemoryStream();
+				temp.Save(png, ImageFormat.Png);
+				data.SetData("PNG", false, png.ToArray());
 				// With false the data is not left on the clipboard after the application exits.
-				Clipboard.SetDataObject(temp, false);
+				Clipboard.SetDataObject(data, false);
 			}
 
 			return true;

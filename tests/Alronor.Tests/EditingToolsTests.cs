@@ -250,6 +250,18 @@ namespace Alronor.Tests
 		}
 
 		[Fact]
+		public void PasteBringsBackTheCopiedImage()
+		{
+			Open();
+			int[,,] copied = Pixels();
+			Answer(() => Handler("DoCopyImage"));
+			Handler("m_MenuEditMirror_Click");
+			Assert.NotEqual(copied[0, 9, 0], Pixels()[0, 9, 0]);
+			Answer(() => Handler("DoPasteImage"));
+			Assert.Equal(copied, Pixels());
+		}
+
+		[Fact]
 		public void CropToTheScreenRatioAndResizeToTheScreen()
 		{
 			Open();
