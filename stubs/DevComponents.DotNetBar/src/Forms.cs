@@ -23,10 +23,11 @@ namespace DevComponents.DotNetBar
 		}
 
 		// Mono's Application.DoEvents (a frame loop run in place of Application.Run) does not
-		// pre-process keys, so ProcessCmdKey is not reached there; with KeyPreview the form's
-		// KeyDown fires the shortcuts instead.
+		// pre-process keys, so neither PreviewKeyDown nor ProcessCmdKey is reached there; with
+		// KeyPreview the form's KeyDown raises the one and fires the shortcuts instead.
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
+			OnPreviewKeyDown(new PreviewKeyDownEventArgs(e.KeyData));
 			if (ItemShortcuts.Process(this, e.KeyData)) e.Handled = true;
 			else base.OnKeyDown(e);
 		}
