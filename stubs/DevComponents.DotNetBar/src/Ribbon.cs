@@ -209,8 +209,10 @@ namespace DevComponents.DotNetBar
 			return new Rectangle(title.Right - title.Height, title.Top, title.Height, title.Height);
 		}
 
+		// as DotNetBar's, the bar widens again to the items' new text
 		public void RecalcLayout()
 		{
+			if (IsHandleCreated) FitItems();
 			PerformLayout();
 			Invalidate();
 		}
@@ -235,9 +237,20 @@ namespace DevComponents.DotNetBar
 		void BuildItems()
 		{
 			ItemViews.Fill(m_Strip.Items, Items, false);
-			// the bar widens to show its items in one row
+			FitItems();
+		}
+
+		// the bar widens to show its items in one row
+		void FitItems()
+		{
 			int width = m_Strip.Padding.Horizontal + 4;
-			foreach (ToolStripItem view in m_Strip.Items) width += view.GetPreferredSize(Size.Empty).Width + view.Margin.Horizontal;
+			foreach (ToolStripItem view in m_Strip.Items)
+			{
+				// a column of items takes the size of their text now
+				ToolStrip column = (view as ToolStripControlHost)?.Control as ToolStrip;
+				if (column != null) view.Size = column.Size = column.GetPreferredSize(Size.Empty);
+				width += view.GetPreferredSize(Size.Empty).Width + view.Margin.Horizontal;
+			}
 			if (width > Width) Width = width;
 		}
 
