@@ -81,7 +81,7 @@ namespace Alronor
 
 					Forms.ImageManipulation.StartWorking ();
 
-					string path = Application.UserAppDataPath + "\\" + Application.ProductName + ".bmp";
+					string path = System.IO.Path.Combine(Application.UserAppDataPath, Application.ProductName + ".bmp");
 
 					int sw = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
 					int sh = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height;
