@@ -394,13 +394,13 @@ namespace Alronor {
                     // Trims the last tile to the image edge. For an image 1200 wide, the third
                     // tile has sx0 = 1020 and sx1 = 1530; fraction is 180/510, so sx1 becomes 1200
                     // and u1 becomes u0 + 180/512.
-                    if (segment.sx1 > rendering.Bitmap.Width) {
-                        float fraction = (rendering.Bitmap.Width - segment.sx0) / (segment.sx1 - segment.sx0);
+                    if (segment.sx1 > bitmap.Width) {
+                        float fraction = (bitmap.Width - segment.sx0) / (segment.sx1 - segment.sx0);
                         segment.sx1 = segment.sx0 + ((segment.sx1 - segment.sx0) * fraction);
                         segment.u1 = segment.u0 + ((segment.sx1 - segment.sx0) * segment.u0);
                     }
-                    if (segment.sy1 > rendering.Bitmap.Height) {
-                        float fraction = (rendering.Bitmap.Height - segment.sy0) / (segment.sy1 - segment.sy0);
+                    if (segment.sy1 > bitmap.Height) {
+                        float fraction = (bitmap.Height - segment.sy0) / (segment.sy1 - segment.sy0);
                         segment.sy1 = segment.sy0 + ((segment.sy1 - segment.sy0) * fraction);
                         segment.v1 = segment.v0 + ((segment.sy1 - segment.sy0) * segment.v0);
                     }

@@ -64,8 +64,7 @@ namespace Alronor.Tests
         }
 
         /// <summary>
-        /// Main's frame loop, without its focus test (the window may not be the active one under
-        /// Xvfb), until the condition holds or the time runs out; returns the condition.
+        /// Main's frame loop, until the condition holds or the time runs out; returns the condition.
         /// </summary>
         public bool Pump(Func<bool> until, double seconds = 30)
         {
@@ -74,7 +73,8 @@ namespace Alronor.Tests
             {
                 Call("UpdateTiming");
                 Workspace.ProvokeRender();
-                Workspace.ReportFatalError();
+                // Main reports a fatal error in a message box and ends; a test fails on it instead.
+                Assert.Null(Field<string>("m_FatalError"));
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(10);
             }
