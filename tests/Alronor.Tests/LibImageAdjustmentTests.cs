@@ -11,16 +11,6 @@ namespace Alronor.Tests
     /// </summary>
     public class LibImageAdjustmentTests
     {
-        private static GeBitmap Make(int width, int height, Func<int, int, GeRGBA> pixel)
-        {
-            GeBitmap bitmap = new GeBitmap();
-            Assert.True(bitmap.Create(GeBitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, width, height));
-            for (int y = 0; y < height; y++)
-                for (int x = 0; x < width; x++)
-                    bitmap.Pixel(x, y, pixel(x, y));
-            return bitmap;
-        }
-
         private static GeBitmap MakeHDR(int width, int height, Func<int, int, float> grey)
         {
             GeBitmap bitmap = new GeBitmap();
@@ -58,23 +48,23 @@ namespace Alronor.Tests
         }
 
         // Grey levels scattered around 128 by a fixed pattern.
-        private static GeBitmap Noisy(int size) => Make(size, size, (x, y) => Grey(128 + ((x * 7 + y * 13) % 5 - 2) * 20));
+        private static GeBitmap Noisy(int size) => LibImageCoreTests.Make(size, size, (x, y) => Grey(128 + ((x * 7 + y * 13) % 5 - 2) * 20));
 
         [Fact]
         public void InvertGreyScaleAndBalanceChangeEachChannelAsTheyMean()
         {
-            using (GeBitmap bitmap = Make(2, 1, (x, y) => new GeRGBA(10, 200, 30, 255)))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(2, 1, (x, y) => new GeRGBA(10, 200, 30, 255)))
             {
                 Assert.True(bitmap.Invert());
                 Assert.Equal(new[] { 245, 55, 225 }, Rgb(bitmap.Pixel(0, 0)));
                 Assert.Equal(255, bitmap.Pixel(0, 0).Alpha());
             }
-            using (GeBitmap bitmap = Make(2, 1, (x, y) => new GeRGBA(200, 100, 50, 255)))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(2, 1, (x, y) => new GeRGBA(200, 100, 50, 255)))
             {
                 Assert.True(bitmap.GreyScale());
                 Assert.Equal(new[] { 124, 124, 124 }, Rgb(bitmap.Pixel(1, 0)));
             }
-            using (GeBitmap bitmap = Make(2, 1, (x, y) => Grey(100)))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(2, 1, (x, y) => Grey(100)))
             {
                 Assert.True(bitmap.RedGreenBlueBalance(0.5f, 0f, -0.5f));
                 Assert.Equal(new[] { 150, 100, 50 }, Rgb(bitmap.Pixel(0, 0)));
@@ -84,7 +74,7 @@ namespace Alronor.Tests
         [Fact]
         public void SepiaOfGreyKeepsLuminanceAndTintsWarm()
         {
-            using (GeBitmap bitmap = Make(3, 1, (x, y) => Grey(new[] { 0, 128, 255 }[x])))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(3, 1, (x, y) => Grey(new[] { 0, 128, 255 }[x])))
             {
                 Assert.True(bitmap.Sepia(1f));
                 GeRGBA mid = bitmap.Pixel(1, 0);
@@ -98,7 +88,7 @@ namespace Alronor.Tests
         [Fact]
         public void BrightnessIsAddedOrMultiplied()
         {
-            using (GeBitmap bitmap = Make(2, 1, (x, y) => Grey(100)))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(2, 1, (x, y) => Grey(100)))
             {
                 Assert.True(bitmap.BrightnessContrast(0.2f, true, 0f, true, 0.25f, 0.25f));
                 Near(151, bitmap.Pixel(0, 0).Green());
@@ -111,7 +101,7 @@ namespace Alronor.Tests
         public void LocalContrastDeepensEdgesButLeavesFlatAreas()
         {
             // Left half 100, right half 150, 16 x 4: pixels by the edge move apart.
-            using (GeBitmap bitmap = Make(16, 4, (x, y) => Grey(x < 8 ? 100 : 150)))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(16, 4, (x, y) => Grey(x < 8 ? 100 : 150)))
             {
                 Assert.True(bitmap.BrightnessContrast(0f, true, 1f, true, 0.25f, 0.25f));
                 Assert.True(bitmap.Pixel(7, 1).Red() < 100);
@@ -134,7 +124,7 @@ namespace Alronor.Tests
         [Fact]
         public void HueTurnsAndSaturationScales()
         {
-            using (GeBitmap bitmap = Make(1, 1, (x, y) => new GeRGBA(255, 0, 0, 255)))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(1, 1, (x, y) => new GeRGBA(255, 0, 0, 255)))
             {
                 // Two thirds of half the circle: red becomes green.
                 Assert.True(bitmap.HueSaturation(2f / 3f, 0f));
@@ -148,7 +138,7 @@ namespace Alronor.Tests
         public void TemperatureWarmsAndPreservesWhiteByDefault()
         {
             Func<int, int, GeRGBA> greyAndWhite = (x, y) => Grey(x == 0 ? 128 : 255);
-            using (GeBitmap bitmap = Make(2, 1, greyAndWhite))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(2, 1, greyAndWhite))
             {
                 // The two-argument overload the older colour form calls.
                 Assert.True(bitmap.TemperatureSaturation(1f, 0f));
@@ -156,7 +146,7 @@ namespace Alronor.Tests
                 Assert.True(grey.Red() > grey.Green() && grey.Green() > grey.Blue(), "grey turns warm");
                 Assert.Equal(255, white.Blue());
             }
-            using (GeBitmap bitmap = Make(2, 1, greyAndWhite))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(2, 1, greyAndWhite))
             {
                 Assert.True(bitmap.TemperatureSaturation(-1f, 0f, false));
                 Assert.True(bitmap.Pixel(0, 0).Blue() > bitmap.Pixel(0, 0).Red(), "grey turns cool");
@@ -167,14 +157,14 @@ namespace Alronor.Tests
         [Fact]
         public void StretchMapsTheInputRangeOntoTheOutputRangeAndCurvesTheChosenChannel()
         {
-            using (GeBitmap bitmap = Make(4, 1, (x, y) => Grey(new[] { 60, 102, 128, 190 }[x])))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(4, 1, (x, y) => Grey(new[] { 60, 102, 128, 190 }[x])))
             {
                 // Input 0.3..0.7 onto 0..1; below the range goes to black, above it to white.
                 Assert.True(bitmap.Stretch(0.5f, 0.4f, 0.5f, 1f, GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS));
                 Assert.Equal(new[] { 0, 64, 129, 255 }, Reds(bitmap));
             }
             // With curve points the curve is applied to the attribute chosen, here red only.
-            using (GeBitmap bitmap = Make(2, 1, (x, y) => new GeRGBA(64, 64, 64, 255)))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(2, 1, (x, y) => new GeRGBA(64, 64, 64, 255)))
             {
                 Assert.True(bitmap.StretchEqualise(0.5f, 1f, 0.5f, 1f, GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS,
                     new[] { 0f, 1f }, new[] { 1f, 0f }, GeBitmap.GeColourAttribute.ATTRIBUTE_RED, false, 1f));
@@ -185,7 +175,7 @@ namespace Alronor.Tests
         [Fact]
         public void EqualiseSpreadsANarrowHistogram()
         {
-            using (GeBitmap bitmap = Make(4, 4, (x, y) => Grey(110 + (x + y * 4) * 2)))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(4, 4, (x, y) => Grey(110 + (x + y * 4) * 2)))
             {
                 Assert.True(bitmap.EqualiseBrightness(GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE));
                 Assert.True(bitmap.Pixel(0, 0).Red() < 20, "darkest goes near black");
@@ -199,14 +189,14 @@ namespace Alronor.Tests
         public void SmoothSpreadsASpotAndEdgePreservationHoldsIt()
         {
             Func<int, int, GeRGBA> spot = (x, y) => Grey(x == 2 && y == 2 ? 255 : 0);
-            using (GeBitmap bitmap = Make(5, 5, spot))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(5, 5, spot))
             {
                 Assert.True(bitmap.Smooth(1f, 0f));
                 Near(64, bitmap.Pixel(2, 2).Red());
                 Near(32, bitmap.Pixel(1, 2).Red());
                 Near(16, bitmap.Pixel(1, 1).Red());
             }
-            using (GeBitmap bitmap = Make(5, 5, spot))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(5, 5, spot))
             {
                 Assert.True(bitmap.Smooth(1f, 1f));
                 Assert.True(bitmap.Pixel(2, 2).Red() > 250);
@@ -256,7 +246,7 @@ namespace Alronor.Tests
         [Fact]
         public void NoiseReductionRemovesSpecksAndNoiseButKeepsAStrongEdge()
         {
-            using (GeBitmap bitmap = Make(5, 5, (x, y) => Grey(x == 2 && y == 2 ? 255 : 100)))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(5, 5, (x, y) => Grey(x == 2 && y == 2 ? 255 : 100)))
             {
                 Assert.True(bitmap.ReduceNoise(1f, 1));
                 Assert.Equal(100, bitmap.Pixel(2, 2).Red());
@@ -267,7 +257,7 @@ namespace Alronor.Tests
                 Assert.True(bitmap.ReduceNoiseIntelligently(5f, 5f, 0f, 50f, 0.5f, 2));
                 Assert.True(Variance(bitmap) < before / 4);
             }
-            using (GeBitmap bitmap = Make(12, 4, (x, y) => Grey(x < 6 ? 0 : 255)))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(12, 4, (x, y) => Grey(x < 6 ? 0 : 255)))
             {
                 Assert.True(bitmap.ReduceNoiseIntelligently(5f, 5f, 2f, 0f, 0.5f, 2));
                 Assert.True(bitmap.Pixel(5, 1).Red() < 10 && bitmap.Pixel(6, 1).Red() > 245);
@@ -279,7 +269,7 @@ namespace Alronor.Tests
         {
             Func<uint, GeBitmap.GeNoiseType, uint[]> grain = (seed, type) =>
             {
-                using (GeBitmap bitmap = Make(16, 16, (x, y) => Grey(128)))
+                using (GeBitmap bitmap = LibImageCoreTests.Make(16, 16, (x, y) => Grey(128)))
                 {
                     Assert.True(bitmap.AddNoise(0.8f, 0f, 1f / 16f, seed, type, 0f));
                     return Snapshot(bitmap);
@@ -297,7 +287,7 @@ namespace Alronor.Tests
             Assert.All(grain(7, GeBitmap.GeNoiseType.NOISE_1800_TO_1950), p => Assert.Equal(p & 0xFF, (p >> 16) & 0xFF));
             Assert.Contains(grain(7, GeBitmap.GeNoiseType.NOISE_1960_TO_1980), p => (p & 0xFF) != ((p >> 16) & 0xFF));
             // Edge fading darkens the corners, not the centre.
-            using (GeBitmap bitmap = Make(16, 16, (x, y) => Grey(200)))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(16, 16, (x, y) => Grey(200)))
             {
                 Assert.True(bitmap.AddNoise(0f, 0f, 1f / 16f, 1, GeBitmap.GeNoiseType.NOISE_1800_TO_1950, 1f));
                 Assert.Equal(200, bitmap.Pixel(8, 8).Red());
@@ -310,7 +300,7 @@ namespace Alronor.Tests
         {
             Func<uint, uint[]> paper = seed =>
             {
-                using (GeBitmap bitmap = Make(16, 16, (x, y) => Grey(128)))
+                using (GeBitmap bitmap = LibImageCoreTests.Make(16, 16, (x, y) => Grey(128)))
                 {
                     Assert.True(bitmap.PaperTexturise(1f, 1f, seed));
                     return Snapshot(bitmap);
@@ -351,8 +341,8 @@ namespace Alronor.Tests
         [Fact]
         public void MergeBackgroundReplacesTheKeyColour()
         {
-            using (GeBitmap bitmap = Make(4, 2, (x, y) => x < 2 ? new GeRGBA(0, 255, 0, 255) : new GeRGBA(255, 0, 0, 255)))
-            using (GeBitmap background = Make(2, 1, (x, y) => new GeRGBA(0, 0, 255, 255)))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(4, 2, (x, y) => x < 2 ? new GeRGBA(0, 255, 0, 255) : new GeRGBA(255, 0, 0, 255)))
+            using (GeBitmap background = LibImageCoreTests.Make(2, 1, (x, y) => new GeRGBA(0, 0, 255, 255)))
             {
                 GeRGBAHDR green = new GeRGBAHDR(0f, 1f, 0f, 1f);
                 Assert.True(bitmap.MergeBackground(background, green, 0.05f, 0.25f, 0.04f, 0.2f, 0.04f, 0.2f));
@@ -364,7 +354,7 @@ namespace Alronor.Tests
         [Fact]
         public void ResizeWithAFilterFlagChangesTheSize()
         {
-            using (GeBitmap bitmap = Make(4, 2, (x, y) => Grey(x < 2 ? 0 : 200)))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(4, 2, (x, y) => Grey(x < 2 ? 0 : 200)))
             {
                 Assert.True(bitmap.Resize(2, 2, false));
                 Assert.Equal(2, bitmap.Width);
@@ -375,20 +365,20 @@ namespace Alronor.Tests
         [Fact]
         public void CopyBlurAndAlphaHelpersDoTheirPlainJob()
         {
-            using (GeBitmap target = Make(4, 4, (x, y) => Grey(0)))
-            using (GeBitmap source = Make(2, 2, (x, y) => new GeRGBA(10 * (x + 1), 20 * (y + 1), 30, 255)))
+            using (GeBitmap target = LibImageCoreTests.Make(4, 4, (x, y) => Grey(0)))
+            using (GeBitmap source = LibImageCoreTests.Make(2, 2, (x, y) => new GeRGBA(10 * (x + 1), 20 * (y + 1), 30, 255)))
             {
                 Assert.True(target.Copy(source, 3, 2, -1, -1, -1, -1));
                 Assert.Equal(10, target.Pixel(3, 2).Red());
                 Assert.Equal(40, target.Pixel(3, 3).Green());
                 Assert.Equal(0, target.Pixel(2, 2).Red());
             }
-            using (GeBitmap bitmap = Make(3, 1, (x, y) => Grey(x == 1 ? 240 : 0)))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(3, 1, (x, y) => Grey(x == 1 ? 240 : 0)))
             {
                 Assert.True(bitmap.Blur(3, 1, true));
                 Assert.Equal(new[] { 80, 80, 80 }, Reds(bitmap));
             }
-            using (GeBitmap bitmap = Make(1, 1, (x, y) => new GeRGBA(200, 100, 50, 128)))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(1, 1, (x, y) => new GeRGBA(200, 100, 50, 128)))
             {
                 Assert.True(bitmap.LuminanceToAlpha());
                 Near(124, bitmap.Pixel(0, 0).Alpha());
@@ -400,7 +390,7 @@ namespace Alronor.Tests
         [Fact]
         public void NormalMapPointsUpOnFlatGroundAndLeansOnASlope()
         {
-            using (GeBitmap bitmap = Make(4, 4, (x, y) => Grey(x * 60)))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(4, 4, (x, y) => Grey(x * 60)))
             {
                 Assert.True(bitmap.NormalMap(4f, false, true));
                 GeRGBA c = bitmap.Pixel(1, 1);
@@ -408,7 +398,7 @@ namespace Alronor.Tests
                 Near(128, c.Green());
                 Near(60, c.Alpha());
             }
-            using (GeBitmap bitmap = Make(2, 2, (x, y) => Grey(90)))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(2, 2, (x, y) => Grey(90)))
             {
                 Assert.True(bitmap.NormalMap(4f, false, false));
                 Assert.Equal(new[] { 128, 128, 255 }, Rgb(bitmap.Pixel(0, 0)));
@@ -418,7 +408,7 @@ namespace Alronor.Tests
         [Fact]
         public void ExpandAndContractAddAndRemoveBorders()
         {
-            using (GeBitmap bitmap = Make(2, 2, (x, y) => Grey(200)))
+            using (GeBitmap bitmap = LibImageCoreTests.Make(2, 2, (x, y) => Grey(200)))
             {
                 Assert.True(bitmap.Expand(1, 2));
                 Assert.Equal(4, bitmap.Width);

@@ -11,7 +11,10 @@ namespace Alronor.Tests
     /// </summary>
     public class LibImageCoreTests
     {
-        private static Bitmap Make(int width, int height, Func<int, int, GeRGBA> colour)
+        /// <summary>
+        /// A 32-bit bitmap of the given size, coloured pixel by pixel; the other libimage tests use it too.
+        /// </summary>
+        internal static Bitmap Make(int width, int height, Func<int, int, GeRGBA> colour)
         {
             Bitmap bitmap = new Bitmap();
             Assert.True(bitmap.Create(Bitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, width, height));

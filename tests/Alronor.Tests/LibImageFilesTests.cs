@@ -34,16 +34,6 @@ namespace Alronor.Tests
             return Path.Combine(m_Folder, name);
         }
 
-        private static Bitmap Make(int width, int height, Func<int, int, GeRGBA> colour)
-        {
-            Bitmap bitmap = new Bitmap();
-            Assert.True(bitmap.Create(Bitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, width, height));
-            for (int y = 0; y < height; y++)
-                for (int x = 0; x < width; x++)
-                    bitmap.Pixel(x, y, colour(x, y));
-            return bitmap;
-        }
-
         // Every pixel differs; alpha varies too.
         private static GeRGBA Coded(int x, int y)
         {
@@ -83,7 +73,7 @@ namespace Alronor.Tests
             Func<int, int, GeRGBA> colour = exact ? (Func<int, int, GeRGBA>)Coded : Squares;
             int width = exact ? 6 : 16, height = exact ? 4 : 16;
             string first = FilePath("first." + extension), second = FilePath("second." + extension);
-            using (Bitmap drawn = Make(width, height, colour))
+            using (Bitmap drawn = LibImageCoreTests.Make(width, height, colour))
                 Assert.True(drawn.Save(first, 0.95f));
             using (Bitmap loaded = new Bitmap(first))
             {
@@ -129,7 +119,7 @@ namespace Alronor.Tests
         public unsafe void DdsKeepsEveryFormatExactly(Bitmap.GePixelFormat format, uint bpp, uint red, uint green, uint blue, uint alpha)
         {
             string file = FilePath("undo.dds");
-            using (Bitmap bitmap = Make(10, 6, Coded))
+            using (Bitmap bitmap = LibImageCoreTests.Make(10, 6, Coded))
             {
                 Assert.True(bitmap.Convert(Bitmap.GeConversionQuality.QUALITY_HIGH, format, bpp, red, green, blue, alpha));
                 if (format == Bitmap.GePixelFormat.PIXEL_FORMAT_RGBA_HDR)
@@ -245,7 +235,7 @@ namespace Alronor.Tests
         public void JpegExifIsReadAndWrittenBackWithoutReencoding()
         {
             string file = FilePath("camera.jpg");
-            using (Bitmap drawn = Make(16, 16, Squares))
+            using (Bitmap drawn = LibImageCoreTests.Make(16, 16, Squares))
                 Assert.True(drawn.Save(file, 0.9f, false));
             File.WriteAllBytes(file, WithApp1(File.ReadAllBytes(file), CameraExif()));
             byte[] scan = FromScan(File.ReadAllBytes(file));
@@ -298,7 +288,7 @@ namespace Alronor.Tests
         public void ExifWriteBackKeepsLosslessPixels(string extension)
         {
             string file = FilePath("notes." + extension);
-            using (Bitmap drawn = Make(6, 4, Coded))
+            using (Bitmap drawn = LibImageCoreTests.Make(6, 4, Coded))
                 Assert.True(drawn.Save(file));
             using (Bitmap bitmap = new Bitmap(file))
             {
@@ -320,7 +310,7 @@ namespace Alronor.Tests
         public void SaveOrientationTurnsTheFileAndResetsTheTag()
         {
             string file = FilePath("turn.jpg");
-            using (Bitmap drawn = Make(32, 16, Squares))
+            using (Bitmap drawn = LibImageCoreTests.Make(32, 16, Squares))
                 Assert.True(drawn.Save(file, 0.95f, false));
             File.WriteAllBytes(file, WithApp1(File.ReadAllBytes(file), CameraExif()));
             using (Bitmap bitmap = new Bitmap(file))
@@ -347,7 +337,7 @@ namespace Alronor.Tests
             File.WriteAllBytes(unknown, new byte[] { 1, 2, 3 });
             using (Bitmap bitmap = new Bitmap())
                 Assert.False(bitmap.Load(unknown));
-            using (Bitmap bitmap = Make(2, 2, Coded))
+            using (Bitmap bitmap = LibImageCoreTests.Make(2, 2, Coded))
             {
                 Assert.False(bitmap.Save(unknown));
                 Assert.False(bitmap.Save(Path.Combine(m_Folder, "no such folder", "a.png")));

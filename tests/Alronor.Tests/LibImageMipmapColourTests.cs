@@ -15,16 +15,6 @@ namespace Alronor.Tests
     /// </summary>
     public class LibImageMipmapColourTests
     {
-        private static Bitmap Make(int width, int height, Func<int, int, GeRGBA> colour)
-        {
-            Bitmap bitmap = new Bitmap();
-            Assert.True(bitmap.Create(Bitmap.GePixelFormat.PIXEL_FORMAT_RGBA, 32, width, height));
-            for (int y = 0; y < height; y++)
-                for (int x = 0; x < width; x++)
-                    bitmap.Pixel(x, y, colour(x, y));
-            return bitmap;
-        }
-
         private static GeRGBA Coded(int x, int y)
         {
             return new GeRGBA(x * 20, y * 30, 200 - x * 10, 255);
@@ -44,7 +34,7 @@ namespace Alronor.Tests
         [Fact]
         public void MipChainHalvesDownToTheMinimumAndAveragesLevelOne()
         {
-            using (Bitmap source = Make(8, 6, Coded))
+            using (Bitmap source = LibImageCoreTests.Make(8, 6, Coded))
             {
                 using (GeMipmap mipmap = new GeMipmap(source, 1))
                 {
@@ -68,7 +58,7 @@ namespace Alronor.Tests
         [Fact]
         public void MipLevelsAreResizedAndConvertedTogether()
         {
-            using (Bitmap source = Make(8, 8, Coded))
+            using (Bitmap source = LibImageCoreTests.Make(8, 8, Coded))
             using (GeMipmap mipmap = new GeMipmap(source, 1))
             {
                 Assert.True(mipmap.Resize(4, 2, Bitmap.GeResizeMethod.RESIZE_BILINEAR_FILTER));
@@ -85,7 +75,7 @@ namespace Alronor.Tests
             string file = TempFile(".dds");
             try
             {
-                using (Bitmap source = Make(8, 4, Coded))
+                using (Bitmap source = LibImageCoreTests.Make(8, 4, Coded))
                 using (GeMipmap mipmap = new GeMipmap(source, 1))
                 {
                     if (hdr != 0)
@@ -93,7 +83,7 @@ namespace Alronor.Tests
                     Assert.True(mipmap.Save(file, 1f));
                     byte[] data = File.ReadAllBytes(file);
                     Assert.Equal(4, BitConverter.ToInt32(data, 28)); // the header's mip count
-                    using (Bitmap other = Make(2, 2, Coded))
+                    using (Bitmap other = LibImageCoreTests.Make(2, 2, Coded))
                     using (GeMipmap loaded = new GeMipmap(other, -1))
                     {
                         Assert.True(loaded.Load(file));
