@@ -46,6 +46,8 @@ namespace Alronor.Tests
 			}
 			typeof(ImaginaWorkspace).GetMethod("ProjectLocation", Any, null, new[] { typeof(string) }, null).Invoke(m_Workspace, new object[] { file });
 			Assert.True(m_Fixture.WaitForImage());
+			// The fade from the image before is finished, so only the new image is drawn.
+			Assert.True(m_Fixture.Pump(() => m_Fixture.Field<ImageRendering>("m_PreviousRendering") == null));
 			Assert.False(m_Workspace.CurrentRendering.m_RequiresExposure);
 		}
 
