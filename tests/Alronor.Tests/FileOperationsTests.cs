@@ -4,7 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Alronor.Forms;
 using Microsoft.Win32;
@@ -30,9 +29,6 @@ namespace Alronor.Tests
 			m_Workspace = fixture.Workspace;
 		}
 
-		[DllImport("libc")] private static extern int dup(int fd);
-		[DllImport("libc")] private static extern int dup2(int oldfd, int newfd);
-		[DllImport("libc")] private static extern int close(int fd);
 
 		// A folder of red images a.png, b.png, ..., opened through ProjectLocation at a.png.
 		private string OpenFolder(params string[] names)
@@ -102,27 +98,6 @@ namespace Alronor.Tests
 			return seen;
 		}
 
-		// What the Win32 stand-in writes on standard error during the call; nothing is started
-		// (xdg-open and lp are not on the PATH meanwhile).
-		private static string StandardError(Action call)
-		{
-			string file = Path.GetTempFileName(), path = Environment.GetEnvironmentVariable("PATH");
-			int saved = dup(2);
-			using (FileStream capture = new FileStream(file, FileMode.Create))
-			{
-				dup2((int)capture.SafeFileHandle.DangerousGetHandle(), 2);
-				Environment.SetEnvironmentVariable("PATH", Path.GetTempPath() + "alronor-no-tools");
-				try { call(); }
-				finally
-				{
-					Environment.SetEnvironmentVariable("PATH", path);
-					dup2(saved, 2);
-					close(saved);
-				}
-			}
-			try { return File.ReadAllText(file); }
-			finally { File.Delete(file); }
-		}
 
 		[Fact]
 		public void F2RenamesTheFileOnDiskAndTheViewFollowsIt()
@@ -309,7 +284,7 @@ namespace Alronor.Tests
 			List<string> warning = null;
 			bool stayedOpen = false;
 
-			string log = StandardError(() => Answer(() => Handler("m_MenuFileEMail_Click"), DialogResult.OK, form =>
+			string log = WorkspaceFixture.StandardError(() => Answer(() => Handler("m_MenuFileEMail_Click"), DialogResult.OK, form =>
 			{
 				// Send with no recipient first: the program's warning, and the dialog stays open.
 				warning = Answer(() => Click(form, "m_OK"), DialogResult.OK);
@@ -336,7 +311,7 @@ namespace Alronor.Tests
 			m_Workspace.TaggedList().Add(new TaggedImage(Path.Combine(folder, "b.png")));
 			m_Workspace.TaggedList().Add(new TaggedImage(Path.Combine(folder, "c.png")));
 
-			string log = StandardError(() => Answer(() => Handler("m_MenuFileEMailTaggedImages_Click"), DialogResult.OK, form =>
+			string log = WorkspaceFixture.StandardError(() => Answer(() => Handler("m_MenuFileEMailTaggedImages_Click"), DialogResult.OK, form =>
 			{
 				SetText(form, "m_Recipients", "ann@example.com");
 				Click(form, "m_OK");
@@ -354,7 +329,7 @@ namespace Alronor.Tests
 			string folder = OpenFolder("a.png");
 			string a = Path.Combine(folder, "a.png");
 
-			string log = StandardError(() =>
+			string log = WorkspaceFixture.StandardError(() =>
 			{
 				Key(Keys.Control | Keys.E);
 				Handler("m_MenuFileOpenWith_Click");

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using libimage.Managed;
@@ -30,9 +29,6 @@ namespace Alronor.Tests
 			m_Workspace = fixture.Workspace;
 		}
 
-		[DllImport("libc")] private static extern int dup(int fd);
-		[DllImport("libc")] private static extern int dup2(int fd, int fd2);
-		[DllImport("libc")] private static extern int close(int fd);
 
 		private static string NewFolder()
 		{
@@ -157,26 +153,6 @@ namespace Alronor.Tests
 			Click(dialog, typeof(FileDialog), "openSaveButton");
 		}
 
-		// What the Win32 stand-in writes on standard error during the call; no browser is started
-		// (xdg-open is not on the PATH meanwhile).
-		private static string StandardError(Action call)
-		{
-			string file = Path.GetTempFileName(), path = Environment.GetEnvironmentVariable("PATH");
-			int saved = dup(2);
-			using (FileStream capture = new FileStream(file, FileMode.Create))
-			{
-				dup2((int)capture.SafeFileHandle.DangerousGetHandle(), 2);
-				Environment.SetEnvironmentVariable("PATH", Path.GetTempPath() + "alronor-no-tools");
-				try { call(); }
-				finally
-				{
-					Environment.SetEnvironmentVariable("PATH", path);
-					dup2(saved, 2);
-					close(saved);
-				}
-			}
-			return File.ReadAllText(file);
-		}
 
 		[Fact]
 		public void GpsTrackEmbedsItsLocationIntoTheFolderImagesTakenOnItWithTheHoursBias()
@@ -241,7 +217,7 @@ namespace Alronor.Tests
 			Open(photo);
 			Assert.True(Enabled("m_ButtonGoogleMaps") && Enabled("m_ButtonBingMaps"));
 
-			string output = StandardError(() =>
+			string output = WorkspaceFixture.StandardError(() =>
 			{
 				foreach (string handler in new[] { "DoGoogleMapsSatellite", "DoGoogleMapsTopographic", "DoGoogleMapsEarth", "DoBingMapsSatellite", "DoBingMapsTopographic" })
 					m_Fixture.Call(handler, null, EventArgs.Empty);
@@ -258,7 +234,7 @@ namespace Alronor.Tests
 		{
 			Open(Jpeg(NewFolder(), "nowhere.jpg", Taken(10, 0, 5)));
 
-			string output = StandardError(() =>
+			string output = WorkspaceFixture.StandardError(() =>
 			{
 				m_Fixture.Call("DoGoogleMapsSatellite", null, EventArgs.Empty);
 				m_Fixture.Call("DoBingMapsSatellite", null, EventArgs.Empty);

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Xunit;
 
@@ -96,6 +97,34 @@ namespace Alronor.Tests
             return Pump(() => Workspace.CurrentRendering != null &&
                               Workspace.CurrentRendering.LoadState == ImageRendering.LoadingState.Loaded &&
                               Workspace.CurrentRendering.BitmapIsValid());
+        }
+
+        [DllImport("libc")] private static extern int dup(int fd);
+        [DllImport("libc")] private static extern int dup2(int oldfd, int newfd);
+        [DllImport("libc")] private static extern int close(int fd);
+
+        /// <summary>
+        /// What the Win32 stand-in writes on standard error during the call; nothing is started
+        /// (xdg-open and lp are not on the PATH meanwhile).
+        /// </summary>
+        public static string StandardError(Action call)
+        {
+            string file = Path.GetTempFileName(), path = Environment.GetEnvironmentVariable("PATH");
+            int saved = dup(2);
+            using (FileStream capture = new FileStream(file, FileMode.Create))
+            {
+                dup2((int)capture.SafeFileHandle.DangerousGetHandle(), 2);
+                Environment.SetEnvironmentVariable("PATH", Path.GetTempPath() + "alronor-no-tools");
+                try { call(); }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("PATH", path);
+                    dup2(saved, 2);
+                    close(saved);
+                }
+            }
+            try { return File.ReadAllText(file); }
+            finally { File.Delete(file); }
         }
 
         public void Dispose()
