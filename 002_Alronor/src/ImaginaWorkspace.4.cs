@@ -63,9 +63,9 @@ namespace Alronor
       {
         {
           bool pasteValid = false;
-          // Paste is allowed only when the clipboard holds an image and the current image has a
-          // valid bitmap. The button is written only when its state changes.
-          if(m_CurrentRendering != null && m_CurrentRendering.BitmapIsValid() && Clipboard.ContainsImage()) pasteValid = true;
+          // Paste is allowed only when the clipboard holds an image (or Copy's PNG copy) and the
+          // current image has a valid bitmap. The button is written only when its state changes.
+          if(m_CurrentRendering != null && m_CurrentRendering.BitmapIsValid() && (Clipboard.ContainsImage() || Clipboard.ContainsData("PNG"))) pasteValid = true;
           if(m_ButtonPaste.Enabled != pasteValid)
           {
             m_ButtonPaste.Enabled = pasteValid;

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using libimage.Managed;
+using DevComponents.DotNetBar;
 using Alronor.Forms;
 using Xunit;
 
@@ -118,6 +119,12 @@ namespace Alronor.Tests
 		private void Handler(string name)
 		{
 			m_Fixture.Call(name, null, EventArgs.Empty);
+		}
+
+		// A click on a ribbon item, which does nothing while the item is disabled.
+		private void Click(string item)
+		{
+			typeof(BaseItem).GetMethod("PerformClick", Any).Invoke(m_Fixture.Field<ButtonItem>(item), null);
 		}
 
 		[Fact]
@@ -256,10 +263,12 @@ namespace Alronor.Tests
 		{
 			Open();
 			int[,,] copied = Pixels();
-			Answer(() => Handler("DoCopyImage"));
+			Answer(() => Click("m_ButtonCopy"));
 			Handler("m_MenuEditMirror_Click");
 			Assert.NotEqual(copied[0, 9, 0], Pixels()[0, 9, 0]);
-			Answer(() => Handler("DoPasteImage"));
+			// The frame loop enables Paste once the copy is on the clipboard; Ctrl+V is its shortcut.
+			Assert.True(m_Fixture.Pump(() => m_Fixture.Field<ButtonItem>("m_ButtonPaste").Enabled, 5));
+			Answer(() => typeof(Control).GetMethod("OnKeyDown", Any).Invoke(m_Workspace, new object[] { new KeyEventArgs(Keys.Control | Keys.V) }));
 			Assert.Equal(copied, Pixels());
 		}
 
