@@ -640,6 +640,7 @@ namespace Alronor
                                 // orientation, so the whole crop is abandoned.
                                 m_WindowOperation = WindowOperation.None;
                                 StatusText("");
+                                SetupToolbar();
                             }
                         }
                     }

@@ -273,6 +273,22 @@ namespace Alronor.Tests
 		}
 
 		[Fact]
+		public void AbandonedRatioCropGivesTheCropButtonBack()
+		{
+			Open();
+			ButtonItem crop = m_Fixture.Field<ButtonItem>("m_ButtonCrop");
+			// Crop > Enforced Aspect Ratio > 16 x 9, then a click without a drag, which abandons it.
+			Click("m_ButtonCrop16x9");
+			Assert.False(crop.Enabled);
+			Control window = m_Workspace.RenderingWindow();
+			MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, window.Width / 2, window.Height / 2, 0);
+			typeof(Control).GetMethod("OnMouseDown", Any).Invoke(window, new object[] { click });
+			typeof(Control).GetMethod("OnMouseUp", Any).Invoke(window, new object[] { click });
+			Assert.Equal("None", m_Fixture.Field<object>("m_WindowOperation").ToString());
+			Assert.True(crop.Enabled);
+		}
+
+		[Fact]
 		public void CropToTheScreenRatioAndResizeToTheScreen()
 		{
 			Open();
