@@ -179,6 +179,32 @@ namespace Alronor.Tests
             }
         }
 
+        // libgdiplus refuses 32-bit BMPs whose pixels are described by colour masks (as written for
+        // pictures with alpha): a bottom-up one with a 56-byte header, BI_BITFIELDS and R,G,B,A masks.
+        [Fact]
+        public void Bmp32WithColourMasksLoads()
+        {
+            List<byte> file = new List<byte> { (byte)'B', (byte)'M' };
+            Action<uint, int> put = (v, n) => { for (int i = 0; i < n; i++) file.Add((byte)(v >> (8 * i))); };
+            put(94, 4); put(0, 4); put(70, 4);
+            put(56, 4); put(3, 4); put(2, 4); put(1, 2); put(32, 2); put(3, 4); put(24, 4); put(0, 16);
+            put(0x000000FF, 4); put(0x0000FF00, 4); put(0x00FF0000, 4); put(0xFF000000, 4);
+            for (int y = 1; y >= 0; y--)
+                for (int x = 0; x < 3; x++)
+                {
+                    GeRGBA c = Coded(x, y);
+                    put((uint)(c.Alpha() << 24 | c.Blue() << 16 | c.Green() << 8 | c.Red()), 4);
+                }
+            File.WriteAllBytes(FilePath("masks.bmp"), file.ToArray());
+            using (Bitmap bitmap = new Bitmap(FilePath("masks.bmp")))
+            {
+                Assert.True(bitmap.IsValid);
+                for (int y = 0; y < 2; y++)
+                    for (int x = 0; x < 3; x++)
+                        AssertNear(Coded(x, y), bitmap.Pixel(x, y), 0, "bmp " + x + "," + y);
+            }
+        }
+
         // An EXIF block as a camera writes it (big-endian): IFD0 with make, model and
         // orientation, an EXIF IFD with exposure, aperture, ISO, date and focal length.
         private static byte[] CameraExif()

@@ -8,7 +8,7 @@ using PixelFormat = libimage.GeBitmap.GePixelFormat;
 /// <summary>
 /// BMP, GIF, JPEG, PNG and TIFF through System.Drawing (libgdiplus under Mono). Pictures load as
 /// 32-bit B,G,R,A; saving writes 24-bit for bitmaps without alpha (and always for JPEG), 32-bit
-/// otherwise.
+/// otherwise. 32-bit BMPs with colour masks, which libgdiplus refuses, are read here.
 /// </summary>
 internal static unsafe partial class Module1
 {
@@ -55,6 +55,34 @@ internal static unsafe partial class Module1
 			FreePixels(b);
 			return false;
 		}
+	}
+
+	static uint BmpChannel(uint v, uint mask)
+	{
+		return mask == 0 ? 0 : (uint)((ulong)(v & mask) * 255 / mask);
+	}
+
+	/// <summary>Decodes an uncompressed 32-bit BMP with BI_BITFIELDS or BI_ALPHABITFIELDS masks into b as 32-bit B,G,R,A.</summary>
+	internal static bool DecodeBmp(NativeBitmap* b, byte* d, int length)
+	{
+		uint compression = length < 70 ? 0 : *(uint*)(d + 30);
+		if ((compression != 3 && compression != 6) || *(ushort*)(d + 28) != 32)
+			return false;
+		int width = *(int*)(d + 18), height = *(int*)(d + 22), rows = Math.Abs(height);
+		uint* masks = (uint*)(d + 54);
+		uint alpha = *(uint*)(d + 14) >= 56 || compression == 6 ? masks[3] : 0;
+		long offset = *(uint*)(d + 10), count = (long)width * rows;
+		if (width <= 0 || rows == 0 || offset + count * 4 > length || !AllocatePixels(b, PixelFormat.PIXEL_FORMAT_RGBA, 32, width, rows))
+			return false;
+		uint* source = (uint*)(d + offset), pixels = (uint*)b->m_Pixels;
+		for (long n = 0; n < count; ++n)
+		{
+			long y = height < 0 ? n / width : rows - 1 - n / width;
+			uint v = source[n];
+			pixels[y * width + n % width] = (alpha == 0 ? 0xFF000000u : BmpChannel(v, alpha) << 24) | (BmpChannel(v, masks[0]) << 16) | (BmpChannel(v, masks[1]) << 8) | BmpChannel(v, masks[2]);
+		}
+		b->m_UsesAlpha = b->m_LoadedUsingAlpha = (byte)(alpha != 0 ? 1 : 0);
+		return true;
 	}
 
 	internal static bool EncodeGdi(NativeBitmap* b, string file, NativeBitmap.GeFileFormat format, float quality)

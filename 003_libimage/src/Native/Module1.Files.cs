@@ -99,6 +99,7 @@ internal static unsafe partial class Module1
 			case FileFormat.FILE_FORMAT_DDS:
 				return DecodeDds(b, data, length, 0);
 			case FileFormat.FILE_FORMAT_BMP:
+				return DecodeGdi(b, new UnmanagedMemoryStream(data, length)) || DecodeBmp(b, data, length);
 			case FileFormat.FILE_FORMAT_GIF:
 			case FileFormat.FILE_FORMAT_JPG:
 			case FileFormat.FILE_FORMAT_PNG:
