@@ -132,7 +132,7 @@ namespace Alronor
 				bool createdNew = false;
 				// Mono's named mutexes are private to a process, so a locked file in the user's
 				// application-data folder stands for each one.
-				mutex = new FileStream(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "ImaginaInstance" + j), FileMode.OpenOrCreate);
+				mutex = new FileStream(Path.Combine(Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)).FullName, "ImaginaInstance" + j), FileMode.OpenOrCreate);
 				try
 				{
 					mutex.Lock(0, 1);
