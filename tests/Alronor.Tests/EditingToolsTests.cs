@@ -175,7 +175,8 @@ namespace Alronor.Tests
 			string folder = Path.Combine(Path.GetTempPath(), "alronor-edit-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			string file = Path.Combine(folder, "h.exr");
-			System.Diagnostics.Process.Start("convert", "-size 32x24 gradient:red-blue " + file).WaitForExit();
+			// gradient.exr: 32 x 24, red to blue, made by ImageMagick (convert -size 32x24 gradient:red-blue).
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gradient.exr"), file);
 			m_Fixture.Call("ResetMode");
 			m_Workspace.PersistentState().m_DontAskRaw = m_Workspace.PersistentState().m_DontAskTemporarilyRaw = false;
 			List<string> seen = Answer(() =>
