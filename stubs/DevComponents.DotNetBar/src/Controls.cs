@@ -135,14 +135,16 @@ namespace DevComponents.DotNetBar.Controls
 		public ElementStyle StyleMouseDown { get; } = new ElementStyle();
 		public ElementStyle StyleMouseOver { get; } = new ElementStyle();
 
-		// the children sit below the caption band, which is shown while Text is set
+		// the children sit below the caption band, which is shown while Text is set; the code places them
+		// (before or after adding them) as if there were no band, so they move below it once created
 		int m_CaptionOffset;
+		bool m_Placed;
 
 		int CaptionHeight => string.IsNullOrEmpty(Text) ? 0 : Font.Height + 6;
 
 		void UpdateCaptionOffset()
 		{
-			int offset = CaptionHeight;
+			int offset = m_Placed ? CaptionHeight : 0;
 			if (offset == m_CaptionOffset) return;
 			foreach (Control control in Controls) control.Top += offset - m_CaptionOffset;
 			m_CaptionOffset = offset;
@@ -153,6 +155,13 @@ namespace DevComponents.DotNetBar.Controls
 		{
 			e.Control.Top += m_CaptionOffset;
 			base.OnControlAdded(e);
+		}
+
+		protected override void OnCreateControl()
+		{
+			base.OnCreateControl();
+			m_Placed = true;
+			UpdateCaptionOffset();
 		}
 
 		protected override void OnTextChanged(EventArgs e)

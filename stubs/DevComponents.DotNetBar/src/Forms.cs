@@ -13,6 +13,27 @@ namespace DevComponents.DotNetBar
 		{
 			return ItemShortcuts.Process(this, keyData) || base.ProcessCmdKey(ref msg, keyData);
 		}
+
+		// Mono sizes the window from the client size the code gives with the title bar the form has at that
+		// moment (none while ControlBox is off and Text still empty) and keeps that size when Text brings the
+		// title bar; the client size the code gave is kept, as in .NET
+		protected override void OnTextChanged(System.EventArgs e)
+		{
+			if (!IsHandleCreated) ClientSize = ClientSize;
+			base.OnTextChanged(e);
+		}
+
+		// Mono centres a form on its owner or the screen even where that puts it partly off the screen, and
+		// leaves a form to centre on a missing owner where it is; .NET centres that one on the screen and
+		// keeps a centred form inside the working area
+		protected override void OnCreateControl()
+		{
+			base.OnCreateControl();
+			if (IsDisposed || (StartPosition != FormStartPosition.CenterParent && StartPosition != FormStartPosition.CenterScreen)) return;
+			if (Owner == null) CenterToScreen();
+			Rectangle area = Screen.FromControl(this).WorkingArea;
+			Location = new Point(System.Math.Max(area.X, System.Math.Min(Left, area.Right - Width)), System.Math.Max(area.Y, System.Math.Min(Top, area.Bottom - Height)));
+		}
 	}
 
 	public class Office2007RibbonForm : Form
