@@ -1,6 +1,6 @@
 // Stand-in for Managed DirectX (Microsoft.DirectX.Direct3D device, adapters, states): it draws nothing.
 // Device creation succeeds, states hold what is set, Clear/Draw* do nothing, Present only keeps the
-// refresh pace of PresentInterval.One.
+// refresh pace of PresentInterval.One. A resize of the device window resets the device, as Managed DirectX does.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -145,14 +145,31 @@ namespace Microsoft.DirectX.Direct3D
     public class Device : MarshalByRefObject, IDisposable
     {
         readonly int m_Adapter;
+        readonly Control m_Window;
         PresentParameters[] m_Params;
 
         public Device(int adapter, DeviceType deviceType, Control renderWindow, CreateFlags behaviorFlags, params PresentParameters[] presentationParameters)
         {
             m_Adapter = adapter;
             m_Params = presentationParameters;
+            m_Window = renderWindow;
             if (renderWindow != null)
+            {
                 Viewport = new Viewport { Width = renderWindow.ClientSize.Width, Height = renderWindow.ClientSize.Height };
+                renderWindow.Resize += WindowResized;
+            }
+        }
+
+        // A resize of the device window (not to nothing, as when minimised) raises DeviceResizing and,
+        // unless that is cancelled, resets the device with its present parameters.
+        void WindowResized(object sender, EventArgs e)
+        {
+            if (m_Window.ClientSize.Width == 0 || m_Window.ClientSize.Height == 0)
+                return;
+            CancelEventArgs resizing = new CancelEventArgs();
+            DeviceResizing?.Invoke(this, resizing);
+            if (!resizing.Cancel)
+                Reset(m_Params);
         }
 
         public event EventHandler DeviceLost;
@@ -172,11 +189,13 @@ namespace Microsoft.DirectX.Direct3D
         /// <summary>Always cooperative: true and code 0 (D3D_OK).</summary>
         public bool CheckCooperativeLevel(out int result) { result = 0; return true; }
 
-        /// <summary>Raises DeviceLost then DeviceReset, as the program expects.</summary>
+        /// <summary>Raises DeviceLost then DeviceReset, as the program expects; the viewport is the whole window again.</summary>
         public void Reset(params PresentParameters[] presentationParameters)
         {
             DeviceLost?.Invoke(this, EventArgs.Empty);
             m_Params = presentationParameters;
+            if (m_Window != null)
+                Viewport = new Viewport { Width = m_Window.ClientSize.Width, Height = m_Window.ClientSize.Height };
             DeviceReset?.Invoke(this, EventArgs.Empty);
         }
 
@@ -195,7 +214,11 @@ namespace Microsoft.DirectX.Direct3D
         public void StretchRectangle(Surface sourceSurface, Rectangle sourceRectangle, Surface destSurface, Rectangle destRectangle, TextureFilter filter) { }
         public Surface CreateOffscreenPlainSurface(int width, int height, Format format, Pool pool) { return new Surface(width, height); }
         public IntPtr GetObjectByValue(int uniqueKey) { return IntPtr.Zero; }
-        public void Dispose() { }
+        public void Dispose()
+        {
+            if (m_Window != null)
+                m_Window.Resize -= WindowResized;
+        }
     }
 
     public class Direct3DXException : DirectXException
