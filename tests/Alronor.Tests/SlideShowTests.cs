@@ -97,6 +97,16 @@ namespace Alronor.Tests
 			typeof(Control).GetMethod("OnKeyDown", Any).Invoke(control, new object[] { new KeyEventArgs(key) });
 		}
 
+		// the tool-strip item a ribbon host shows for its item with this text
+		private static ToolStripItem View(Control host, string text)
+		{
+			foreach (Control control in host.Controls)
+				if (control is ToolStrip)
+					foreach (ToolStripItem item in ((ToolStrip)control).Items)
+						if (item.Text == text) return item;
+			return null;
+		}
+
 		private void WorkspaceKey(Keys key)
 		{
 			m_Fixture.Call("Imagina_KeyDown", m_Workspace, new KeyEventArgs(key));
@@ -162,6 +172,27 @@ namespace Alronor.Tests
 			Assert.Equal(table, Get<ImageRendering>(show, "m_Table") != null);
 			Key(show, Keys.Escape);
 			Assert.Null(Show());
+		}
+
+		[Fact]
+		public void DesktopShowPickedFromTheSlideshowListRunsOnPastItsFirstFrames()
+		{
+			Open(Folder("a.png", "b.png", "c.png", "d.png"));
+			View(m_Fixture.Field<Control>("m_RibbonControl"), "&View").PerformClick();
+			ToolStripDropDownItem slideshow = (ToolStripDropDownItem)View(m_Fixture.Field<Control>("m_RibbonBarViewStyle"), "Slideshow");
+			// a click on the arrow at the button's right edge opens the list and starts nothing
+			MouseEventArgs arrow = new MouseEventArgs(MouseButtons.Left, 1, slideshow.Bounds.Right - 3, slideshow.Bounds.Top + slideshow.Height / 2, 0);
+			foreach (string mouse in new[] { "OnMouseMove", "OnMouseDown", "OnMouseUp" })
+				typeof(Control).GetMethod(mouse, Any).Invoke(slideshow.Owner, new object[] { arrow });
+			Assert.True(slideshow.DropDown.Visible);
+			Assert.Null(Show());
+			foreach (ToolStripItem item in slideshow.DropDownItems)
+				if (item.Text == "Desktop") item.PerformClick();
+			Imagina2DSlideShow show = Show();
+			Assert.NotNull(show);
+			Assert.False(m_Fixture.Pump(() => Show() == null, 0.5));
+			Assert.True(show.Visible);
+			Assert.NotNull(Get<ImageRendering>(show, "m_Table"));
 		}
 
 		[Fact]

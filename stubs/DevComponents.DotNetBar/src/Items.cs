@@ -248,15 +248,16 @@ namespace DevComponents.DotNetBar
 				menuItem.Checked = m_Checked;
 				view = menuItem;
 			}
-			else if (hasSubItems && SplitButton)
+			else if (hasSubItems && (SplitButton || !AutoExpandOnClick))
 			{
+				// the face raises Click, the arrow opens the sub-items
 				ToolStripSplitButton split = new ToolStripSplitButton();
 				split.ButtonClick += (s, e) => PerformClick();
 				view = split;
 			}
 			else if (hasSubItems)
 			{
-				// ShowSubItems only shows or hides the arrow
+				// a click opens the sub-items (and raises Click); ShowSubItems only shows or hides the arrow
 				view = new ToolStripDropDownButton { ShowDropDownArrow = ShowSubItems };
 			}
 			else
