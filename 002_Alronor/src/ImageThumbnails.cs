@@ -532,9 +532,8 @@ namespace Alronor
 				string fromName = ThumbnailFileName();
 				if (File.Exists(fromName))
 				{
-					// The name changes only if a thumbnail file exists to move. The new name is
-					// lowercased to match the lowercase lookups.
-					m_FileName = toFileName.ToLower();
+					// The name changes only if a thumbnail file exists to move.
+					m_FileName = toFileName;
 					string toName = ThumbnailFileName();
 					File.Move(fromName, toName);
 				}
@@ -847,7 +846,7 @@ namespace Alronor
         {
             string folderName = ImaginaWorkspace.FolderOnly(fileName);
             
-            if (m_LastFolder != null && m_LastFolder.m_FolderName.Equals(folderName))
+            if (m_LastFolder != null && m_LastFolder.m_FolderName.ToLower().Equals(folderName.ToLower()))
             {
                 return m_LastFolder;
             }
@@ -858,7 +857,7 @@ namespace Alronor
             {
                 foreach (ImageThumbnailFolder folder in m_Folders)
                 {
-                    if (folder.m_FolderName.Equals(folderName))
+                    if (folder.m_FolderName.ToLower().Equals(folderName.ToLower()))
                     {
                         m_LastFolder = folder;
                         return folder;
@@ -886,7 +885,7 @@ namespace Alronor
 		        {
 		       		foreach (ImageThumbnail thumbnail in folder.Thumbnails()) 
 		       		{
-		       			if (thumbnail.FileName().Equals(fileName))
+		       			if (thumbnail.FileName().ToLower().Equals(fileName))
 		       			{
 		       				thumbnail.Rename(toFileName);
 		       				break;
@@ -909,7 +908,7 @@ namespace Alronor
 		        {
 		       		foreach (ImageThumbnail thumbnail in folder.Thumbnails()) 
 		       		{
-		       			if (thumbnail.FileName().Equals(fileNameLower))
+		       			if (thumbnail.FileName().ToLower().Equals(fileNameLower))
 		       			{
 		       				Invalidate(thumbnail, remove);
 		       				break;
@@ -1010,7 +1009,7 @@ namespace Alronor
             try
             {
                 string fileNameLower = fileName.ToLower();
-                ImageThumbnailFolder folder = GetThumbnailFolder(fileNameLower, create);
+                ImageThumbnailFolder folder = GetThumbnailFolder(fileName, create);
                 m_LastFrameCount = ImaginaWorkspace.Instance.FrameCount();
                 if (folder != null)
                 {
@@ -1021,7 +1020,7 @@ namespace Alronor
                     if (m_LastThumbnail >= 0 && m_LastThumbnail < thumbnails.Count)
                     {
                         ImageThumbnail thumbnail = thumbnails[m_LastThumbnail] as ImageThumbnail;
-                        if (thumbnail != null && thumbnail.FileName().Equals(fileNameLower)) 
+                        if (thumbnail != null && thumbnail.FileName().ToLower().Equals(fileNameLower)) 
                         {
                             return RetrieveThumbnail(thumbnail, fileName, priority, update);
                         }
@@ -1034,7 +1033,7 @@ namespace Alronor
                     if (m_LastThumbnail >= 0 && m_LastThumbnail < thumbnails.Count)
                     {
                         ImageThumbnail thumbnail = thumbnails[m_LastThumbnail] as ImageThumbnail;
-                        if (thumbnail != null && thumbnail.FileName().Equals(fileNameLower)) 
+                        if (thumbnail != null && thumbnail.FileName().ToLower().Equals(fileNameLower)) 
                         {
                             return RetrieveThumbnail(thumbnail, fileName, priority, update);
                         }
@@ -1046,7 +1045,7 @@ namespace Alronor
                     // above on the next call.
                     foreach (ImageThumbnail thumbnail in thumbnails) 
                     {
-                        if (thumbnail.FileName().Equals(fileNameLower)) 
+                        if (thumbnail.FileName().ToLower().Equals(fileNameLower)) 
                         {
                             return RetrieveThumbnail(thumbnail, fileName, priority, update);
                         }
@@ -1056,7 +1055,7 @@ namespace Alronor
                     // not found ... if in folder then create
                     if (create)
                     {
-                            return CreateThumbnail(fileNameLower, priority, folder, readNow);
+                            return CreateThumbnail(fileName, priority, folder, readNow);
                     }
                 }
             }
@@ -1204,7 +1203,7 @@ namespace Alronor
                     {
                         ImageThumbnailFolder folder = (ImageThumbnailFolder) formatter.Deserialize(stream);
                         m_Folders.Add(folder);
-                        if (folderName != null && folder.m_FolderName.Equals(folderName))
+                        if (folderName != null && folder.m_FolderName.ToLower().Equals(folderName.ToLower()))
                         {
                             addIt = false;
                         }
@@ -1314,7 +1313,7 @@ namespace Alronor
             folder = folder.ToLower();
             foreach (ImageThumbnailFolder thumbnailFolder in m_Folders)
             {
-                if (thumbnailFolder.m_FolderName.Equals(folder))
+                if (thumbnailFolder.m_FolderName.ToLower().Equals(folder))
                 {
                     string folderName = ImageThumbnails.ThumbnailFolder(thumbnailFolder, false);
                     try

@@ -529,16 +529,16 @@ namespace Alronor
 		{
 			foreach(TaggedImage next in m_TaggedList)
 			{
-				// Tags are stored and compared in lower case, so the same file under different
-				// casing is tagged only once.
-				if(next.m_FileName.Equals(m_FileName.ToLower()))
+				// Tags are compared ignoring case, so the same file under different casing is
+				// tagged only once.
+				if(next.m_FileName.ToLower().Equals(m_FileName.ToLower()))
 				{
 					StatusText("This image is already tagged");
 					return;
 				}
 			}
 
-			m_TaggedList.Add(new TaggedImage(m_FileName.ToLower()));
+			m_TaggedList.Add(new TaggedImage(m_FileName));
 
 			if(m_TaggedList.Count == 1)
 			{
@@ -597,7 +597,7 @@ namespace Alronor
 		{
 			foreach(TaggedImage next in m_TaggedList)
 			{
-				if(next.m_FileName.Equals(m_FileName.ToLower()))
+				if(next.m_FileName.ToLower().Equals(m_FileName.ToLower()))
 				{
 					// Leaving the loop right after Remove is required; continuing a foreach over a
 					// modified ArrayList throws.
@@ -616,7 +616,7 @@ namespace Alronor
 			{
 				foreach(TaggedImage next in m_TaggedList)
 				{
-					if(next.m_FileName.Equals(searchFor.ToLower()))
+					if(next.m_FileName.ToLower().Equals(searchFor.ToLower()))
 					{
 						return true;
 					}
@@ -777,7 +777,7 @@ namespace Alronor
 
 				foreach(TaggedImage tagged in m_TaggedList)
 				{
-					if(tagged.m_FileName.Equals(lowerCase))
+					if(tagged.m_FileName.ToLower().Equals(lowerCase))
 					{
 						isTagged	= true;
 						break;
@@ -789,7 +789,7 @@ namespace Alronor
 					// Movies are never tagged by Tag All.
 					if(IsMovie(next) == false)
 					{
-						m_TaggedList.Add(new TaggedImage(lowerCase));
+						m_TaggedList.Add(new TaggedImage(next));
 					}
 				}
 			}

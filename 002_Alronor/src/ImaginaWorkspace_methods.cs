@@ -308,7 +308,7 @@ namespace Alronor
 						if (Tagging)
 						{
 							// this will be the new duplicate for external exposure path
-							Item.m_FileName = NewFile.ToLower();
+							Item.m_FileName = NewFile;
 							Item.m_Duplicate = true;
 						}
 					}
@@ -419,7 +419,7 @@ namespace Alronor
 						if (Tagging)
 						{
 							// this will be the new duplicate for external exposure path
-							Item.m_FileName = NewFile.ToLower();
+							Item.m_FileName = NewFile;
 							Item.m_Duplicate = true;
 						}
 					}

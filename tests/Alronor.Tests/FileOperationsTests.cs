@@ -30,10 +30,11 @@ namespace Alronor.Tests
 		}
 
 
-		// A folder of red images a.png, b.png, ..., opened through ProjectLocation at a.png.
+		// A folder of red images a.png, b.png, ... (under the fixture's, whose path holds a capital),
+		// opened through ProjectLocation at a.png.
 		private string OpenFolder(params string[] names)
 		{
-			string folder = Path.Combine(Path.GetTempPath(), "alronor-fileops-" + Guid.NewGuid().ToString("N"));
+			string folder = Path.Combine(m_Fixture.Folder, "fileops-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			foreach (string name in names)
 				WorkspaceFixture.SaveImage(Path.Combine(folder, name), 40, 30, Color.Red);
@@ -44,8 +45,12 @@ namespace Alronor.Tests
 			return folder;
 		}
 
-		// The workspace's key handling as the frame loop reaches it (KeyPreview: the form's KeyDown).
-		private void Key(Keys keys) => typeof(Control).GetMethod("OnKeyDown", Any).Invoke(m_Workspace, new object[] { new KeyEventArgs(keys) });
+		// The workspace's key handling as the frame loop reaches it (KeyPreview: the form's KeyDown and KeyUp).
+		private void Key(Keys keys)
+		{
+			foreach (string e in new[] { "OnKeyDown", "OnKeyUp" })
+				typeof(Control).GetMethod(e, Any).Invoke(m_Workspace, new object[] { new KeyEventArgs(keys) });
+		}
 
 		private void Handler(string name) => m_Fixture.Call(name, null, EventArgs.Empty);
 
@@ -154,8 +159,10 @@ namespace Alronor.Tests
 		public void DeleteTaggedImagesSendsThemAllToTheTrash()
 		{
 			string folder = OpenFolder("a.png", "b.png", "c.png");
-			m_Workspace.TaggedList().Add(new TaggedImage(Path.Combine(folder, "a.png")));
-			m_Workspace.TaggedList().Add(new TaggedImage(Path.Combine(folder, "c.png")));
+			Key(Keys.Control | Keys.T);
+			Key(Keys.Left);
+			Assert.True(m_Fixture.WaitForImage());
+			Key(Keys.Control | Keys.T);
 			string dataHome = Path.Combine(folder, "data");
 			List<string> seen = null;
 			WithEnvironment("XDG_DATA_HOME", dataHome, () => seen = Answer(() => Handler("m_MenuFileDeleteTaggedImages_Click"), DialogResult.None, form => Click(form, "m_OK")));
@@ -196,7 +203,7 @@ namespace Alronor.Tests
 			Assert.Equal(5, m_Workspace.FileNames().Count);
 			TaggedImage[] tagged = m_Workspace.TaggedList().Cast<TaggedImage>().ToArray();
 			Assert.All(tagged, t => Assert.True(t.m_Duplicate));
-			Assert.Equal(new[] { "a copy.png", "c copy.png" }, tagged.Select(t => ImaginaWorkspace.FileNameOnly(t.m_FileName)));
+			Assert.Equal(new[] { "a Copy.png", "c Copy.png" }, tagged.Select(t => ImaginaWorkspace.FileNameOnly(t.m_FileName)));
 		}
 
 		[Fact]

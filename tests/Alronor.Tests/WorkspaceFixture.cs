@@ -22,7 +22,7 @@ namespace Alronor.Tests
 
         public WorkspaceFixture()
         {
-            Folder = Path.Combine(Path.GetTempPath(), "alronor-tests-" + Guid.NewGuid().ToString("N"));
+            Folder = Path.Combine(Path.GetTempPath(), "Alronor-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Folder);
             SaveImage(Path.Combine(Folder, "a.png"), 64, 48, Color.Red);
             SaveImage(Path.Combine(Folder, "b.png"), 32, 40, Color.Blue);
