@@ -1,8 +1,11 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using Alronor.Forms;
 using DevComponents.DotNetBar;
 using Microsoft.DirectX;
 using Xunit;
@@ -65,6 +68,54 @@ namespace Alronor.Tests
 			timer.Start();
 			dialog.ShowDialog(m_Workspace);
 			Assert.True(m_Workspace.IsActive(false, false));
+		}
+
+		[DllImport("libX11")] private static extern IntPtr XOpenDisplay(IntPtr name);
+		[DllImport("libX11")] private static extern int XCloseDisplay(IntPtr display);
+		[DllImport("libX11")] private static extern byte XKeysymToKeycode(IntPtr display, IntPtr keysym);
+		[DllImport("libX11")] private static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, ref XKeyEvent e);
+
+		[StructLayout(LayoutKind.Sequential, Size = 192)]
+		private struct XKeyEvent
+		{
+			public int type;
+			public IntPtr serial;
+			public int send_event;
+			public IntPtr display, window, root, subwindow, time;
+			public int x, y, x_root, y_root;
+			public uint state, keycode;
+			public int same_screen;
+		}
+
+		[Fact]
+		public void KeysReachTheWorkspaceAfterAModalDialogCloses()
+		{
+			OpenFolder("a.png", 20, 20, "b.png", 20, 20);
+			bool cancelled = false;
+			Timer timer = new Timer { Interval = 200 };
+			timer.Tick += (sender, e) =>
+			{
+				foreach (ImageSmooth dialog in Application.OpenForms.OfType<ImageSmooth>().ToList())
+				{
+					((ButtonX)typeof(ImageSmooth).GetField("m_Cancel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).PerformClick();
+					cancelled = true;
+				}
+			};
+			timer.Start();
+			typeof(ButtonItem).GetMethod("PerformClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m_Fixture.Field<ButtonItem>("m_ButtonSmooth"), null);
+			timer.Stop();
+			Assert.True(cancelled);
+
+			// Space pressed and released through the X server, as the keyboard sends it
+			IntPtr display = XOpenDisplay(IntPtr.Zero);
+			XKeyEvent key = new XKeyEvent { window = m_Workspace.Handle, keycode = XKeysymToKeycode(display, (IntPtr)0x20), same_screen = 1 };
+			foreach (int type in new[] { 2, 3 })
+			{
+				key.type = type;
+				XSendEvent(display, key.window, false, IntPtr.Zero, ref key);
+			}
+			XCloseDisplay(display);
+			Assert.True(m_Fixture.Pump(() => Shown() == "b.png", 10));
 		}
 
 		[Fact]

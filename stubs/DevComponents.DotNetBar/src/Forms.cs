@@ -52,6 +52,15 @@ namespace DevComponents.DotNetBar
 			if (ItemShortcuts.Process(this, e.KeyData)) e.Handled = true;
 			else base.OnKeyDown(e);
 		}
+
+		// A modal dialog disables the form while it is up. Mono hands the keyboard back only
+		// through the window manager's activation, which neither a bare X server nor twm makes,
+		// and would leave its focus on the dialog's destroyed window; the form takes it back.
+		protected override void OnEnabledChanged(System.EventArgs e)
+		{
+			base.OnEnabledChanged(e);
+			if (Enabled && Visible) Focus();
+		}
 	}
 
 	public class StyleManager : Component
