@@ -15,7 +15,8 @@ namespace Alronor
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            if (ImaginaWorkspace.Instance != null)
+            // No frame is drawn while a tool's worker changes the current image on its own thread.
+            if (ImaginaWorkspace.Instance != null && !Alronor.Forms.ImageProcessing.Working())
                 ImaginaWorkspace.Instance.Render(true);
         }
 

@@ -304,6 +304,29 @@ namespace Alronor.Tests
 		}
 
 		[Fact]
+		public void ThePanelLeavesTheImageAloneWhileAToolChangesIt()
+		{
+			Open();
+			// The panel is repainted all along, as when a menu or tooltip over it closes, while the
+			// tool's operation releases the image's textures, as Update Colours does, and works on.
+			bool redrawn = true;
+			Timer timer = new Timer { Interval = 10 };
+			timer.Tick += (s, e) => m_Workspace.ProvokeRender();
+			timer.Start();
+			new ImageProcessing("Test", Bitmap, null, (bitmap, args) =>
+			{
+				m_Workspace.CurrentRendering.DisposeSegments();
+				System.Threading.Thread.Sleep(500);
+				redrawn = m_Workspace.CurrentRendering.HasTexture();
+				return true;
+			}, null, false, false, false, "", "").ShowDialog(m_Workspace);
+			timer.Stop();
+			Assert.False(redrawn);
+			// Once the tool has ended, the panel draws the image again.
+			Assert.True(m_Fixture.Pump(() => m_Workspace.CurrentRendering.HasTexture()));
+		}
+
+		[Fact]
 		public void ResizeDialogScalesAndItsCancelLeavesTheImage()
 		{
 			Open();

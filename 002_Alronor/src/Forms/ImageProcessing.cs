@@ -27,6 +27,12 @@ namespace Alronor.Forms
         /// Static, so it holds only the most recently started worker.
         /// </summary>
         private static BackgroundWorker m_WorkerThread;
+        /// <summary>
+        /// Set on the UI thread before the worker starts and cleared by the worker once the
+        /// operation has ended: meanwhile the operation changes the current image in place, or
+        /// replaces or releases its rendering, so the panel's paint leaves the frame alone.
+        /// </summary>
+        private static volatile bool m_Working;
         private bool m_SaveToUndo = true;
         private string m_StatusText = "";
 
@@ -217,6 +223,10 @@ namespace Alronor.Forms
                 ImaginaWorkspace.GarbageCollect(true);
             }
         }
+        public static bool Working()
+        {
+            return m_Working;
+        }
         public bool Succeeded()
         { 
             // True unless the user cancelled or the operation failed.
@@ -236,6 +246,7 @@ namespace Alronor.Forms
             {
                 processing.Failed();
             }
+            m_Working = false;
             processing.ProcessingFinished();
         }
 
@@ -263,6 +274,7 @@ namespace Alronor.Forms
                 if (!m_SaveToUndo || ImaginaWorkspace.Instance.SaveToUndo(m_Operation)) 
                 { 
                     ImaginaWorkspace.Instance.StatusText(m_StatusText);
+                    m_Working = true;
                     m_WorkerThread = new BackgroundWorker();
                     m_WorkerThread.DoWork += new DoWorkEventHandler(ProcessingThread);
                     m_WorkerThread.RunWorkerAsync(this);
