@@ -13,7 +13,10 @@ namespace Alronor.Tests
     /// The main window as Main sets it up (ImaginaWorkspace.Instance, Initialise, ShowWindow on a
     /// folder of images the fixture draws), shared by every test of the "Workspace" collection,
     /// since the workspace is a single instance. The tests drive it as Main's frame loop does.
-    /// Needs a display (xvfb-run).
+    /// As Main, the workspace is created and every call goes into it on one thread, which pumps
+    /// its messages (Pump, dialogs): xunit.runner.json has xunit run all tests on the one worker
+    /// thread of its MaxConcurrencySyncContext (maxParallelThreads 1, parallelAlgorithm
+    /// aggressive). Needs a display (xvfb-run).
     /// </summary>
     public class WorkspaceFixture : IDisposable
     {
@@ -70,20 +73,14 @@ namespace Alronor.Tests
         public bool Pump(Func<bool> until, double seconds = 30)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);
+            Assert.False(Workspace.InvokeRequired);
             while (!until() && DateTime.Now < end)
             {
                 Call("UpdateTiming");
                 Workspace.ProvokeRender();
-                // Main reports a fatal error in a message box and ends. A known race in the render
-                // path (a rendering released by another thread while a frame draws it) raises one
-                // now and then; it is written out and cleared, so no test waits on the box and each
-                // test is judged by what its job produced.
-                if (Field<string>("m_FatalError") != null)
-                {
-                    Console.Error.WriteLine("Fatal error reported by the workspace during a test");
-                    typeof(ImaginaWorkspace).GetField("m_FatalError", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Workspace, null);
-                }
                 Application.DoEvents();
+                // Main reports a fatal error in a message box and ends: the running test fails with it.
+                Assert.Null(Field<string>("m_FatalError"));
                 System.Threading.Thread.Sleep(10);
             }
             return until();
