@@ -83,8 +83,8 @@ namespace Alronor.Forms
 
 			// Setup the Processor!
 			m_LastArguments = GatherArguments() as ProcessArguments;
-			// Only the last-arguments snapshot carries the caller's flag; arguments built later by
-			// GatherArguments keep the default of true.
+			// The last-arguments snapshot carries the caller's flag; arguments built later by
+			// GatherArguments copy it from there.
 			m_LastArguments.m_UpdateBitmapResources = updateBitmapResources;
 
 			// Stored as the inverse because the toggle call below flips it back, so the panel
@@ -898,6 +898,7 @@ namespace Alronor.Forms
 			arguments.m_Red = (float)m_Red.Value / (float)m_Red.Maximum;
 			arguments.m_Green = (float)m_Green.Value / (float)m_Green.Maximum;
 			arguments.m_Blue = (float)m_Blue.Value / (float)m_Blue.Maximum;
+			arguments.m_UpdateBitmapResources = m_LastArguments.m_UpdateBitmapResources;
 			return arguments;
 		}
 
