@@ -156,6 +156,7 @@ namespace Alronor.Forms
 			
 			if (force || !processArguments.SameAs(m_LastArguments))
 			{
+				processArguments.m_UpdateBitmapResources = m_LastArguments.m_UpdateBitmapResources;
 				m_LastArguments = processArguments;
 
 				// Only a forced request that brings scaling arguments and has a valid, already
