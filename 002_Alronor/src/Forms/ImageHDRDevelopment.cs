@@ -959,6 +959,7 @@ namespace Alronor.Forms
         public bool ProcessImage(ImageProcessor processor, ScalingArguments scalingArguments, bool force)
         {
             ProcessArguments arguments = GatherArguments() as ProcessArguments;
+            arguments.m_UpdateBitmapResources = m_LastArguments.m_UpdateBitmapResources;
             if (force || arguments.SameAs(m_LastArguments) == false)
             {
                 m_LastArguments = arguments;
