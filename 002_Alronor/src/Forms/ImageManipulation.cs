@@ -143,7 +143,18 @@ namespace Alronor.Forms
 
                 // Create a bitmap for this thumbnail.
                 Bitmap thumbnail = new Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-                GeBitmap bitmap = new GeBitmap(fileName);
+                GeBitmap bitmap = null;
+                try
+                {
+                    bitmap = new GeBitmap(fileName);
+                }
+                catch (Exception)
+                {
+                    // An image that cannot be loaded gets no thumbnail; move on to the next one.
+                    thumbnail.Dispose();
+                    imageIndex++;
+                    continue;
+                }
 
                 // Work out how the image should fit into the preview window
                 float imageAspect = ((float)(bitmap.Width)) / ((float)(bitmap.Height));
