@@ -64,10 +64,24 @@ namespace Alronor.Forms
 		/// Clean up any resources being used.
 		protected override void Dispose( bool disposing )
 		{
-			// Only the designer container is disposed here.
+			// The designer container and the background bitmaps are disposed here.
 			if(disposing && components != null)
 			{
 				components.Dispose();
+			}
+			if (disposing)
+			{
+				if (m_ResizedBackgroundBitmap != null)
+				{
+					m_ResizedBackgroundBitmap.Dispose();
+					m_ResizedBackgroundBitmap = null;
+				}
+
+				if (m_BackgroundBitmap != null)
+				{
+					m_BackgroundBitmap.Dispose();
+					m_BackgroundBitmap = null;
+				}
 			}
 			base.Dispose(disposing);
 		}
