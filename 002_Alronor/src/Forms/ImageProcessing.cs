@@ -280,7 +280,12 @@ namespace Alronor.Forms
                     m_WorkerThread.RunWorkerAsync(this);
                 }
                 else 
+                {
                     ImaginaWorkspace.GeneralError();
+                    m_Cancelled = true;
+                    m_SaveToUndo = false;
+                    DialogResult = DialogResult.Cancel;
+                }
             }
         }
     }
