@@ -937,6 +937,10 @@ namespace Alronor.Forms
 						{
 							GeneralError();
 							success = false;
+							if(newPreviewBitmap)
+							{
+								preview.Dispose();
+							}
 						}
 						else
 						{                     			
@@ -946,7 +950,12 @@ namespace Alronor.Forms
                      		
 							if(newPreviewBitmap)
 							{
+								Image oldPreview = m_PreviewWindow.Image;
 								m_PreviewWindow.Image = preview;
+								if(oldPreview != null && oldPreview != preview)
+								{
+									oldPreview.Dispose();
+								}
 							}
 							else
 							{
