@@ -20,6 +20,7 @@ namespace Alronor.Forms
 		private bool m_InstantProcessing;
 		private BackgroundWorker m_WorkerThread;
 		private ProcessImageContainer m_NextImage;
+		private readonly object m_QueueLock = new object();
 		private bool m_NextImageQueued;
 		private PictureBox m_WaitIcon;
 		private bool m_WaitIconVisible;
@@ -73,7 +74,7 @@ namespace Alronor.Forms
 		{
 			if (m_NextImage != null)
 			{
-				lock (m_NextImage)
+				lock (m_QueueLock)
 				{
 					m_NextImageQueued = false;
 					m_NextImage = null;
@@ -118,11 +119,11 @@ namespace Alronor.Forms
 
 				if (m_NextImage != null)
 				{
-					lock (m_NextImage)
+					lock (m_QueueLock)
 					{
 						// A newer request without scaling arguments inherits the pending one's, so
 						// a rescale that was queued is not lost when the request is replaced.
-						if (m_NextImage.m_ScalingArguments != null && scalingArguments == null)
+						if (m_NextImage != null && m_NextImage.m_ScalingArguments != null && scalingArguments == null)
 							scalingArguments = m_NextImage.m_ScalingArguments;
 
 						// Only the latest request is kept; any earlier one still queued is dropped
@@ -155,7 +156,7 @@ namespace Alronor.Forms
 
 			if (m_NextImageQueued)
 			{
-				lock (m_NextImage)
+				lock (m_QueueLock)
 				{
 					nextImage = m_NextImage;
 					m_NextImageQueued = false;
