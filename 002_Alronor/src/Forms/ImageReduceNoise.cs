@@ -736,6 +736,7 @@ namespace Alronor.Forms {
 
     public object GatherArguments() {
       ProcessArguments arguments = new ProcessArguments();
+      arguments.m_UpdateBitmapResources = m_LastArguments.m_UpdateBitmapResources;
       arguments.m_IntelligentFilter = m_IntelligentFilter.Checked;
       // The slider is zero-based, so a slider at 0 still passes one iteration. With Maximum 3, the
       // level runs from 1 to 4.
