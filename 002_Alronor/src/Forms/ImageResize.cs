@@ -1284,7 +1284,12 @@ namespace Alronor.Forms
 		{
 			if ( m_TaggedImageList.SelectedIndices.Count > 0 )
 			{			
-				m_CurrentImage = m_TaggedImageList.SelectedIndices[ 0 ];
+				int selected = m_TaggedImageList.SelectedIndices[ 0 ];
+
+				if ( selected != m_CurrentImage )
+					RetrieveProportions();
+
+				m_CurrentImage = selected;
 
 				SetupBatchBitmap();	
 			}
