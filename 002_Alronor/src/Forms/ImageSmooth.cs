@@ -25,6 +25,7 @@ namespace Alronor.Forms
 		private System.Windows.Forms.LinkLabel m_What;
 		private System.Windows.Forms.PictureBox m_WaitIcon;
 		private bool m_HDR;
+		private bool m_UpdateBitmapResources = true;
 		private DevComponents.DotNetBar.PanelEx m_HelpPanel;
 		private DevComponents.DotNetBar.LabelX m_HelpText;
 		private ProcessArguments m_LastArguments = new ProcessArguments();
@@ -41,6 +42,7 @@ namespace Alronor.Forms
 
 			// initial state
 			m_HDR = hdr;
+			m_UpdateBitmapResources = updateBitmapResources;
 			// Saved settings are floats from 0 to 1 and the sliders run 0 to 10, so 0.5 becomes 5;
 			// truncation means 0.57 loads as 5.
 			m_Smooth.Value = (int) (ImaginaWorkspace.Instance.PersistentState().m_Smooth * 10.0f);
@@ -51,9 +53,9 @@ namespace Alronor.Forms
 				m_EdgeLabel1.Enabled = false;
 				m_EdgeLabel3.Enabled = false;
 			}
-			// GatherArguments builds a new object, so the updateBitmapResources flag set next only
-			// applies to this baseline copy used for the preview comparison; arguments passed to
-			// OKClick are gathered fresh and keep the default of true.
+			// GatherArguments builds a new object carrying the updateBitmapResources flag, so this
+			// baseline copy used for the preview comparison and the arguments passed to OKClick
+			// both honour it.
 			m_LastArguments = GatherArguments() as ProcessArguments;
 			m_LastArguments.m_UpdateBitmapResources = updateBitmapResources;
 			new ImageProcessingForm(this, silently, bitmap, new UpdateImageDelegate(ProcessImage),
@@ -470,6 +472,7 @@ namespace Alronor.Forms
 			// For HDR images edge preservation is always sent as zero, whatever the disabled
 			// slider still holds from saved state.
 			args.m_EdgePreservation = m_HDR ? 0.0f : m_EdgePreservation.Value/10.0f;
+			args.m_UpdateBitmapResources = m_UpdateBitmapResources;
 			return args;
 		}
 		#endregion
