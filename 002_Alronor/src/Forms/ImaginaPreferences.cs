@@ -884,7 +884,7 @@ namespace Alronor.Forms
                 if (ImaginaWorkspace.Instance.ImageThumbnails != null) ImaginaWorkspace.Instance.ImageThumbnails.Pause(true);
                 // Destroying the thumbnails makes them regenerate when next viewed, this time
                 // using the EXIF orientation.
-                ImaginaWorkspace.Instance.ImageThumbnails.DestroyThumbnails();
+                if (ImaginaWorkspace.Instance.ImageThumbnails != null) ImaginaWorkspace.Instance.ImageThumbnails.DestroyThumbnails();
                 if (ImaginaWorkspace.Instance.ImageThumbnails != null) ImaginaWorkspace.Instance.ImageThumbnails.Pause(false);
                 ImageManipulation.FinishWorking();
 
@@ -928,7 +928,7 @@ namespace Alronor.Forms
             // The same pause and resume pattern is used as for destroying thumbnails, so the
             // thumbnail processing is not running during compaction.
             if (ImaginaWorkspace.Instance.ImageThumbnails != null) ImaginaWorkspace.Instance.ImageThumbnails.Pause(true);
-            ImaginaWorkspace.Instance.ImageThumbnails.CompactThumbnails();
+            if (ImaginaWorkspace.Instance.ImageThumbnails != null) ImaginaWorkspace.Instance.ImageThumbnails.CompactThumbnails();
             if (ImaginaWorkspace.Instance.ImageThumbnails != null) ImaginaWorkspace.Instance.ImageThumbnails.Pause(false);
 			// The compaction time is stamped on the workspace's state object, not the one this
 			// dialog writes on OK.
@@ -952,7 +952,7 @@ namespace Alronor.Forms
 				Enabled = false;
 				ImageManipulation.StartWorking();
                 if (ImaginaWorkspace.Instance.ImageThumbnails != null) ImaginaWorkspace.Instance.ImageThumbnails.Pause(true);
-                ImaginaWorkspace.Instance.ImageThumbnails.DestroyThumbnails();
+                if (ImaginaWorkspace.Instance.ImageThumbnails != null) ImaginaWorkspace.Instance.ImageThumbnails.DestroyThumbnails();
                 if (ImaginaWorkspace.Instance.ImageThumbnails != null) ImaginaWorkspace.Instance.ImageThumbnails.Pause(false);
 				ImageManipulation.FinishWorking();
 				Enabled = true;
