@@ -86,7 +86,8 @@ namespace Alronor
         while ( m_ImmediateStack.Count > 1 )
         {
           imageCached = m_ImmediateStack.Dequeue();
-          m_CachedImages.Remove( imageCached );
+          if ( !m_ImmediateStack.Contains( imageCached ) )
+          { m_CachedImages.Remove( imageCached ); }
         }
 
         imageCached = m_ImmediateStack.Peek();
