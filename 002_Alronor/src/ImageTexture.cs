@@ -176,6 +176,7 @@ namespace Alronor {
                 // Holds the mip level that is currently locked, or -1 when none is locked, so the
                 // catch block unlocks only what is still locked.
                 int level = -1;
+                int parentLevel = -1;
                 try {
                     Microsoft.DirectX.GraphicsStream pixels = texture.LockRectangle(0, LockFlags.Discard);
                     level = 0;
@@ -264,10 +265,12 @@ namespace Alronor {
                     if (!ImaginaWorkspace.Instance.AutoMipMaps() && ImaginaWorkspace.Instance.PersistentState().m_UseMipMaps) {
                         int levelCount = texture.LevelCount;
                         for (int mip = 1; mip < levelCount; mip++) {
+                            Microsoft.DirectX.GraphicsStream parentStream = texture.LockRectangle(mip - 1, LockFlags.ReadOnly);
+                            parentLevel = mip - 1;
                             Microsoft.DirectX.GraphicsStream stream = texture.LockRectangle(mip, LockFlags.None);
                             level = mip;
                             uint* target = (uint*) stream.InternalDataPointer;
-                            uint* parent = previousLevel;
+                            uint* parent = (uint*) parentStream.InternalDataPointer;
                             previousLevel = target;
                             // For a 512 wide texture, level 1 is 256 wide and reads a 512 wide
                             // parent. Level 2 is 128 wide and reads level 1.
@@ -306,12 +309,17 @@ namespace Alronor {
                             }
                             texture.UnlockRectangle(mip);
                             level = -1;
+                            texture.UnlockRectangle(mip - 1);
+                            parentLevel = -1;
                         }
                     }
                 }
                 catch {
                     if (level != -1) {
                         texture.UnlockRectangle(level);
+                    }
+                    if (parentLevel != -1) {
+                        texture.UnlockRectangle(parentLevel);
                     }
                     // Any failure while a level is locked turns off manual mipmap generation for
                     // the workspace.

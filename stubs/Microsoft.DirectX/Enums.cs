@@ -16,7 +16,7 @@ namespace Microsoft.DirectX.Direct3D
     }
     [Flags] public enum Usage { None = 0, RenderTarget = 0x1, DepthStencil = 0x2, WriteOnly = 0x8, Dynamic = 0x200, AutoGenerateMipMap = 0x400 }
     public enum Pool { Default = 0, Managed = 1 }
-    [Flags] public enum LockFlags { None = 0, Discard = 0x2000 }
+    [Flags] public enum LockFlags { None = 0, ReadOnly = 0x10, Discard = 0x2000 }
     [Flags] public enum VertexFormats { Position = 0x002, Transformed = 0x004, Diffuse = 0x040, Texture1 = 0x100, Texture2 = 0x200 }
     public enum PrimitiveType { LineStrip = 3, TriangleList = 4, TriangleStrip = 5, TriangleFan = 6 }
     public enum MultiSampleType { None = 0, TwoSamples = 2, ThreeSamples = 3, FourSamples = 4 }
