@@ -706,7 +706,15 @@ namespace Alronor
         private ImageThumbnail CreateThumbnail(string fileName, int priority, ImageThumbnailFolder folder, bool readNow)
         {
 			ImageThumbnail thumbnail = new ImageThumbnail(folder, fileName, priority);
-			m_LoadingThumbnails.Add(thumbnail);
+			Lock();
+			try
+			{
+				m_LoadingThumbnails.Add(thumbnail);
+			}
+			finally
+			{
+				Unlock();
+			}
 
             if (thumbnail != null)
             {
@@ -962,11 +970,12 @@ namespace Alronor
 					// A queued or generating thumbnail is not queued a second time; the worker
 					// re-invalidates it when generation ends.
 					thumbnail.AbortGeneration();
+					return;
 				}
             }
             
-            // Runs on every path, releasing the current rendering and dropping the thumbnail from
-            // the loaded list.
+            // Runs on every path except a queued or generating thumbnail, releasing the current
+            // rendering and dropping the thumbnail from the loaded list.
             RemoveLoadedThumbnail(thumbnail);
         }
         
@@ -1182,6 +1191,7 @@ namespace Alronor
 
         private bool ReadFolders(string folderName)
         {
+            ArrayList knownFolders = new ArrayList(m_Folders);
             m_Folders.Clear();
             m_LastFolder = null;
             try
@@ -1202,6 +1212,14 @@ namespace Alronor
                     while (stream.Position < stream.Length)
                     {
                         ImageThumbnailFolder folder = (ImageThumbnailFolder) formatter.Deserialize(stream);
+                        foreach (ImageThumbnailFolder knownFolder in knownFolders)
+                        {
+                            if (folderName != null && knownFolder.m_FolderName.Equals(folder.m_FolderName) && knownFolder.m_ThumbnailFolder.Equals(folder.m_ThumbnailFolder))
+                            {
+                                folder = knownFolder;
+                                break;
+                            }
+                        }
                         m_Folders.Add(folder);
                         if (folderName != null && folder.m_FolderName.ToLower().Equals(folderName.ToLower()))
                         {
@@ -1377,7 +1395,13 @@ namespace Alronor
                 // index entry.
                 if (Directory.Exists(folder.m_FolderName))
                 {
-                    CompactThumbnails(folder);
+                    try
+                    {
+                        CompactThumbnails(folder);
+                    }
+                    catch
+                    {
+                    }
                 }
                 else
                 {
