@@ -78,6 +78,7 @@ namespace Alronor
 			m_vb2DAllocator = new VertexBuffer2DResourceAllocator(m_D3DDevice);
 			m_vb3DAllocator = new VertexBuffer3DResourceAllocator(m_D3DDevice);
 			m_textureAllocator = new TextureResourceAllocator(m_D3DDevice, 512, 512);
+			Recreate3DResources(m_D3DDevice, EventArgs.Empty);
 			m_CurrentRendering = new ImageSlideShowRendering(Vb2DAllocator, Vb3DAllocator, TextureAllocator);
 			m_Loader = new SlideShowLoader();
 			// create the table if the user wants it
@@ -156,12 +157,12 @@ namespace Alronor
 				GeBitmap bitmap;
 				// GetLoadedImage returns false until the loader has finished, so this is polled
 				// once per frame until the bitmap arrives.
-				if ( m_Loader.GetLoadedImage(m_WaitingFor, out bitmap) && bitmap != null)
+				if ( m_Loader.GetLoadedImage(m_WaitingFor, out bitmap) )
 				{
 					// mark it as done
 					m_WaitingFor = null;
-					// was the load successful?
-					if ( bitmap.IsValid)
+					// was the load successful? A failed load hands back no bitmap.
+					if ( bitmap != null && bitmap.IsValid)
 					{
 						// the bitmap is loaded, so create a rendering for it
 						m_NextRendering = new ImageSlideShowRendering(Vb2DAllocator, Vb3DAllocator, TextureAllocator);
@@ -171,6 +172,8 @@ namespace Alronor
 						// rendering in while TextureUpdateIsActive is still set.
 						ImageTexture.UpdateTexture(m_NextRendering, m_D3DDevice, 3, false, false, null);
 					}
+					else
+						m_PreloadImage = m_WaitingForIndex+1;
 				}
 			}
 		}

@@ -155,6 +155,17 @@ namespace Alronor.Tests
 			Assert.Equal(0, m_Fixture.Field<int>("m_CurrentImage"));
 		}
 
+		[Fact]
+		public void TimedShowGoesPastAFileThatDoesNotDecode()
+		{
+			string folder = Folder("a.png", "c.png");
+			File.WriteAllBytes(Path.Combine(folder, "b.png"), new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 });
+			Open(folder);
+			m_Fixture.Call("m_SlideShowStaticFade_Click", this, EventArgs.Empty);
+			Imagina2DSlideShow show = Show();
+			Assert.True(m_Fixture.Pump(() => Shown(show) == 2, 10));
+		}
+
 		[Theory]
 		[InlineData("m_SlideShowStaticFade_Click", 1, false, false)]
 		[InlineData("m_SlideShowMovingFade_Click", 1, true, false)]
