@@ -620,10 +620,11 @@ namespace Alronor
 
                         if (m_CropToRatio)
                         {
-                            // The stored pointer is used rather than e, because it is the point
-                            // the clamped stage 1 rectangle was last built from.
-                            int W = Math.Abs(m_MouseCoordsX - m_CropX0);
-                            int H = Math.Abs(m_MouseCoordsY - m_CropY0);
+                            // The normalised rectangle is measured rather than the pointer,
+                            // because it is the clamped stage 1 rectangle and its corners are
+                            // now ordered.
+                            int W = Math.Abs(m_CropX1 - m_CropX0);
+                            int H = Math.Abs(m_CropY1 - m_CropY0);
 
                             if (W > 0 && H > 0)
                             {

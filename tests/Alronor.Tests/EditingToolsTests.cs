@@ -290,6 +290,23 @@ namespace Alronor.Tests
 		}
 
 		[Fact]
+		public void RatioCropDrawnUpAndLeftGoesOnToItsHandles()
+		{
+			Open();
+			Click("m_ButtonCrop16x9");
+			Control window = m_Workspace.RenderingWindow();
+			foreach (string mouse in new[] { "OnMouseDown", "OnMouseMove", "OnMouseUp" })
+			{
+				int offset = mouse == "OnMouseDown" ? 0 : 30;
+				MouseEventArgs at = new MouseEventArgs(MouseButtons.Left, 1, window.Width / 2 - offset, window.Height / 2 - offset / 2, 0);
+				typeof(Control).GetMethod(mouse, Any).Invoke(window, new object[] { at });
+			}
+			Assert.Equal("Cropping", m_Fixture.Field<object>("m_WindowOperation").ToString());
+			Assert.Equal(2, m_Fixture.Field<int>("m_CroppingStage"));
+			m_Fixture.Call("ResetMode");
+		}
+
+		[Fact]
 		public void CropToTheScreenRatioAndResizeToTheScreen()
 		{
 			Open();
