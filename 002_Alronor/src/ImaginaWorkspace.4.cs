@@ -465,6 +465,7 @@ namespace Alronor
                 m_D3DDevice.Present();
               }
               catch(Microsoft.DirectX.Direct3D.Direct3DXException){}
+              catch(Microsoft.DirectX.Direct3D.DeviceLostException){}
             }
             catch(Exception exception)
             {

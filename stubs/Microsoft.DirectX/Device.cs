@@ -225,4 +225,10 @@ namespace Microsoft.DirectX.Direct3D
     {
         public Direct3DXException() { }
     }
+
+    /// <summary>What Present throws once the device is lost; never thrown here, as the device is never lost.</summary>
+    public class DeviceLostException : DirectXException
+    {
+        public DeviceLostException() { }
+    }
 }
