@@ -432,18 +432,24 @@ namespace Alronor
                 data[3].Tu = 0;
                 data[3].Tv = 1;
 
-                // Bits above the low two choose a mirror. A value of exactly 4 copies the
-                // right-hand u onto the left edge, and exactly 8 copies the bottom v onto the top
-                // edge. Any other combination of these bits, such as 12, mirrors nothing.
+                // Bits above the low two choose a mirror. A value of exactly 4 swaps the left and
+                // right u, and exactly 8 swaps the top and bottom v. Any other combination of
+                // these bits, such as 12, mirrors nothing.
                 if ((corner & (~3)) == 4)
                 {
+                    float swap0 = data[0].Tu, swap3 = data[3].Tu;
                     data[0].Tu = data[1].Tu;
                     data[3].Tu = data[2].Tu;
+                    data[1].Tu = swap0;
+                    data[2].Tu = swap3;
                 }
                 if ((corner & (~3)) == 8)
                 {
+                    float swap0 = data[0].Tv, swap1 = data[1].Tv;
                     data[0].Tv = data[3].Tv;
                     data[1].Tv = data[2].Tv;
+                    data[3].Tv = swap0;
+                    data[2].Tv = swap1;
                 }
 
                 // The low two bits rotate the texture coordinates one vertex per step, as 0 to 3
