@@ -318,7 +318,7 @@ namespace Alronor
 							index++;
 						}
 
-						if(m_CurrentImage!=set)
+						if(set!=-1 && m_CurrentImage!=set)
 						{
 							// Jumps of more than half the list go the other way round, as if the
 							// list wrapped. With 10 files, moving from index 1 to 9 gives +1, but
