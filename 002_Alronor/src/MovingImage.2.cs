@@ -170,6 +170,8 @@ namespace Alronor
 
 					w = Math.Min(w, m_Device.DeviceCaps.MaxTextureWidth);
 					h = Math.Min(h, m_Device.DeviceCaps.MaxTextureHeight);
+					lpAllocInfo.dwWidth = w;
+					lpAllocInfo.dwHeight = h;
 
 					lpAllocInfo.Pool = 0;	// Pool.Default;
 					lpAllocInfo.dwFlags |= VMR9SurfaceAllocationFlags.TextureSurface;
