@@ -66,6 +66,8 @@ namespace Alronor
                     m_MediaSeeking = (IMediaSeeking)m_Graph;
                     if (m_MediaSeeking != null)
                         m_MediaSeeking.GetDuration(out m_TotalClicks);
+                    if (unpause && m_MediaSeeking != null)
+                        m_MediaSeeking.SetPositions(new DsLong(m_StopPosition), AMSeekingSeekingFlags.AbsolutePositioning, null, AMSeekingSeekingFlags.NoPositioning);
                     m_MediaEvent = (IMediaEventEx)m_Graph;
                     m_MediaControl = (IMediaControl)m_Graph;
 

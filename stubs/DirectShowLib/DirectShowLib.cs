@@ -78,6 +78,14 @@ namespace DirectShowLib
     {
         int GetDuration(out long pDuration);
         int GetCurrentPosition(out long pCurrent);
+        int SetPositions(DsLong pCurrent, AMSeekingSeekingFlags dwCurrentFlags, DsLong pStop, AMSeekingSeekingFlags dwStopFlags);
+    }
+
+    /// <summary>A position in 100-nanosecond units, handed by reference so that null means none.</summary>
+    public class DsLong
+    {
+        public DsLong(long value) { Value = value; }
+        public long Value { get; }
     }
 
     public interface IVMRFilterConfig9
@@ -157,6 +165,13 @@ namespace DirectShowLib
         ARAdjustXorY = 0x0004,
         BiLinearFiltering = 0x0010,
         DoNotRenderBorder = 0x0400
+    }
+
+    [Flags]
+    public enum AMSeekingSeekingFlags
+    {
+        NoPositioning = 0x00,
+        AbsolutePositioning = 0x01
     }
 
     [Flags]
