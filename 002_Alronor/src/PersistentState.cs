@@ -1266,8 +1266,8 @@ public bool AddFileTypeAssociation(string extension)
 			classesRootExtension = Registry.ClassesRoot.CreateSubKey(key2);
 		if (classesRootExtension != null)
 			{
-			// The path is written unquoted, followed by the file argument in quotes.
-			classesRootExtension.SetValue("", Application.ExecutablePath + " \"%1\"");
+			// The path is written in quotes, followed by the file argument in quotes.
+			classesRootExtension.SetValue("", "\"" + Application.ExecutablePath + "\" \"%1\"");
 			classesRootExtension.Close();
 			}
 		}
