@@ -93,6 +93,15 @@ namespace Alronor
 								m_LoadingQueue.Dequeue();
 							}
 							loadImage = m_LoadingQueue.Dequeue() as ImageLoader;
+							if ((loadImage != null) && (m_LoadingImage != null))
+							{
+								if (m_LoadingImage.m_Bitmap != null)
+								{
+									m_LoadingImage.m_Bitmap.Dispose();
+									m_LoadingImage.m_Bitmap = null;
+								}
+								m_LoadingImage = null;
+							}
 						}
 					}
 					finally
