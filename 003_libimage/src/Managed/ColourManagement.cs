@@ -83,7 +83,7 @@ namespace libimage.Managed
 			Rectangle rect = new Rectangle(0, 0, bitmap.Width, bitmap.Height);
 			// Locks the whole bitmap as 32-bit ARGB, so each pixel takes 4 bytes; a 100-pixel row
 			// holds 400 bytes of pixel data.
-			BitmapData data = (BitmapData)bitmap.LockBits((System.Drawing.Rectangle)rect, System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+			BitmapData data = (BitmapData)bitmap.LockBits((System.Drawing.Rectangle)rect, System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
 			byte* bits = (byte*)(void*)data.Scan0;
 			// Stride is passed as well because a row may be padded beyond width times 4 bytes.
 			BitsToMonitorProfile(options, windowHandle, bits, bitmap.Width, bitmap.Height, data.Stride, colourSpace);
