@@ -284,6 +284,8 @@ namespace Alronor.Tests
                 exif.Comments("Low tide");
                 exif.DecimalLatitude(-33.8568f);
                 exif.DecimalLongitude(151.2153f);
+                exif.Altitude(-12.5f);
+                Assert.Equal(-12.5f, exif.Altitude(), 3);
                 exif.Altitude(12.5f);
                 exif.Orientation(1);
                 Assert.True(exif.Save(file));

@@ -252,7 +252,7 @@ namespace libimage.Managed
 
         public float Altitude()
         {
-            return (float)(((*((int*)((byte*)(m_pParent) + 252))) != 0 ? -1.0f : (*(float*)((byte*)(m_pParent) + 248))));
+            return (float)(((*((int*)((byte*)(m_pParent) + 252))) != 0 ? -Math.Abs(*(float*)((byte*)(m_pParent) + 248)) : (*(float*)((byte*)(m_pParent) + 248))));
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
