@@ -1187,6 +1187,7 @@ namespace Alronor
 				{
 					result.m_Gamma = 1.0f;
 				}
+				result.m_UpdateBitmapResources = m_LastArguments.m_UpdateBitmapResources;
 				return result;
 			}
 

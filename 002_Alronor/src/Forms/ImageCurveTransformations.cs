@@ -308,6 +308,7 @@ namespace Alronor.Forms
             {
                 arguments.m_BandCurvePoints[i] = m_BandCurvePoints[i];
             }
+            arguments.m_UpdateBitmapResources = m_LastArguments.m_UpdateBitmapResources;
 
             return arguments;
         }

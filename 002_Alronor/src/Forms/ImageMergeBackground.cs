@@ -828,6 +828,7 @@ namespace Alronor.Forms
 
 			arguments.m_BackgroundBitmap = m_BackgroundBitmap;
 			arguments.m_BackgroundColour = m_BackgroundColour;
+			arguments.m_UpdateBitmapResources = m_LastArguments.m_UpdateBitmapResources;
 
 			return arguments;
 		}

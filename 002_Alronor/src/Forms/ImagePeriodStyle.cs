@@ -1043,6 +1043,7 @@ namespace Alronor.Forms
             arguments.m_EdgeFading2 = ((float) this.m_EdgeFading2.Value) / ((float) this.m_EdgeFading2.Maximum);
             arguments.m_Damage2 = ((float) this.m_Damage2.Value) / ((float) this.m_Damage2.Maximum);
             arguments.m_UseLuminance = ImaginaWorkspace.Instance.UseLuminanceForBrightness();
+            arguments.m_UpdateBitmapResources = this.m_LastArguments.m_UpdateBitmapResources;
             return arguments;
         }
 
