@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Alronor.Forms;
+using libimage.Managed;
 using Microsoft.Win32;
 using Xunit;
 
@@ -173,6 +174,31 @@ namespace Alronor.Tests
 			Assert.Empty(m_Workspace.TaggedList());
 			Assert.True(m_Fixture.WaitForImage());
 			Assert.Equal("b.png", Path.GetFileName(m_Workspace.FileName()));
+		}
+
+		[Fact]
+		public void ResizingTaggedImagesEachKeepsTheSizeTypedForOneWhenAnotherIsPicked()
+		{
+			string folder = OpenFolder("a.png", "b.png");
+			Key(Keys.Control | Keys.T);
+			Key(Keys.Right);
+			Assert.True(m_Fixture.WaitForImage());
+			Key(Keys.Control | Keys.T);
+			List<string> seen = Answer(() => typeof(DevComponents.DotNetBar.BaseItem).GetMethod("PerformClick", Any).Invoke(m_Fixture.Field<DevComponents.DotNetBar.ButtonItem>("m_ButtonResizeTaggedEach"), null), DialogResult.None, form =>
+			{
+				if (!(form is ImageResize)) return;
+				((DevComponents.Editors.DoubleInput)form.GetType().GetField("m_Width", Any).GetValue(form)).Value = 20;
+				ListView list = (ListView)form.GetType().GetField("m_TaggedImageList", Any).GetValue(form);
+				list.SelectedIndices.Clear();
+				list.SelectedIndices.Add(1);
+				Click(form, "m_OK");
+			});
+
+			Assert.Equal("ImageResize", seen[0]);
+			using (GeBitmap a = new GeBitmap(Path.Combine(folder, "a.png")))
+				Assert.Equal(20, a.Width);
+			using (GeBitmap b = new GeBitmap(Path.Combine(folder, "b.png")))
+				Assert.Equal(40, b.Width);
 		}
 
 		[Fact]
