@@ -241,7 +241,7 @@ namespace Alronor
 		private static bool							m_PostInitialised;
 
 		private PersistentState						m_PersistentState;
-		// Set from the trial rule of Main when the window is made (see ImaginaWorkspace.3.cs).
+		// Set from the trial rule of Main when the window is made (see ImaginaWorkspace.Main.cs).
 		private bool								m_SaveEnabled;
 		// 0 until the window is shown, 1 while it is being shown, 2 once OnShown has run.
 		private int									m_Initialising;
