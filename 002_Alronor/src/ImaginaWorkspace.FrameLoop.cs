@@ -481,7 +481,7 @@ namespace Alronor
           }
           else if(m_CurrentRendering != null && m_CurrentRendering.LoadState == ImageRendering.LoadingState.Loaded && System.Math.Abs(m_CurrentRendering.Scale() - m_CurrentRendering.ScaleTo()) < 0.001f)
           {
-            float scalePercent = (float)m_CurrentRendering.Scale() * 100;
+            float scalePercent = m_CurrentRendering.Scale() * 100;
             statusBarZoomText = String.Format("Zoom: {0}%", scalePercent.ToString("0."));
           }
           // The label is written only when its text changes.

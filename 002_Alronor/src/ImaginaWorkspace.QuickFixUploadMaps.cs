@@ -668,9 +668,7 @@ namespace Alronor
 
         private static bool Upload(string fileName, string uploadUrl)
         {
-            bool            ok = false;
-
-            return ok;
+            return false;
         }
 
         /// <summary>

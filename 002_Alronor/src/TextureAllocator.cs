@@ -173,7 +173,7 @@ namespace Alronor
 					lpAllocInfo.dwWidth = w;
 					lpAllocInfo.dwHeight = h;
 
-					lpAllocInfo.Pool = 0;	// Pool.Default;
+					lpAllocInfo.Pool = (int)Pool.Default;
 					lpAllocInfo.dwFlags |= VMR9SurfaceAllocationFlags.TextureSurface;
 
 					try
@@ -258,10 +258,9 @@ namespace Alronor
 						int adapter = m_Device.CreationParameters.AdapterOrdinal;
 						// Hands the renderer the native device pointer and the monitor of the
 						// adapter the device was created on.
-						IntPtr hmonitor = m_Device.GetObjectByValue(DxMagicNumber);
-						IntPtr hm = Manager.GetAdapterMonitor(adapter);
-						int hr = m_SurfaceAllocatorNotify.SetD3DDevice(hmonitor, hm);
-						return hr;
+						IntPtr devicePointer = m_Device.GetObjectByValue(DxMagicNumber);
+						IntPtr monitor = Manager.GetAdapterMonitor(adapter);
+						return m_SurfaceAllocatorNotify.SetD3DDevice(devicePointer, monitor);
 					}
 					catch
 					{
