@@ -941,16 +941,15 @@ namespace Alronor.Forms
         public static bool BackgroundProcessImage(GeBitmap bitmap, object baseArguments)
         {
             ProcessArguments arguments = baseArguments as ProcessArguments;
-            // num is the share of the range that exposure controls. num3 = exposure*0.5 + 0.5, so
-            // it runs from 0.5 to 1. For exposure 0.75: num3 = 0.875, num4 = 0.0625, and the first
-            // Stretch argument is 0.5 - 0.0625*0.7 = 0.45625.
-            float num = 0.5f;
-            float num2 = 0.25f;
-            float num3 = (arguments.m_ExposureContraction1 * num) + (1f - num);
-            float num4 = (1f - num3) * 0.5f;
-            // Black point is scaled to at most 0.25. For 0.2: num5 = 0.05, the third Stretch
+            // exposureShare is the share of the range that exposure controls. inputRange =
+            // exposure*0.5 + 0.5, so it runs from 0.5 to 1. For exposure 0.75: inputRange = 0.875,
+            // inputMargin = 0.0625, and the first Stretch argument is 0.5 - 0.0625*0.7 = 0.45625.
+            float exposureShare = 0.5f;
+            float inputRange = (arguments.m_ExposureContraction1 * exposureShare) + (1f - exposureShare);
+            float inputMargin = (1f - inputRange) * 0.5f;
+            // Black point is scaled to at most 0.25. For 0.2: blackPoint = 0.05, the third Stretch
             // argument is 0.05 + 0.95*0.5 = 0.525, and the fourth is 0.95.
-            float num5 = arguments.m_BlackPoint1 * num2;
+            float blackPoint = arguments.m_BlackPoint1 * 0.25f;
             if (arguments.m_StyleType < 3)
             {
                 // Detail loss is a whole number of smoothing passes, 0 to 8 by the slider maximum.
@@ -968,7 +967,7 @@ namespace Alronor.Forms
                 {
                     return false;
                 }
-                if (!bitmap.Stretch((0.5f - (num4 * 0.7f)), num3, (num5 + ((1f - num5) * 0.5f)), (1f - num5), arguments.m_UseLuminance ? GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS))
+                if (!bitmap.Stretch((0.5f - (inputMargin * 0.7f)), inputRange, (blackPoint + ((1f - blackPoint) * 0.5f)), (1f - blackPoint), arguments.m_UseLuminance ? GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS))
                 {
                     return false;
                 }
@@ -1091,11 +1090,10 @@ namespace Alronor.Forms
                     // only what is on screen.
                     this.m_ProcessingForm.GetVisiblePortion(ref left, ref top, ref right, ref bottom, true, bitmap);
                     ProcessArguments arguments = processImageContainer.m_ProcessingArguments as ProcessArguments;
-                    float num5 = 0.5f;
-                    float num6 = 0.25f;
-                    float num7 = (arguments.m_ExposureContraction1 * num5) + (1f - num5);
-                    float num8 = (1f - num7) * 0.5f;
-                    float num9 = arguments.m_BlackPoint1 * num6;
+                    float exposureShare = 0.5f;
+                    float inputRange = (arguments.m_ExposureContraction1 * exposureShare) + (1f - exposureShare);
+                    float inputMargin = (1f - inputRange) * 0.5f;
+                    float blackPoint = arguments.m_BlackPoint1 * 0.25f;
                     if (arguments.m_StyleType < 3)
                     {
                         // Smoothing is applied only when the preview is within 0.1 of 1:1 scale.
@@ -1115,7 +1113,7 @@ namespace Alronor.Forms
                         {
                             return false;
                         }
-                        if (!bitmap.Stretch((0.5f - (num8 * 0.7f)), num7, (num9 + ((1f - num9) * 0.5f)), (1f - num9), arguments.m_UseLuminance ? GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS, left, top, right, bottom))
+                        if (!bitmap.Stretch((0.5f - (inputMargin * 0.7f)), inputRange, (blackPoint + ((1f - blackPoint) * 0.5f)), (1f - blackPoint), arguments.m_UseLuminance ? GeBitmap.GeColourAttribute.ATTRIBUTE_LUMINANCE : GeBitmap.GeColourAttribute.ATTRIBUTE_BRIGHTNESS, left, top, right, bottom))
                         {
                             return false;
                         }
