@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Threading;
 using System.Windows.Forms;
 
-using libedit = libimage.Managed;
+using libimage.Managed;
 
 #endregion
 
@@ -88,7 +88,7 @@ namespace Alronor.Forms
 			}
 		}
 
-		public bool Process(libedit.GeBitmap sourceBitmap, ProcessImageDelegate processFunction, object processingArguments, ScalingArguments scalingArguments)
+		public bool Process(GeBitmap sourceBitmap, ProcessImageDelegate processFunction, object processingArguments, ScalingArguments scalingArguments)
 		{
 			if (processFunction != null)
 			{
@@ -98,7 +98,7 @@ namespace Alronor.Forms
 				{
 					if (scalingArguments != null && scalingArguments.m_SourceBitmap != null && scalingArguments.m_SourceBitmap.IsValid)
 					{
-						libedit.GeBitmap scaledBitmap = new libedit.GeBitmap(scalingArguments.m_SourceBitmap, scalingArguments.m_Width, scalingArguments.m_Height, scalingArguments.m_QualityScaling);
+						GeBitmap scaledBitmap = new GeBitmap(scalingArguments.m_SourceBitmap, scalingArguments.m_Width, scalingArguments.m_Height, scalingArguments.m_QualityScaling);
 
 						if (scaledBitmap != null)
 							m_ProcessingForm.ScaledBitmap(scaledBitmap, scalingArguments.m_SourceBitmap);
@@ -194,7 +194,7 @@ namespace Alronor.Forms
 						{
 							if (nextImage.m_ScalingArguments != null && nextImage.m_ScalingArguments.m_SourceBitmap != null && nextImage.m_ScalingArguments.m_SourceBitmap.IsValid)
 							{
-								libedit.GeBitmap scaledBitmap = new libedit.GeBitmap(nextImage.m_ScalingArguments.m_SourceBitmap, nextImage.m_ScalingArguments.m_Width, nextImage.m_ScalingArguments.m_Height, nextImage.m_ScalingArguments.m_QualityScaling);
+								GeBitmap scaledBitmap = new GeBitmap(nextImage.m_ScalingArguments.m_SourceBitmap, nextImage.m_ScalingArguments.m_Width, nextImage.m_ScalingArguments.m_Height, nextImage.m_ScalingArguments.m_QualityScaling);
 
 								if (scaledBitmap != null)
 									m_ProcessingForm.ScaledBitmap(scaledBitmap, nextImage.m_ScalingArguments.m_SourceBitmap);

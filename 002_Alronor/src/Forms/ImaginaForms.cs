@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using IME = libimage.Managed;
 using System.Threading;
 using Timer = System.Windows.Forms.Timer;
 
