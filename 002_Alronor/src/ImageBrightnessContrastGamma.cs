@@ -1557,7 +1557,7 @@ namespace Alronor
 				GeRGBA outlineCol = new GeRGBA(SystemColors.Control.R, SystemColors.Control.G, SystemColors.Control.B, 255);
 				outRange = new GeRGBAHDR((float)ForeColor.R / 255.0f, (float)ForeColor.G / 255.0f, (float)ForeColor.B / 255.0f, 0.5f);
 				inRange = new GeRGBAHDR((float)BackColor.R / 255.0f, (float)BackColor.G / 255.0f, (float)BackColor.B / 255.0f, 0.5f);
-				inRangeHalfAlpha = new GeRGBAHDR(((float)inRange.Red()) * 0.5f, ((float)inRange.Green()) * 0.5f, ((float)inRange.Blue()) * 0.5f, 0.5f);
+				inRangeHalfAlpha = new GeRGBAHDR(inRange.Red() * 0.5f, inRange.Green() * 0.5f, inRange.Blue() * 0.5f, 0.5f);
 
 				// create bitmap
 				for (int i = 0; i < m_HistogramBitmap.Width; i++)

@@ -987,8 +987,8 @@ namespace Alronor
                             Vector3 cameraPosition = new Vector3(0, 0, 0);
                             Vector3 inverseRayDirection = new Vector3(0, 0, 0);
                             Vector3 frontPlaneIntersection = new Vector3(0, 0, 0);
-                            Point mouseCoords = new Point((int)ImaginaWorkspace.Instance.m_MouseCoordsX,
-                                                          (int)ImaginaWorkspace.Instance.m_MouseCoordsY);
+                            Point mouseCoords = new Point(ImaginaWorkspace.Instance.m_MouseCoordsX,
+                                                          ImaginaWorkspace.Instance.m_MouseCoordsY);
 
                             Math3D.MouseDirection(device, window, subWindow, mouseCoords, ref cameraPosition, ref inverseRayDirection);
                             Math3D.RayPlaneIntersection(cameraPosition, inverseRayDirection, new Vector3(0, 0, 0), new Vector3(0, 1, 0), ref frontPlaneIntersection);
@@ -2001,13 +2001,13 @@ namespace Alronor
 
         public bool MouseIn(Device device, System.Windows.Forms.Control window, ImaginaWindow subWindow, bool in3DView, int discardMargin)
         {
-            Point position = new Point((int)ImaginaWorkspace.Instance.m_MouseCoordsX, (int)ImaginaWorkspace.Instance.m_MouseCoordsY);
+            Point position = new Point(ImaginaWorkspace.Instance.m_MouseCoordsX, ImaginaWorkspace.Instance.m_MouseCoordsY);
             return ContainsPointWindowSpace(position, device, window, subWindow, in3DView, discardMargin);
         }
 
         public void BoostZoom(Device device, System.Windows.Forms.Control window, ImaginaWindow subWindow, bool in3DView, float increment, bool aroundCursor, bool aroundRendering)
         {
-            bool mouseIn = ContainsPointWindowSpace(new Point((int)ImaginaWorkspace.Instance.m_MouseCoordsX, (int)ImaginaWorkspace.Instance.m_MouseCoordsY),
+            bool mouseIn = ContainsPointWindowSpace(new Point(ImaginaWorkspace.Instance.m_MouseCoordsX, ImaginaWorkspace.Instance.m_MouseCoordsY),
                                                     device, window, subWindow, in3DView, 0);
             bool speedyZoom = true;
 

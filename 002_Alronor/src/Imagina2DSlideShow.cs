@@ -568,7 +568,7 @@ namespace Alronor
 			// example, a 20 ms frame gives 10 ms or 30 ms.
 			float fadeMs = timeMs*0.5f;
 			if ( ImaginaWorkspace.Instance.PersistentState().m_SlideShowType == (int)ImaginaWorkspace.SlideShowMemento.kTable )
-				fadeMs = (float)timeMs*1.5f;
+				fadeMs = timeMs*1.5f;
 
 
 			// While paused, nothing advances: timers, fades, preloads and image changes all wait.

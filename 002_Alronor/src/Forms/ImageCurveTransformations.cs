@@ -530,7 +530,7 @@ namespace Alronor.Forms
             int inputStart = (int)(m_InputRangeStart * m_InputBitmap.Image.Width);
             int inputEnd = (int)(m_InputRangeEnd * m_InputBitmap.Image.Width);
             inputStart = Math.Max(0, inputStart);
-            inputEnd = Math.Min((int)m_InputBitmap.Image.Width - 1, inputEnd);
+            inputEnd = Math.Min(m_InputBitmap.Image.Width - 1, inputEnd);
 
             m_OutputHistogramBitmap.Crop(inputStart, 0, inputEnd - inputStart + 1, m_OutputHistogramBitmap.Height);
 
@@ -542,7 +542,7 @@ namespace Alronor.Forms
             int start, end;
             RangeValues(m_OutputRangeStart, m_OutputRangeEnd, out start, out end, m_OutputBitmap.Image.Width);
             start = Math.Max(0, start);
-            end = Math.Min((int)m_OutputBitmap.Image.Width - 1, end);
+            end = Math.Min(m_OutputBitmap.Image.Width - 1, end);
 
             if (m_SettingOutputRange)
             {
@@ -1136,7 +1136,7 @@ namespace Alronor.Forms
             int saveIndex = -1;
             // The mouse position is normalised to the display bitmap, with Y flipped so that 0 is
             // the bottom. The centre pixel of a 256-pixel display maps to (0.5, 0.5).
-            Microsoft.DirectX.Vector2 coords = new Microsoft.DirectX.Vector2((float)e.Location.X / (float)m_CurveDisplayBitmap.Width, (float)1.0f - (float)e.Location.Y / (float)m_CurveDisplayBitmap.Height);
+            Microsoft.DirectX.Vector2 coords = new Microsoft.DirectX.Vector2((float)e.Location.X / (float)m_CurveDisplayBitmap.Width, 1.0f - (float)e.Location.Y / (float)m_CurveDisplayBitmap.Height);
 
             // Clicking the curve while a preset is active turns it into a custom curve. The user
             // points are seeded from the preset's current points, so the shape the user sees is
@@ -1208,7 +1208,7 @@ namespace Alronor.Forms
 
         private void CurveBitmapMouseMove(object sender, MouseEventArgs e)
         {
-            Microsoft.DirectX.Vector2 coords = new Microsoft.DirectX.Vector2((float)e.Location.X / (float)m_CurveDisplayBitmap.Width, (float)1.0f - (float)e.Location.Y / (float)m_CurveDisplayBitmap.Height);
+            Microsoft.DirectX.Vector2 coords = new Microsoft.DirectX.Vector2((float)e.Location.X / (float)m_CurveDisplayBitmap.Width, 1.0f - (float)e.Location.Y / (float)m_CurveDisplayBitmap.Height);
 
             if (m_DraggingPoint)
             {
@@ -1280,7 +1280,7 @@ namespace Alronor.Forms
                 m_DraggingPointCoords.Y = dy;
                 // The stored point comes from the clamped pixel position, so it stays within [0,
                 // 1] even while the mouse is outside the box.
-                Microsoft.DirectX.Vector2 newPoint = new Microsoft.DirectX.Vector2((float)dx / (float)m_CurveDisplayBitmap.Width, (float)1.0f - (float)dy / (float)m_CurveDisplayBitmap.Height);
+                Microsoft.DirectX.Vector2 newPoint = new Microsoft.DirectX.Vector2((float)dx / (float)m_CurveDisplayBitmap.Width, 1.0f - (float)dy / (float)m_CurveDisplayBitmap.Height);
                 // A hidden point is not written back, so the curve shown and processed while it is
                 // dragged out lacks that point.
                 if (m_CurUserBandCurvePointVisible)

@@ -1099,7 +1099,7 @@ namespace Alronor.Forms
                         // Smoothing is applied only when the preview is within 0.1 of 1:1 scale.
                         // At other zoom levels a one-pixel blur would not match the full-size
                         // result, so it is left out.
-                        if (Math.Abs((float) (this.m_ProcessingForm.Scale() - 1f)) < 0.1f)
+                        if (Math.Abs(this.m_ProcessingForm.Scale() - 1f) < 0.1f)
                         {
                             for (int j = 0; j < arguments.m_DetailLoss1; j++)
                             {
@@ -1128,7 +1128,7 @@ namespace Alronor.Forms
                     }
                     else
                     {
-                        if (Math.Abs((float) (this.m_ProcessingForm.Scale() - 1f)) < 0.1f)
+                        if (Math.Abs(this.m_ProcessingForm.Scale() - 1f) < 0.1f)
                         {
                             for (int j = 0; j < arguments.m_DetailLoss2; j++)
                             {

@@ -463,7 +463,7 @@ namespace Alronor.Forms
 				// margin. Growth is then limited to the image's aspect ratio and capped at 100 px
 				// (actual size) or 250 px.
 				height = (int)(screen.WorkingArea.Height * 0.95f);
-				width = (int)(screen.WorkingArea.Width - (screen.WorkingArea.Height - height));
+				width = screen.WorkingArea.Width - (screen.WorkingArea.Height - height);
 				
 				widthDelta = width - m_ParentForm.Size.Width;
 				heightDelta = height - m_ParentForm.Size.Height;
