@@ -1076,7 +1076,7 @@ namespace Alronor.Forms
                 GeBitmap bitmap = null;
                 // The working copy is taken while holding the source bitmap's lock, so the preview
                 // filters run on a private copy and never change the shared source.
-                lock (bitmap = processImageContainer.m_SourceBitmap)
+                lock (processImageContainer.m_SourceBitmap)
                 {
                     bitmap = new GeBitmap(processImageContainer.m_SourceBitmap);
                 }
