@@ -13,11 +13,11 @@ namespace Alronor {
         /// or less gives 0.
         /// </summary>
         private static int Log2(int f) {
-            int num = 0;
-            while ((1 << num) < f) {
-                num++;
+            int n = 0;
+            while ((1 << n) < f) {
+                n++;
             }
-            return num;
+            return n;
         }
         /// <summary>
         /// Shrinks width and height to what a texture on this device may be. A device limit below

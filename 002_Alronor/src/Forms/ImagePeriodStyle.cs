@@ -241,9 +241,7 @@ namespace Alronor.Forms
             this.m_NoiseTypes.Border.Class = "ListViewBorder";
             this.m_NoiseTypes.Border.CornerType = eCornerType.Square;
             this.m_NoiseTypes.HeaderStyle = ColumnHeaderStyle.None;
-            ListView.ListViewItemCollection items = this.m_NoiseTypes.Items;
-            ListViewItem[] items2 = new ListViewItem[] { item, item2, item3, item4, item5, item6, item7 };
-            items.AddRange(items2);
+            this.m_NoiseTypes.Items.AddRange(new ListViewItem[] { item, item2, item3, item4, item5, item6, item7 });
             this.m_NoiseTypes.LargeImageList = this.m_Styles;
             this.m_NoiseTypes.Location = new Point(8, 8);
             this.m_NoiseTypes.MultiSelect = false;
