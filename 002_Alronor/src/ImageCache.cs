@@ -603,15 +603,15 @@ namespace Alronor
       {
         // Testing if we're running low on memory, or simply need to keep the
         // cached image list culled.
-        bool bTest = true;
+        bool shouldCull = true;
         if ( conserveMemory )
-        { bTest = !ImaginaWorkspace.GoodAmountOfMemory(); }
+        { shouldCull = !ImaginaWorkspace.GoodAmountOfMemory(); }
         else
-        { bTest = m_CachedImages.Count > 3; }
+        { shouldCull = m_CachedImages.Count > 3; }
 
         int distance = 0;
         ImageCached cachedWorst = null;
-        if ( bTest )
+        if ( shouldCull )
         {
           int dist;
           // Look for stale image to remove
