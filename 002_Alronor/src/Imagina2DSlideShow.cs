@@ -82,7 +82,7 @@ namespace Alronor
 			m_CurrentRendering = new ImageSlideShowRendering(Vb2DAllocator, Vb3DAllocator, TextureAllocator);
 			m_Loader = new SlideShowLoader();
 			// create the table if the user wants it
-			if ( ImaginaWorkspace.Instance.PersistentState().m_SlideShowType == 4 )
+			if ( ImaginaWorkspace.Instance.PersistentState().m_SlideShowType == (int) ImaginaWorkspace.SlideShowMemento.kTable )
 			{
 				m_Table = new ImageRendering(Vb2DAllocator, Vb3DAllocator, TextureAllocator);
 				m_Table.SetBitmap(ImaginaWorkspace.Instance.Bitmap("wood.dds"), false);

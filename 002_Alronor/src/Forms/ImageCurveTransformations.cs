@@ -171,9 +171,9 @@ namespace Alronor.Forms
 
             // The stored effect index is clamped to 8, the last entry ("Custom") in the effect
             // list.
-            if (ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_CurveEffect > 8)
+            if (ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_CurveEffect > (int)eCurveEffectType.CET_Custom)
             {
-                ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_CurveEffect = 8;
+                ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_CurveEffect = (int)eCurveEffectType.CET_Custom;
             }
             
             // Ranges are persisted as a centre and a width, and converted here to start and end.
@@ -198,7 +198,7 @@ namespace Alronor.Forms
             }
 
             // Index 8 is Custom, so the stored curve also becomes the editable user point set.
-            if (m_CurveEffect.SelectedIndex == 8)
+            if (m_CurveEffect.SelectedIndex == (int)eCurveEffectType.CET_Custom)
             {
                 m_NumUserBandCurvePoints = m_BandCurvePoints.Length;
                 for (int i = 0; i < m_BandCurvePoints.Length; i++)
@@ -391,7 +391,7 @@ namespace Alronor.Forms
             // Properties are blocked while several values change, and the image is processed once
             // after unblocking.
             m_ProcessingForm.BlockProperties();
-            m_CurveEffect.SelectedIndex = 0;
+            m_CurveEffect.SelectedIndex = (int)eCurveEffectType.CET_NoEffect;
             m_EffectMagnitude.Value = 0;
 
             // Just do output range.

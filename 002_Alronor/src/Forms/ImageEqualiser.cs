@@ -183,9 +183,9 @@ namespace Alronor.Forms
 			m_CurveBitmap.Image = new Bitmap(m_CurveBitmap.ClientSize.Width, m_CurveBitmap.ClientSize.Height, PixelFormat.Format32bppArgb);
 			
 			// Apply Input Settings
-			if(ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_CurveEffect > 8)
+			if(ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_CurveEffect > (int)eCurveEffectType.CET_Custom)
 			{
-				ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_CurveEffect = 8;
+				ImaginaWorkspace.Instance.PersistentState().m_Equaliser.m_CurveEffect = (int)eCurveEffectType.CET_Custom;
 			}
 			
 			// The settings store each range as a centre and a width. Start and end are centre
@@ -215,7 +215,7 @@ namespace Alronor.Forms
 			
 			// A saved Custom curve is copied into the user points so that dragging continues from
 			// it.
-			if(m_CurveEffect.SelectedIndex == 8)
+			if(m_CurveEffect.SelectedIndex == (int)eCurveEffectType.CET_Custom)
 			{
 				m_NumUserBandCurvePoints = m_BandCurvePoints.Length;
 				for(int i = 0; i < m_BandCurvePoints.Length; i++)
@@ -989,7 +989,7 @@ namespace Alronor.Forms
 			// of one per control change.
 			m_ProcessingForm.BlockProperties();
 
-			m_CurveEffect.SelectedIndex = 0;
+			m_CurveEffect.SelectedIndex = (int)eCurveEffectType.CET_NoEffect;
 			m_EffectMagnitude.Value = 0;	
 			m_OutputRangeStart = 0.0f;
 			m_OutputRangeEnd = 1.0f;
@@ -1449,7 +1449,7 @@ namespace Alronor.Forms
 			
 			// Leaving Custom discards the user points. Choosing Custom from the list seeds it with
 			// whatever curve is current.
-			if(m_CurveEffect.SelectedIndex != 8)
+			if(m_CurveEffect.SelectedIndex != (int)eCurveEffectType.CET_Custom)
 			{
 				m_NumUserBandCurvePoints = 0;
 			}
@@ -1527,7 +1527,7 @@ namespace Alronor.Forms
 					
 					// Brightness Negative forces Apply To index 2, "Brightness", and Colour
 					// Negative forces index 4, "Red, Green, Blue".
-					m_ApplyTo.SelectedIndex = 2;
+					m_ApplyTo.SelectedIndex = (int)eImageBrightnessFeature.EBF_BRIGHTNESS;
 					m_EffectMagnitude.Value = 0;
 					
 					break;
@@ -1542,7 +1542,7 @@ namespace Alronor.Forms
 						m_BandCurvePoints[i].Y = 1.0f - pos;
 					}
 					
-					m_ApplyTo.SelectedIndex = 4;
+					m_ApplyTo.SelectedIndex = (int)eImageBrightnessFeature.EBF_RGB;
 					m_EffectMagnitude.Value = 0;
 					
 					break;
@@ -1808,9 +1808,9 @@ namespace Alronor.Forms
 			Vector2 pointCoords = new Vector2((float)e.Location.X / m_CurveDisplayBitmap.Width, 1.0f - ((float)e.Location.Y / m_CurveDisplayBitmap.Height));
 			
 			// If the user curve isn't already being used, then make it the curve that is used.
-			if(m_CurveEffect.SelectedIndex != 8)
+			if(m_CurveEffect.SelectedIndex != (int)eCurveEffectType.CET_Custom)
 			{
-				m_CurveEffect.SelectedIndex = 8;
+				m_CurveEffect.SelectedIndex = (int)eCurveEffectType.CET_Custom;
 				m_NumUserBandCurvePoints = m_BandCurvePoints.Length;
 				for(int i = 0; i < m_BandCurvePoints.Length; i++)
 				{
@@ -1856,9 +1856,9 @@ namespace Alronor.Forms
 				
 				CurveBitmapMouseMove(sender, e);
 				
-				if(m_CurveEffect.SelectedIndex != 8)
+				if(m_CurveEffect.SelectedIndex != (int)eCurveEffectType.CET_Custom)
 				{
-					m_CurveEffect.SelectedIndex = 8;
+					m_CurveEffect.SelectedIndex = (int)eCurveEffectType.CET_Custom;
 				}
 			}
 		}
