@@ -9,7 +9,7 @@ namespace Alronor.Forms
 {
     /// <summary>
     /// A Processor Toolbar control holding the zoom, actual size, best fit and compare buttons.
-    /// Contained by the MainProcessor class.
+    /// Contained by ImageProcessingForm.
     /// </summary>
     public class ProcessorToolbar : UserControl
     {
