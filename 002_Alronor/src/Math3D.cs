@@ -56,7 +56,7 @@ namespace Alronor
             // the ray origin.
             float dist = Vector3.Dot(planeDirection, planePosition - rayOrigin) / denom;
 
-            // rayOrigin + rayDir * distToPlane = pointInPlane
+            // rayOrigin + rayDirection * dist = intersection
             if (dist < 0)
                 return false;
 
