@@ -38,7 +38,7 @@ namespace libimage.Managed
 			sbyte* profileName = m_pProfileName;
 			if (profileName != null)
 			{
-				Module1.hq((void*)profileName);
+				Module1.Free((void*)profileName);
 				m_pProfileName = (sbyte*)default(IntPtr);
 			}
 			void* transformAdobeRGB = m_ColourTransformAdobeRGB;

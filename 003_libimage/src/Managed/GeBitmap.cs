@@ -15,7 +15,7 @@ namespace libimage.Managed {
         public unsafe GeBitmap(GeBitmap rhs) {
             libimage.GeBitmap *source = rhs.m_pParent;
             // Takes a new native object produced from rhs, which must itself wrap a native object.
-            m_pParent = Module1.iy(source);
+            m_pParent = Module1.Clone(source);
             m_Managed = true;
         }
 
@@ -67,17 +67,17 @@ namespace libimage.Managed {
         }
 
         public unsafe bool Create(GePixelFormat format, int bitsPerPixel, int width, int height, uint redMask, uint greenMask, uint blueMask, uint alphaMask) {
-            return Module1.kp(m_pParent, (libimage.GeBitmap.GePixelFormat)format, bitsPerPixel, width, height, redMask, greenMask, blueMask, alphaMask, true);
+            return Module1.Create(m_pParent, (libimage.GeBitmap.GePixelFormat)format, bitsPerPixel, width, height, redMask, greenMask, blueMask, alphaMask, true);
         }
 
         public unsafe bool Create(GePixelFormat format, int bitsPerPixel, int width, int height) {
             // When the caller gives no masks, each one is filled with uint.MaxValue, as in Convert
             // and Expose; both overloads pass true as the last argument.
-            return Module1.kp(m_pParent, (libimage.GeBitmap.GePixelFormat)format, bitsPerPixel, width, height, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue, true);
+            return Module1.Create(m_pParent, (libimage.GeBitmap.GePixelFormat)format, bitsPerPixel, width, height, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue, true);
         }
 
         public unsafe void Destroy() {
-            Module1.ir(m_pParent);
+            Module1.Destroy(m_pParent);
         }
 
         public unsafe bool Load(string fileName) {
@@ -335,20 +335,20 @@ namespace libimage.Managed {
         public unsafe int NumPixelBytes {
             get {
                 // Passes -1 for all three values, as the area-less edits do for their area.
-                return Module1.iv(m_pParent, -1, -1, -1);
+                return Module1.NumPixelBytes(m_pParent, -1, -1, -1);
             }
         }
 
         public unsafe bool DetermineAlphaUsage() {
-            return Module1.iw(m_pParent);
+            return Module1.DetermineAlphaUsage(m_pParent);
         }
 
         public unsafe void DetermineExposure() {
-            Module1.ix(m_pParent);
+            Module1.DetermineExposure(m_pParent);
         }
 
         public unsafe bool Resize(int width, int height, GeResizeMethod method) {
-            return Module1.kw(m_pParent, width, height, (libimage.GeBitmap.GeResizeMethod)method);
+            return Module1.Resize(m_pParent, width, height, (libimage.GeBitmap.GeResizeMethod)method);
         }
 
         public unsafe bool Resize(int width, int height, bool filtered) {
@@ -394,16 +394,16 @@ namespace libimage.Managed {
         }
 
         public unsafe bool Convert(GeConversionQuality quality, GePixelFormat pixelFormat, uint bitsPerPixel, uint redMask, uint greenMask, uint blueMask, uint alphaMask) {
-            return Module1.kx(m_pParent, (libimage.GeBitmap.GeConversionQuality)quality, (libimage.GeBitmap.GePixelFormat)pixelFormat, bitsPerPixel, redMask, greenMask, blueMask, alphaMask);
+            return Module1.Convert(m_pParent, (libimage.GeBitmap.GeConversionQuality)quality, (libimage.GeBitmap.GePixelFormat)pixelFormat, bitsPerPixel, redMask, greenMask, blueMask, alphaMask);
         }
 
         public unsafe bool Convert(GeConversionQuality quality, GePixelFormat pixelFormat, uint bitsPerPixel) {
-            return Module1.kx(m_pParent, (libimage.GeBitmap.GeConversionQuality)quality, (libimage.GeBitmap.GePixelFormat)pixelFormat, bitsPerPixel, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue);
+            return Module1.Convert(m_pParent, (libimage.GeBitmap.GeConversionQuality)quality, (libimage.GeBitmap.GePixelFormat)pixelFormat, bitsPerPixel, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue);
         }
 
         public unsafe bool Convert(GeConversionQuality quality, GePixelFormat pixelFormat) {
             // Without a bit depth, uint.MaxValue fills the bits per pixel as well as the masks.
-            return Module1.kx(m_pParent, (libimage.GeBitmap.GeConversionQuality)quality, (libimage.GeBitmap.GePixelFormat)pixelFormat, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue);
+            return Module1.Convert(m_pParent, (libimage.GeBitmap.GeConversionQuality)quality, (libimage.GeBitmap.GePixelFormat)pixelFormat, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue);
         }
 
         public unsafe bool Expose(GeExposureMethod method, float p0, float p1, float p2, float p3, bool clamp, GePixelFormat pixelFormat, uint bitsPerPixel, uint redMask, uint greenMask, uint blueMask, uint alphaMask) {
@@ -425,7 +425,7 @@ namespace libimage.Managed {
         }
 
         public unsafe bool Crop(int x, int y, int width, int height) {
-            return Module1.iz(m_pParent, x, y, width, height);
+            return Module1.Crop(m_pParent, x, y, width, height);
         }
 
         public unsafe bool Copy(GeBitmap bitmap, int x, int y, int areaX, int areaY, int areaWidth, int areaHeight) {
@@ -460,31 +460,31 @@ namespace libimage.Managed {
         }
 
         public unsafe bool Flip(int areaX, int areaY, int areaWidth, int areaHeight) {
-            return Module1.je(m_pParent, areaX, areaY, areaWidth, areaHeight);
+            return Module1.Flip(m_pParent, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool Flip() {
-            return Module1.je(m_pParent, -1, -1, -1, -1);
+            return Module1.Flip(m_pParent, -1, -1, -1, -1);
         }
 
         public unsafe bool Mirror(int areaX, int areaY, int areaWidth, int areaHeight) {
-            return Module1.jf(m_pParent, areaX, areaY, areaWidth, areaHeight);
+            return Module1.Mirror(m_pParent, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool Mirror() {
-            return Module1.jf(m_pParent, -1, -1, -1, -1);
+            return Module1.Mirror(m_pParent, -1, -1, -1, -1);
         }
 
         public unsafe bool Rotate(int areaX, int areaY, int areaWidth, int areaHeight, float angle, bool filtered) {
-            return Module1.jg(m_pParent, areaX, areaY, areaWidth, areaHeight, angle, filtered);
+            return Module1.Rotate(m_pParent, areaX, areaY, areaWidth, areaHeight, angle, filtered);
         }
 
         public unsafe bool RotateClockwise() {
-            return Module1.jh(m_pParent);
+            return Module1.RotateClockwise(m_pParent);
         }
 
         public unsafe bool RotateAntiClockwise() {
-            return Module1.ji(m_pParent);
+            return Module1.RotateAntiClockwise(m_pParent);
         }
 
         public unsafe bool LuminanceToAlpha(int areaX, int areaY, int areaWidth, int areaHeight) {
@@ -583,8 +583,8 @@ namespace libimage.Managed {
             // asks for uint.MaxValue. That count is the largest whose four-byte product still fits
             // a uint (4294967292).
             uint size = (uint)count <= 1073741823 ? (uint)count << 2 : uint.MaxValue;
-            float *horizontalData = (float *)Module1.ki(size);
-            float *verticalData = (float *)Module1.ki(size);
+            float *horizontalData = (float *)Module1.Allocate(size);
+            float *verticalData = (float *)Module1.Allocate(size);
             for(int i = 0; i < count; i++) {
                 horizontalData[i] = horizontal[i];
                 verticalData[i] = vertical[i];
@@ -593,10 +593,10 @@ namespace libimage.Managed {
             // with them before it returns.
             bool result = Module1.la(m_pParent, inputPosition, inputRange, outputPosition, outputRange, (libimage.GeBitmap.GeColourAttribute)brightnessAttribute, horizontalData, verticalData, count, (libimage.GeBitmap.GeColourAttribute)attribute, monochromaticisation, quality, areaX, areaY, areaWidth, areaHeight);
             if(verticalData != null) {
-                Module1.hq((void *)verticalData);
+                Module1.Free((void *)verticalData);
             }
             if(horizontalData != null) {
-                Module1.hq((void *)horizontalData);
+                Module1.Free((void *)horizontalData);
             }
             return result;
         }
@@ -704,8 +704,8 @@ namespace libimage.Managed {
             // need a 1024-byte buffer. Counts above 1073741823 saturate to uint.MaxValue instead
             // of wrapping.
             uint size = count <= 1073741823 ? count << 2 : uint.MaxValue;
-            float *data = (float *)Module1.ki(size);
-            bool result = Module1.ld(m_pParent, data, analysis.Length, accurate, (libimage.GeBitmap.GeColourAttribute)attribute, areaX, areaY, areaWidth, areaHeight);
+            float *data = (float *)Module1.Allocate(size);
+            bool result = Module1.Histogram(m_pParent, data, analysis.Length, accurate, (libimage.GeBitmap.GeColourAttribute)attribute, areaX, areaY, areaWidth, areaHeight);
             // Results are copied back only on success; when the call fails, analysis keeps
             // whatever it held before.
             if(result) {
@@ -713,7 +713,7 @@ namespace libimage.Managed {
                     analysis[i] = data[i];
                 }
             }
-            Module1.hq((void *)data);
+            Module1.Free((void *)data);
             return result;
         }
 
@@ -726,13 +726,13 @@ namespace libimage.Managed {
             // Same saturating size as Histogram: one float per entry, so 256 entries give 1024
             // bytes.
             uint size = count <= 1073741823 ? count << 2 : uint.MaxValue;
-            float *data = (float *)Module1.ki(size);
+            float *data = (float *)Module1.Allocate(size);
             for(int i = 0; i < analysis.Length; i++) {
                 data[i] = analysis[i];
             }
             // The buffer is freed after the call, so the native side must not keep the pointer.
-            bool result = Module1.le(m_pParent, data, analysis.Length);
-            Module1.hq((void *)data);
+            bool result = Module1.FromHistogram(m_pParent, data, analysis.Length);
+            Module1.Free((void *)data);
             return result;
         }
 
@@ -747,17 +747,17 @@ namespace libimage.Managed {
         public unsafe void RawDevelopment(GeRawDevelopment rawDevelopment) {
             // Hands over the native settings pointer from rawDevelopment; the managed wrapper
             // itself is not kept.
-            Module1.ka(m_pParent, rawDevelopment.Parent());
+            Module1.RawDevelopment(m_pParent, rawDevelopment.Parent());
         }
 
         public unsafe GeRawDevelopment RawDevelopment() {
             // The wrapper is built with m_Managed false, so disposing it leaves the native
             // settings in place.
-            return new GeRawDevelopment(Module1.ka(m_pParent));
+            return new GeRawDevelopment(Module1.RawDevelopment(m_pParent));
         }
 
         public unsafe GeEXIFProperties EXIFProperties() {
-            return new GeEXIFProperties(Module1.kb(m_pParent));
+            return new GeEXIFProperties(Module1.EXIFProperties(m_pParent));
         }
 
         public unsafe bool Cancel() {
@@ -828,11 +828,11 @@ namespace libimage.Managed {
         }
 
         public static void MaxThreads(uint maxThreads, bool currentThread) {
-            Module1.lk(maxThreads, currentThread);
+            Module1.MaxThreads(maxThreads, currentThread);
         }
 
         public static uint MaxThreads(bool currentThread) {
-            return Module1.lk(currentThread);
+            return Module1.MaxThreads(currentThread);
         }
 
         protected virtual void Dispose(bool disposing) {
@@ -897,7 +897,7 @@ namespace libimage.Managed {
             /// reduction.
             /// </summary>
             public unsafe GeRawDevelopment() {
-                m_pParent = (libimage.GeBitmap.GeRawDevelopment *)Module1.ki((uint)sizeof(libimage.GeBitmap.GeRawDevelopment));
+                m_pParent = (libimage.GeBitmap.GeRawDevelopment *)Module1.Allocate((uint)sizeof(libimage.GeBitmap.GeRawDevelopment));
                 *m_pParent = default(libimage.GeBitmap.GeRawDevelopment);
                 m_Managed = true;
                 WhiteBalanceMethod((int)WhiteBalanceMethodEnum.Camera);

@@ -29,7 +29,7 @@ namespace libimage.Managed
 		/// </summary>
 		unsafe public GeMipmap(GeBitmap bitmap, int minSize)
 		{
-			m_pParent = (libimage.GeMipmap*)Module1.ki((uint)sizeof(libimage.GeMipmap));
+			m_pParent = (libimage.GeMipmap*)Module1.Allocate((uint)sizeof(libimage.GeMipmap));
 			m_pParent->m_Count = 0;
 			m_pParent->m_Levels = null;
 			m_Managed = true;

@@ -105,7 +105,7 @@ internal static unsafe partial class Module1
 		else
 			Buffer.MemoryCopy(d + offset, b->m_Pixels, size, size);
 		if (format == PixelFormat.PIXEL_FORMAT_RGBA_HDR && !ours)
-			ix(b);
+			DetermineExposure(b);
 		return true;
 	}
 

@@ -296,7 +296,7 @@ internal static unsafe partial class Module1
 	internal static void ExifSetText(char** slot, char* text)
 	{
 		if (*slot != null)
-			hq(*slot);
+			Free(*slot);
 		*slot = text == null || *text == 0 ? null : CopyString(text);
 	}
 

@@ -89,11 +89,11 @@ internal static unsafe partial class Module1
 		return Recompress(b, restore, true);
 	}
 
-	/// <summary>Runs row for every y below height on the worker threads (lk); false when cancelled.</summary>
+	/// <summary>Runs row for every y below height on the worker threads (MaxThreads); false when cancelled.</summary>
 	static bool ForRows(NativeBitmap* b, int height, Action<int> row)
 	{
 		ParallelOptions options = new ParallelOptions();
-		options.MaxDegreeOfParallelism = (int)Math.Max(1u, Math.Min(64u, lk(true)));
+		options.MaxDegreeOfParallelism = (int)Math.Max(1u, Math.Min(64u, MaxThreads(true)));
 		return Parallel.For(0, height, options, (y, state) =>
 		{
 			if(Cancelled(b))
@@ -804,11 +804,11 @@ internal static unsafe partial class Module1
 		if(!Valid(b) || format == PixelFormat.PIXEL_FORMAT_RGBA_PALETTISED || b->m_PixelFormat == PixelFormat.PIXEL_FORMAT_RGBA_PALETTISED)
 			return false;
 		int width = b->m_Width, height = b->m_Height;
-		NativeBitmap* target = (NativeBitmap*)ki((uint)sizeof(NativeBitmap));
+		NativeBitmap* target = (NativeBitmap*)Allocate((uint)sizeof(NativeBitmap));
 		Clear(target, sizeof(NativeBitmap));
 		if(!AllocatePixels(target, PixelFormat.PIXEL_FORMAT_RGBA_HDR, 128, width, height))
 		{
-			hq(target);
+			Free(target);
 			return false;
 		}
 		float* pixels = (float*)target->m_Pixels;
@@ -886,7 +886,7 @@ internal static unsafe partial class Module1
 			for(long i = 0; i < count * 4; i++)
 				pixels[i] = Clamp01(pixels[i]);
 		TakePixels(b, target);
-		return kx(b, NativeBitmap.GeConversionQuality.QUALITY_HIGH, format == PixelFormat.PIXEL_FORMAT_UNKNOWN ? PixelFormat.PIXEL_FORMAT_RGBA : format, bpp, redMask, greenMask, blueMask, alphaMask);
+		return Convert(b, NativeBitmap.GeConversionQuality.QUALITY_HIGH, format == PixelFormat.PIXEL_FORMAT_UNKNOWN ? PixelFormat.PIXEL_FORMAT_RGBA : format, bpp, redMask, greenMask, blueMask, alphaMask);
 	}
 
 	//
@@ -943,7 +943,7 @@ internal static unsafe partial class Module1
 	/// <summary>Resample to width x height, bilinear when filtered, else nearest pixel.</summary>
 	public static bool Resize(NativeBitmap* b, int width, int height, bool filtered)
 	{
-		return kw(b, width, height, filtered ? NativeBitmap.GeResizeMethod.RESIZE_BILINEAR_FILTER : NativeBitmap.GeResizeMethod.RESIZE_POINT_SAMPLE);
+		return Resize(b, width, height, filtered ? NativeBitmap.GeResizeMethod.RESIZE_BILINEAR_FILTER : NativeBitmap.GeResizeMethod.RESIZE_POINT_SAMPLE);
 	}
 
 	/// <summary>
@@ -1055,6 +1055,6 @@ internal static unsafe partial class Module1
 	{
 		if(!Valid(b) || horizontalPixels < 0 || verticalPixels < 0 || b->m_Width <= horizontalPixels * 2 || b->m_Height <= verticalPixels * 2)
 			return false;
-		return iz(b, horizontalPixels, verticalPixels, b->m_Width - horizontalPixels * 2, b->m_Height - verticalPixels * 2);
+		return Crop(b, horizontalPixels, verticalPixels, b->m_Width - horizontalPixels * 2, b->m_Height - verticalPixels * 2);
 	}
 }

@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// Colour management in own code (mscms.dll, the Windows colour system, is not there under Mono,
 /// and the machines have no monitor profile, so the monitor is taken as sRGB). A transform is a
-/// block of ki memory: a 3x3 matrix from the source's linear RGB to linear sRGB and the source's
+/// block of memory from Allocate: a 3x3 matrix from the source's linear RGB to linear sRGB and the source's
 /// transfer exponent; the bits are linearised, multiplied, clipped to the sRGB gamut (relative
 /// colorimetric: both spaces have the D65 white) and encoded with the sRGB curve.
 /// DeleteColorTransform and CloseColorProfile free such blocks.
@@ -33,7 +33,7 @@ internal static unsafe partial class Module1
 	{
 		if(colourSpace != (int)libimage.Managed.GeEXIFProperties.GeColourSpace.COLOUR_SPACE_ADOBE_RGB)
 			return null;
-		float* transform = (float*)ki(10 * sizeof(float));
+		float* transform = (float*)Allocate(10 * sizeof(float));
 		for(int row = 0; row < 3; row++)
 			for(int column = 0; column < 3; column++)
 			{
@@ -85,11 +85,11 @@ internal static unsafe partial class Module1
 
 	public static void DeleteColorTransform(void* transform)
 	{
-		hq(transform);
+		Free(transform);
 	}
 
 	public static void CloseColorProfile(void* profile)
 	{
-		hq(profile);
+		Free(profile);
 	}
 }

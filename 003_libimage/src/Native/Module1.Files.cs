@@ -131,7 +131,7 @@ internal static unsafe partial class Module1
 		{
 			return false;
 		}
-		ir(b);
+		Destroy(b);
 		ExifClear(&b->m_EXIF);
 		b->m_UsesAlpha = b->m_LoadedUsingAlpha = b->m_TransparentAlpha = 0;
 		bool loaded;
@@ -139,7 +139,7 @@ internal static unsafe partial class Module1
 			loaded = Decode(b, format, pData, data.Length);
 		if (!loaded)
 		{
-			ir(b);
+			Destroy(b);
 			return false;
 		}
 		if (format == FileFormat.FILE_FORMAT_JPG || format == FileFormat.FILE_FORMAT_PNG || format == FileFormat.FILE_FORMAT_TIF || format == FileFormat.FILE_FORMAT_DDS)
@@ -155,12 +155,12 @@ internal static unsafe partial class Module1
 	/// <summary>Decodes an embedded resource (TGA or DDS, by the name's extension) into b.</summary>
 	internal static bool LoadMemory(NativeBitmap* b, char* name, byte* data, int length)
 	{
-		ir(b);
+		Destroy(b);
 		ExifClear(&b->m_EXIF);
 		b->m_UsesAlpha = b->m_LoadedUsingAlpha = b->m_TransparentAlpha = 0;
 		if (!Decode(b, FormatOf(name), data, length))
 		{
-			ir(b);
+			Destroy(b);
 			return false;
 		}
 		b->m_EXIF.m_Width = b->m_Width;
@@ -252,11 +252,11 @@ internal static unsafe partial class Module1
 			ok = false;
 		}
 		if (ok && degrees == 90)
-			ok = jh(turned);
+			ok = RotateClockwise(turned);
 		else if (ok && degrees == 270)
-			ok = ji(turned);
+			ok = RotateAntiClockwise(turned);
 		else if (ok && degrees == 180)
-			ok = je(turned, -1, -1, -1, -1) && jf(turned, -1, -1, -1, -1);
+			ok = Flip(turned, -1, -1, -1, -1) && Mirror(turned, -1, -1, -1, -1);
 		if (ok)
 		{
 			if (turned->m_EXIF.m_Orientation > 0)

@@ -127,7 +127,7 @@ internal static unsafe partial class Module1
 					p[3] = HalfToFloat(rgba[3]);
 				}
 			}
-			ix(b);
+			DetermineExposure(b);
 			return true;
 		}
 		catch(Exception)
@@ -241,8 +241,8 @@ internal static unsafe partial class Module1
 		byte* parameters = libraw_get_iparams(raw);
 		if(parameters != null)
 		{
-			hq(e->m_Make);
-			hq(e->m_Model);
+			Free(e->m_Make);
+			Free(e->m_Model);
 			e->m_Make = CopyString((sbyte*)(parameters + 4));
 			e->m_Model = CopyString((sbyte*)(parameters + 68));
 		}

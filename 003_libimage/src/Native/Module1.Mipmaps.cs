@@ -28,7 +28,7 @@ internal static unsafe partial class Module1
 			return;
 		for(int i = 0; i < m->m_Count; i++)
 			delete(m->m_Levels[i]);
-		hq(m->m_Levels);
+		Free(m->m_Levels);
 		m->m_Levels = null;
 		m->m_Count = 0;
 	}
@@ -36,12 +36,12 @@ internal static unsafe partial class Module1
 	/// <summary>Replaces the level list by one of count slots, keeping the first levels that fit.</summary>
 	static void SetLevelCount(libimage.GeMipmap* m, int count)
 	{
-		NativeBitmap** levels = count > 0 ? (NativeBitmap**)ki((uint)(count * sizeof(NativeBitmap*))) : null;
+		NativeBitmap** levels = count > 0 ? (NativeBitmap**)Allocate((uint)(count * sizeof(NativeBitmap*))) : null;
 		for(int i = 0; i < count; i++)
 			levels[i] = i < m->m_Count ? m->m_Levels[i] : null;
 		for(int i = count; i < m->m_Count; i++)
 			delete(m->m_Levels[i]);
-		hq(m->m_Levels);
+		Free(m->m_Levels);
 		m->m_Levels = levels;
 		m->m_Count = count;
 	}
@@ -107,7 +107,7 @@ internal static unsafe partial class Module1
 				EncodeRow(target, y, output);
 			}
 		}
-		if(compressed && !kx(target, NativeBitmap.GeConversionQuality.QUALITY_HIGH, format, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue))
+		if(compressed && !Convert(target, NativeBitmap.GeConversionQuality.QUALITY_HIGH, format, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue))
 		{
 			delete(target);
 			return null;
@@ -122,7 +122,7 @@ internal static unsafe partial class Module1
 		if(!Valid(bitmap))
 			return false;
 		SetLevelCount(m, 1);
-		m->m_Levels[0] = iy(bitmap);
+		m->m_Levels[0] = Clone(bitmap);
 		return Regenerate(m, minSize);
 	}
 
@@ -136,7 +136,7 @@ internal static unsafe partial class Module1
 		for(int i = 0; i < numBitmaps; i++)
 		{
 			m->m_Levels[i] = NewBitmap();
-			if(!kp(m->m_Levels[i], format, bpp, Math.Max(1, width >> i), Math.Max(1, height >> i), redMask, greenMask, blueMask, alphaMask, true))
+			if(!Create(m->m_Levels[i], format, bpp, Math.Max(1, width >> i), Math.Max(1, height >> i), redMask, greenMask, blueMask, alphaMask, true))
 			{
 				hw(m);
 				return false;
@@ -268,18 +268,18 @@ internal static unsafe partial class Module1
 		SetLevelCount(m, count);
 		bool ok = true;
 		for(int i = 0; i < count && ok; i++)
-			ok = kw(m->m_Levels[i], Math.Max(1, width >> i), Math.Max(1, height >> i), method);
+			ok = Resize(m->m_Levels[i], Math.Max(1, width >> i), Math.Max(1, height >> i), method);
 		return ok;
 	}
 
-	/// <summary>Converts every level (kx).</summary>
+	/// <summary>Converts every level (Convert).</summary>
 	public static bool lx(libimage.GeMipmap* m, NativeBitmap.GeConversionQuality quality, PixelFormat format, uint bpp, uint redMask, uint greenMask, uint blueMask, uint alphaMask)
 	{
 		if(m == null || m->m_Count == 0)
 			return false;
 		bool ok = true;
 		for(int i = 0; i < m->m_Count && ok; i++)
-			ok = kx(m->m_Levels[i], quality, format, bpp, redMask, greenMask, blueMask, alphaMask);
+			ok = Convert(m->m_Levels[i], quality, format, bpp, redMask, greenMask, blueMask, alphaMask);
 		return ok;
 	}
 
@@ -297,9 +297,9 @@ internal static unsafe partial class Module1
 		for(int i = 0; i < c->m_Count; i++)
 		{
 			hw(c->m_Mipmaps[i]);
-			hq(c->m_Mipmaps[i]);
+			Free(c->m_Mipmaps[i]);
 		}
-		hq(c->m_Mipmaps);
+		Free(c->m_Mipmaps);
 		c->m_Mipmaps = null;
 		c->m_Count = 0;
 	}
@@ -318,7 +318,7 @@ internal static unsafe partial class Module1
 
 	static libimage.GeMipmap* NewMipmap()
 	{
-		libimage.GeMipmap* m = (libimage.GeMipmap*)ki((uint)sizeof(libimage.GeMipmap));
+		libimage.GeMipmap* m = (libimage.GeMipmap*)Allocate((uint)sizeof(libimage.GeMipmap));
 		m->m_Count = 0;
 		m->m_Levels = null;
 		return m;
@@ -327,10 +327,10 @@ internal static unsafe partial class Module1
 	/// <summary>Appends an empty mipmap to the list and returns it.</summary>
 	static libimage.GeMipmap* AppendMipmap(libimage.GeMipmapCollection* c)
 	{
-		libimage.GeMipmap** mipmaps = (libimage.GeMipmap**)ki((uint)((c->m_Count + 1) * sizeof(libimage.GeMipmap*)));
+		libimage.GeMipmap** mipmaps = (libimage.GeMipmap**)Allocate((uint)((c->m_Count + 1) * sizeof(libimage.GeMipmap*)));
 		for(int i = 0; i < c->m_Count; i++)
 			mipmaps[i] = c->m_Mipmaps[i];
-		hq(c->m_Mipmaps);
+		Free(c->m_Mipmaps);
 		c->m_Mipmaps = mipmaps;
 		return mipmaps[c->m_Count++] = NewMipmap();
 	}
@@ -343,7 +343,7 @@ internal static unsafe partial class Module1
 		libimage.GeMipmap* copy = AppendMipmap(c);
 		SetLevelCount(copy, m->m_Count);
 		for(int i = 0; i < m->m_Count; i++)
-			copy->m_Levels[i] = iy(m->m_Levels[i]);
+			copy->m_Levels[i] = Clone(m->m_Levels[i]);
 	}
 
 	/// <summary>Creates numMipMaps mipmaps of one empty width x height level each.</summary>

@@ -10,7 +10,7 @@ using PixelFormat = libimage.GeBitmap.GePixelFormat;
 /// conversion between pixel formats, crop, flip, mirror, rotate, straighten, resize and the
 /// histogram. Module1.Files.cs and the codec files hold loading and saving.
 ///
-/// Helpers for the other Module1 files (all memory is Marshal.AllocHGlobal, freed with hq):
+/// Helpers for the other Module1 files (all memory is Marshal.AllocHGlobal, freed with Free):
 ///   NewBitmap()                          a zeroed native bitmap, EXIF values marked missing (-1);
 ///                                        free it with delete(), which also frees pixels and strings.
 ///   AllocatePixels(b, format, bpp, w, h) frees any old pixels, allocates w*h*bpp/8 zeroed bytes
@@ -27,7 +27,7 @@ using PixelFormat = libimage.GeBitmap.GePixelFormat;
 ///   DecodeRow(b, y, float* bgra) / EncodeRow(b, y, float* bgra)  one row as floats B,G,R,A
 ///                                        (LDR 0..1) for any format and masks (DecodeRow reads DXT).
 ///   GetPixel / SetPixel(b, x, y, float* bgra), ColourAttribute(r, g, b, a, attribute),
-///   ka / kb (raw settings set by copy, get / EXIF: pointers into b) are here too.
+///   RawDevelopment / EXIFProperties (raw settings set by copy, get / EXIF: pointers into b) are here too.
 ///   EqualiserCurve(xs, ys, n, x)         the curve FromEqualiser draws (piecewise linear).
 /// </summary>
 internal static unsafe partial class Module1
@@ -36,12 +36,12 @@ internal static unsafe partial class Module1
 	//	Memory
 	//
 
-	public static void* ki(uint size)
+	public static void* Allocate(uint size)
 	{
 		return (void*)Marshal.AllocHGlobal((IntPtr)(long)size);
 	}
 
-	public static void hq(void* memory)
+	public static void Free(void* memory)
 	{
 		if(memory != null)
 			Marshal.FreeHGlobal((IntPtr)memory);
@@ -49,7 +49,7 @@ internal static unsafe partial class Module1
 
 	public static void delete(void* memory)
 	{
-		hq(memory);
+		Free(memory);
 	}
 
 	public static void delete(NativeBitmap* b)
@@ -58,12 +58,12 @@ internal static unsafe partial class Module1
 			return;
 		FreePixels(b);
 		FreeEXIFStrings(&b->m_EXIF);
-		hq(b);
+		Free(b);
 	}
 
 	internal static NativeBitmap* NewBitmap()
 	{
-		NativeBitmap* b = (NativeBitmap*)ki((uint)sizeof(NativeBitmap));
+		NativeBitmap* b = (NativeBitmap*)Allocate((uint)sizeof(NativeBitmap));
 		Clear(b, sizeof(NativeBitmap));
 		b->m_EXIF.m_ISO = -1;
 		b->m_EXIF.m_ExposureProgram = -1;
@@ -92,7 +92,7 @@ internal static unsafe partial class Module1
 		int length = 0;
 		while(text[length] != 0)
 			length++;
-		sbyte* copy = (sbyte*)ki((uint)length + 1);
+		sbyte* copy = (sbyte*)Allocate((uint)length + 1);
 		Buffer.MemoryCopy(text, copy, length + 1, length + 1);
 		return copy;
 	}
@@ -104,18 +104,18 @@ internal static unsafe partial class Module1
 		int length = 0;
 		while(text[length] != 0)
 			length++;
-		char* copy = (char*)ki((uint)(length + 1) * 2);
+		char* copy = (char*)Allocate((uint)(length + 1) * 2);
 		Buffer.MemoryCopy(text, copy, (length + 1) * 2, (length + 1) * 2);
 		return copy;
 	}
 
 	internal static void FreeEXIFStrings(libimage.GeEXIFProperties* e)
 	{
-		hq(e->m_Make); e->m_Make = null;
-		hq(e->m_Model); e->m_Model = null;
-		hq(e->m_Title); e->m_Title = null;
-		hq(e->m_Author); e->m_Author = null;
-		hq(e->m_Comments); e->m_Comments = null;
+		Free(e->m_Make); e->m_Make = null;
+		Free(e->m_Model); e->m_Model = null;
+		Free(e->m_Title); e->m_Title = null;
+		Free(e->m_Author); e->m_Author = null;
+		Free(e->m_Comments); e->m_Comments = null;
 	}
 
 	internal static bool IsCompressed(PixelFormat format)
@@ -182,7 +182,7 @@ internal static unsafe partial class Module1
 
 	internal static void FreePixels(NativeBitmap* b)
 	{
-		hq(b->m_Pixels);
+		Free(b->m_Pixels);
 		b->m_Pixels = null;
 		b->m_Valid = 0;
 	}
@@ -203,16 +203,16 @@ internal static unsafe partial class Module1
 		b->m_AlphaMask = from->m_AlphaMask;
 		from->m_Pixels = null;
 		from->m_Valid = 0;
-		hq(from);
+		Free(from);
 	}
 
 	static NativeBitmap* NewPixelsLike(NativeBitmap* b, int width, int height)
 	{
-		NativeBitmap* result = (NativeBitmap*)ki((uint)sizeof(NativeBitmap));
+		NativeBitmap* result = (NativeBitmap*)Allocate((uint)sizeof(NativeBitmap));
 		Clear(result, sizeof(NativeBitmap));
 		if(!AllocatePixels(result, b->m_PixelFormat, b->m_BitsPerPixel, width, height))
 		{
-			hq(result);
+			Free(result);
 			return null;
 		}
 		result->m_RedMask = b->m_RedMask;
@@ -225,7 +225,7 @@ internal static unsafe partial class Module1
 	static void DropPixels(NativeBitmap* pixels)
 	{
 		FreePixels(pixels);
-		hq(pixels);
+		Free(pixels);
 	}
 
 	static bool Cancelled(NativeBitmap* b)
@@ -242,7 +242,7 @@ internal static unsafe partial class Module1
 	//	Create, copy, destroy, size
 	//
 
-	public static bool kp(NativeBitmap* b, PixelFormat format, int bpp, int width, int height, uint redMask, uint greenMask, uint blueMask, uint alphaMask, bool clear)
+	public static bool Create(NativeBitmap* b, PixelFormat format, int bpp, int width, int height, uint redMask, uint greenMask, uint blueMask, uint alphaMask, bool clear)
 	{
 		if(bpp == -1)
 			bpp = DefaultBitsPerPixel(format);
@@ -258,7 +258,7 @@ internal static unsafe partial class Module1
 		return true;
 	}
 
-	public static NativeBitmap* iy(NativeBitmap* source)
+	public static NativeBitmap* Clone(NativeBitmap* source)
 	{
 		NativeBitmap* b = NewBitmap();
 		if(source == null)
@@ -284,14 +284,14 @@ internal static unsafe partial class Module1
 		return b;
 	}
 
-	public static void ir(NativeBitmap* b)
+	public static void Destroy(NativeBitmap* b)
 	{
 		FreePixels(b);
 		b->m_Width = 0;
 		b->m_Height = 0;
 	}
 
-	public static int iv(NativeBitmap* b, int unused0, int unused1, int unused2)
+	public static int NumPixelBytes(NativeBitmap* b, int unused0, int unused1, int unused2)
 	{
 		if(!Valid(b))
 			return 0;
@@ -299,17 +299,17 @@ internal static unsafe partial class Module1
 	}
 
 	/// <summary>The settings are copied into b's own.</summary>
-	public static void ka(NativeBitmap* b, NativeBitmap.GeRawDevelopment* rawDevelopment)
+	public static void RawDevelopment(NativeBitmap* b, NativeBitmap.GeRawDevelopment* rawDevelopment)
 	{
 		b->m_RawDevelopment = *rawDevelopment;
 	}
 
-	public static NativeBitmap.GeRawDevelopment* ka(NativeBitmap* b)
+	public static NativeBitmap.GeRawDevelopment* RawDevelopment(NativeBitmap* b)
 	{
 		return &b->m_RawDevelopment;
 	}
 
-	public static libimage.GeEXIFProperties* kb(NativeBitmap* b)
+	public static libimage.GeEXIFProperties* EXIFProperties(NativeBitmap* b)
 	{
 		return &b->m_EXIF;
 	}
@@ -318,7 +318,7 @@ internal static unsafe partial class Module1
 	/// Looks at the alpha of every pixel: UsesAlpha (+76) when any is below opaque,
 	/// TransparentAlpha (+78) when any is fully transparent. Returns UsesAlpha.
 	/// </summary>
-	public static bool iw(NativeBitmap* b)
+	public static bool DetermineAlphaUsage(NativeBitmap* b)
 	{
 		if(!Valid(b))
 			return false;
@@ -346,7 +346,7 @@ internal static unsafe partial class Module1
 	/// Sets the exposure of the picture from its luminance: point (+80) the log-average, range
 	/// (+84) the brightest value.
 	/// </summary>
-	public static void ix(NativeBitmap* b)
+	public static void DetermineExposure(NativeBitmap* b)
 	{
 		if(!Valid(b))
 			return;
@@ -820,7 +820,7 @@ internal static unsafe partial class Module1
 	//	Conversion
 	//
 
-	public static bool kx(NativeBitmap* b, NativeBitmap.GeConversionQuality quality, PixelFormat format, uint bpp, uint redMask, uint greenMask, uint blueMask, uint alphaMask)
+	public static bool Convert(NativeBitmap* b, NativeBitmap.GeConversionQuality quality, PixelFormat format, uint bpp, uint redMask, uint greenMask, uint blueMask, uint alphaMask)
 	{
 		if(!Valid(b) || format == PixelFormat.PIXEL_FORMAT_RGBA_PALETTISED || b->m_PixelFormat == PixelFormat.PIXEL_FORMAT_RGBA_PALETTISED)
 			return false;
@@ -832,11 +832,11 @@ internal static unsafe partial class Module1
 		if(format == b->m_PixelFormat && bits == b->m_BitsPerPixel && redMask == b->m_RedMask && greenMask == b->m_GreenMask && blueMask == b->m_BlueMask && alphaMask == b->m_AlphaMask)
 			return true;
 		int width = b->m_Width, height = b->m_Height;
-		NativeBitmap* target = (NativeBitmap*)ki((uint)sizeof(NativeBitmap));
+		NativeBitmap* target = (NativeBitmap*)Allocate((uint)sizeof(NativeBitmap));
 		Clear(target, sizeof(NativeBitmap));
 		if(!AllocatePixels(target, format, bits, width, height))
 		{
-			hq(target);
+			Free(target);
 			return false;
 		}
 		target->m_RedMask = redMask;
@@ -897,7 +897,7 @@ internal static unsafe partial class Module1
 			return true;
 		restore.m_Needed = true;
 		restore.m_Format = b->m_PixelFormat;
-		return kx(b, NativeBitmap.GeConversionQuality.QUALITY_HIGH, PixelFormat.PIXEL_FORMAT_RGBA, 32, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue);
+		return Convert(b, NativeBitmap.GeConversionQuality.QUALITY_HIGH, PixelFormat.PIXEL_FORMAT_RGBA, 32, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue);
 	}
 
 	static bool Recompress(NativeBitmap* b, Restore restore, bool result)
@@ -906,7 +906,7 @@ internal static unsafe partial class Module1
 		{
 			byte cancelled = b->m_Cancelled;
 			b->m_Cancelled = 0;
-			kx(b, NativeBitmap.GeConversionQuality.QUALITY_HIGH, restore.m_Format, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue);
+			Convert(b, NativeBitmap.GeConversionQuality.QUALITY_HIGH, restore.m_Format, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue);
 			b->m_Cancelled = cancelled;
 		}
 		return result;
@@ -933,7 +933,7 @@ internal static unsafe partial class Module1
 		return width > 0 && height > 0;
 	}
 
-	public static bool iz(NativeBitmap* b, int x, int y, int width, int height)
+	public static bool Crop(NativeBitmap* b, int x, int y, int width, int height)
 	{
 		Restore restore;
 		if(!Uncompress(b, out restore))
@@ -950,7 +950,7 @@ internal static unsafe partial class Module1
 		return Recompress(b, restore, true);
 	}
 
-	public static bool je(NativeBitmap* b, int x, int y, int width, int height)
+	public static bool Flip(NativeBitmap* b, int x, int y, int width, int height)
 	{
 		Restore restore;
 		if(!Uncompress(b, out restore))
@@ -973,7 +973,7 @@ internal static unsafe partial class Module1
 		return Recompress(b, restore, true);
 	}
 
-	public static bool jf(NativeBitmap* b, int x, int y, int width, int height)
+	public static bool Mirror(NativeBitmap* b, int x, int y, int width, int height)
 	{
 		Restore restore;
 		if(!Uncompress(b, out restore))
@@ -1030,12 +1030,12 @@ internal static unsafe partial class Module1
 		return Recompress(b, restore, true);
 	}
 
-	public static bool jh(NativeBitmap* b)
+	public static bool RotateClockwise(NativeBitmap* b)
 	{
 		return Rotate90(b, true);
 	}
 
-	public static bool ji(NativeBitmap* b)
+	public static bool RotateAntiClockwise(NativeBitmap* b)
 	{
 		return Rotate90(b, false);
 	}
@@ -1045,7 +1045,7 @@ internal static unsafe partial class Module1
 	/// about the centre of the area, and the bitmap becomes that area. Parts that come from
 	/// outside the picture are transparent black. filtered samples bilinearly, else the nearest.
 	/// </summary>
-	public static bool jg(NativeBitmap* b, int x, int y, int width, int height, float angle, bool filtered)
+	public static bool Rotate(NativeBitmap* b, int x, int y, int width, int height, float angle, bool filtered)
 	{
 		Restore restore;
 		if(!Uncompress(b, out restore))
@@ -1197,7 +1197,7 @@ internal static unsafe partial class Module1
 		}
 	}
 
-	public static bool kw(NativeBitmap* b, int width, int height, NativeBitmap.GeResizeMethod method)
+	public static bool Resize(NativeBitmap* b, int width, int height, NativeBitmap.GeResizeMethod method)
 	{
 		if(!Valid(b) || width <= 0 || height <= 0)
 			return false;
@@ -1223,7 +1223,7 @@ internal static unsafe partial class Module1
 			return Recompress(b, restore, false);
 		}
 		ParallelOptions options = new ParallelOptions();
-		options.MaxDegreeOfParallelism = (int)Math.Max(1u, Math.Min(64u, lk(true)));
+		options.MaxDegreeOfParallelism = (int)Math.Max(1u, Math.Min(64u, MaxThreads(true)));
 		fixed(float* pMiddle = middle)
 		{
 			float* middlePixels = pMiddle;
@@ -1310,7 +1310,7 @@ internal static unsafe partial class Module1
 	/// 1). RGB counts red, green and blue separately, RGBA alpha too. Values are clamped to 0..1.
 	/// Unless accurate, a large area is sampled on a grid of about 256K pixels.
 	/// </summary>
-	public static bool ld(NativeBitmap* b, float* analysis, int bins, bool accurate, NativeBitmap.GeColourAttribute attribute, int x, int y, int width, int height)
+	public static bool Histogram(NativeBitmap* b, float* analysis, int bins, bool accurate, NativeBitmap.GeColourAttribute attribute, int x, int y, int width, int height)
 	{
 		if(!Valid(b) || bins <= 0 || analysis == null || !Area(b, ref x, ref y, ref width, ref height))
 			return false;
@@ -1359,7 +1359,7 @@ internal static unsafe partial class Module1
 	/// bar pixels opaque white, the rest transparent black. An invalid bitmap is created 32-bit,
 	/// n wide and 64 high; otherwise the bins spread over its width.
 	/// </summary>
-	public static bool le(NativeBitmap* b, float* analysis, int bins)
+	public static bool FromHistogram(NativeBitmap* b, float* analysis, int bins)
 	{
 		if(bins <= 0 || analysis == null)
 			return false;
@@ -1452,7 +1452,7 @@ internal static unsafe partial class Module1
 	/// The most worker threads an operation may use (resize runs its rows on them); with
 	/// currentThread the limit holds only for operations started on the calling thread.
 	/// </summary>
-	public static void lk(uint maxThreads, bool currentThread)
+	public static void MaxThreads(uint maxThreads, bool currentThread)
 	{
 		if(currentThread)
 			s_ThreadMaxThreads = maxThreads;
@@ -1460,7 +1460,7 @@ internal static unsafe partial class Module1
 			s_MaxThreads = maxThreads;
 	}
 
-	public static uint lk(bool currentThread)
+	public static uint MaxThreads(bool currentThread)
 	{
 		return currentThread && s_ThreadMaxThreads != 0 ? s_ThreadMaxThreads : s_MaxThreads;
 	}

@@ -24,7 +24,7 @@ namespace libimage.Managed
 
 		public static void delete__ptr(void* p)
 		{
-			Module1.hq(p);
+			Module1.Free(p);
 		}
 
 		public static bool Load__WCHAR_T(libimage.GeEXIFProperties* e, char* file)
