@@ -407,21 +407,21 @@ namespace libimage.Managed {
         }
 
         public unsafe bool Expose(GeExposureMethod method, float p0, float p1, float p2, float p3, bool clamp, GePixelFormat pixelFormat, uint bitsPerPixel, uint redMask, uint greenMask, uint blueMask, uint alphaMask) {
-            return Module1.ky(m_pParent, (libimage.GeBitmap.GeExposureMethod)method, p0, p1, p2, p3, clamp, (libimage.GeBitmap.GePixelFormat)pixelFormat, bitsPerPixel, redMask, greenMask, blueMask, alphaMask);
+            return Module1.Expose(m_pParent, (libimage.GeBitmap.GeExposureMethod)method, p0, p1, p2, p3, clamp, (libimage.GeBitmap.GePixelFormat)pixelFormat, bitsPerPixel, redMask, greenMask, blueMask, alphaMask);
         }
 
         public unsafe bool Expose(GeExposureMethod method, float p0, float p1, float p2, float p3, bool clamp, GePixelFormat pixelFormat, uint bitsPerPixel) {
-            return Module1.ky(m_pParent, (libimage.GeBitmap.GeExposureMethod)method, p0, p1, p2, p3, clamp, (libimage.GeBitmap.GePixelFormat)pixelFormat, bitsPerPixel, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue);
+            return Module1.Expose(m_pParent, (libimage.GeBitmap.GeExposureMethod)method, p0, p1, p2, p3, clamp, (libimage.GeBitmap.GePixelFormat)pixelFormat, bitsPerPixel, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue);
         }
 
         public unsafe bool Expose(GeExposureMethod method, float p0, float p1, float p2, float p3, bool clamp, GePixelFormat pixelFormat) {
-            return Module1.ky(m_pParent, (libimage.GeBitmap.GeExposureMethod)method, p0, p1, p2, p3, clamp, (libimage.GeBitmap.GePixelFormat)pixelFormat, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue);
+            return Module1.Expose(m_pParent, (libimage.GeBitmap.GeExposureMethod)method, p0, p1, p2, p3, clamp, (libimage.GeBitmap.GePixelFormat)pixelFormat, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue);
         }
 
         public unsafe bool Expose(GeExposureMethod method, float p0, float p1, float p2, float p3, bool clamp) {
             // Without a target format, PIXEL_FORMAT_UNKNOWN is passed along with uint.MaxValue for
             // the bits and masks.
-            return Module1.ky(m_pParent, (libimage.GeBitmap.GeExposureMethod)method, p0, p1, p2, p3, clamp, (libimage.GeBitmap.GePixelFormat)GePixelFormat.PIXEL_FORMAT_UNKNOWN, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue);
+            return Module1.Expose(m_pParent, (libimage.GeBitmap.GeExposureMethod)method, p0, p1, p2, p3, clamp, (libimage.GeBitmap.GePixelFormat)GePixelFormat.PIXEL_FORMAT_UNKNOWN, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue);
         }
 
         public unsafe bool Crop(int x, int y, int width, int height) {
@@ -430,33 +430,33 @@ namespace libimage.Managed {
 
         public unsafe bool Copy(GeBitmap bitmap, int x, int y, int areaX, int areaY, int areaWidth, int areaHeight) {
             // Reads bitmap.m_pParent directly, so bitmap must not be null.
-            return Module1.ja(m_pParent, bitmap.m_pParent, x, y, areaX, areaY, areaWidth, areaHeight);
+            return Module1.Copy(m_pParent, bitmap.m_pParent, x, y, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool Invert(int areaX, int areaY, int areaWidth, int areaHeight) {
-            return Module1.jb(m_pParent, areaX, areaY, areaWidth, areaHeight);
+            return Module1.Invert(m_pParent, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool Invert() {
             // The area-less overload of each edit passes -1 for x, y, width and height; keep new
             // overloads consistent with this.
-            return Module1.jb(m_pParent, -1, -1, -1, -1);
+            return Module1.Invert(m_pParent, -1, -1, -1, -1);
         }
 
         public unsafe bool GreyScale(int areaX, int areaY, int areaWidth, int areaHeight) {
-            return Module1.jc(m_pParent, areaX, areaY, areaWidth, areaHeight);
+            return Module1.GreyScale(m_pParent, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool GreyScale() {
-            return Module1.jc(m_pParent, -1, -1, -1, -1);
+            return Module1.GreyScale(m_pParent, -1, -1, -1, -1);
         }
 
         public unsafe bool Sepia(float ratio, int areaX, int areaY, int areaWidth, int areaHeight) {
-            return Module1.jd(m_pParent, ratio, areaX, areaY, areaWidth, areaHeight);
+            return Module1.Sepia(m_pParent, ratio, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool Sepia(float ratio) {
-            return Module1.jd(m_pParent, ratio, -1, -1, -1, -1);
+            return Module1.Sepia(m_pParent, ratio, -1, -1, -1, -1);
         }
 
         public unsafe bool Flip(int areaX, int areaY, int areaWidth, int areaHeight) {
@@ -488,89 +488,89 @@ namespace libimage.Managed {
         }
 
         public unsafe bool LuminanceToAlpha(int areaX, int areaY, int areaWidth, int areaHeight) {
-            return Module1.jj(m_pParent, areaX, areaY, areaWidth, areaHeight);
+            return Module1.LuminanceToAlpha(m_pParent, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool LuminanceToAlpha() {
-            return Module1.jj(m_pParent, -1, -1, -1, -1);
+            return Module1.LuminanceToAlpha(m_pParent, -1, -1, -1, -1);
         }
 
         public unsafe bool NormalMap(float multiplier, bool getAlphaChannelAsHeightMap, bool setAlphaChannelAsHeightMap) {
-            return Module1.jl(m_pParent, multiplier, getAlphaChannelAsHeightMap, setAlphaChannelAsHeightMap);
+            return Module1.NormalMap(m_pParent, multiplier, getAlphaChannelAsHeightMap, setAlphaChannelAsHeightMap);
         }
 
         public unsafe bool Blur(int columns, int rows, bool wrap, int areaX, int areaY, int areaWidth, int areaHeight) {
-            return Module1.jm(m_pParent, columns, rows, wrap, areaX, areaY, areaWidth, areaHeight);
+            return Module1.Blur(m_pParent, columns, rows, wrap, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool Blur(int columns, int rows, bool wrap) {
-            return Module1.jm(m_pParent, columns, rows, wrap, -1, -1, -1, -1);
+            return Module1.Blur(m_pParent, columns, rows, wrap, -1, -1, -1, -1);
         }
 
         public unsafe bool Smooth(float smoothRatio, float preserveEdgesRatio, int areaX, int areaY, int areaWidth, int areaHeight) {
-            return Module1.jn(m_pParent, smoothRatio, preserveEdgesRatio, areaX, areaY, areaWidth, areaHeight);
+            return Module1.Smooth(m_pParent, smoothRatio, preserveEdgesRatio, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool Smooth(float smoothRatio, float preserveEdgesRatio) {
-            return Module1.jn(m_pParent, smoothRatio, preserveEdgesRatio, -1, -1, -1, -1);
+            return Module1.Smooth(m_pParent, smoothRatio, preserveEdgesRatio, -1, -1, -1, -1);
         }
 
         public unsafe bool AddNoise(float darkenRatio, float lightenRatio, float scale, uint randomSeed, GeNoiseType type, float edgeFading, int areaX, int areaY, int areaWidth, int areaHeight) {
-            return Module1.kz(m_pParent, darkenRatio, lightenRatio, scale, randomSeed, (libimage.GeBitmap.GeNoiseType)type, edgeFading, areaX, areaY, areaWidth, areaHeight);
+            return Module1.AddNoise(m_pParent, darkenRatio, lightenRatio, scale, randomSeed, (libimage.GeBitmap.GeNoiseType)type, edgeFading, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool AddNoise(float darkenRatio, float lightenRatio, float scale, uint randomSeed, GeNoiseType type, float edgeFading) {
-            return Module1.kz(m_pParent, darkenRatio, lightenRatio, scale, randomSeed, (libimage.GeBitmap.GeNoiseType)type, edgeFading, -1, -1, -1, -1);
+            return Module1.AddNoise(m_pParent, darkenRatio, lightenRatio, scale, randomSeed, (libimage.GeBitmap.GeNoiseType)type, edgeFading, -1, -1, -1, -1);
         }
 
         public unsafe bool ReduceNoise(float ratio, int numIterations, int areaX, int areaY, int areaWidth, int areaHeight) {
-            return Module1.jo(m_pParent, ratio, numIterations, areaX, areaY, areaWidth, areaHeight);
+            return Module1.ReduceNoise(m_pParent, ratio, numIterations, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool ReduceNoise(float ratio, int numIterations) {
-            return Module1.jo(m_pParent, ratio, numIterations, -1, -1, -1, -1);
+            return Module1.ReduceNoise(m_pParent, ratio, numIterations, -1, -1, -1, -1);
         }
 
         public unsafe bool ReduceNoiseIntelligently(float noiseSize, float smoothness, float structurePreservation, float generalSmoothing, float directionalSmoothing, int numIterations, int areaX, int areaY, int areaWidth, int areaHeight) {
-            return Module1.jp(m_pParent, noiseSize, smoothness, structurePreservation, generalSmoothing, directionalSmoothing, numIterations, areaX, areaY, areaWidth, areaHeight);
+            return Module1.ReduceNoiseIntelligently(m_pParent, noiseSize, smoothness, structurePreservation, generalSmoothing, directionalSmoothing, numIterations, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool ReduceNoiseIntelligently(float noiseSize, float smoothness, float structurePreservation, float generalSmoothing, float directionalSmoothing, int numIterations) {
-            return Module1.jp(m_pParent, noiseSize, smoothness, structurePreservation, generalSmoothing, directionalSmoothing, numIterations, -1, -1, -1, -1);
+            return Module1.ReduceNoiseIntelligently(m_pParent, noiseSize, smoothness, structurePreservation, generalSmoothing, directionalSmoothing, numIterations, -1, -1, -1, -1);
         }
 
         public unsafe bool PaperTexturise(float ratio, float scale, uint randomSeed, int areaX, int areaY, int areaWidth, int areaHeight) {
-            return Module1.jq(m_pParent, ratio, scale, randomSeed, areaX, areaY, areaWidth, areaHeight);
+            return Module1.PaperTexturise(m_pParent, ratio, scale, randomSeed, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool PaperTexturise(float ratio, float scale, uint randomSeed) {
-            return Module1.jq(m_pParent, ratio, scale, randomSeed, -1, -1, -1, -1);
+            return Module1.PaperTexturise(m_pParent, ratio, scale, randomSeed, -1, -1, -1, -1);
         }
 
         public unsafe bool BrightnessContrast(float brightnessRatio, bool additiveBrightness, float contrastRatio, bool localContrast, float contrastArea, float quality, int areaX, int areaY, int areaWidth, int areaHeight) {
-            return Module1.jr(m_pParent, brightnessRatio, additiveBrightness, contrastRatio, localContrast, contrastArea, quality, areaX, areaY, areaWidth, areaHeight);
+            return Module1.BrightnessContrast(m_pParent, brightnessRatio, additiveBrightness, contrastRatio, localContrast, contrastArea, quality, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool BrightnessContrast(float brightnessRatio, bool additiveBrightness, float contrastRatio, bool localContrast, float contrastArea, float quality) {
-            return Module1.jr(m_pParent, brightnessRatio, additiveBrightness, contrastRatio, localContrast, contrastArea, quality, -1, -1, -1, -1);
+            return Module1.BrightnessContrast(m_pParent, brightnessRatio, additiveBrightness, contrastRatio, localContrast, contrastArea, quality, -1, -1, -1, -1);
         }
 
         public unsafe bool Gamma(float gammaRatio, float quality, int areaX, int areaY, int areaWidth, int areaHeight) {
-            return Module1.js(m_pParent, gammaRatio, quality, areaX, areaY, areaWidth, areaHeight);
+            return Module1.Gamma(m_pParent, gammaRatio, quality, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool Gamma(float gammaRatio, float quality) {
-            return Module1.js(m_pParent, gammaRatio, quality, -1, -1, -1, -1);
+            return Module1.Gamma(m_pParent, gammaRatio, quality, -1, -1, -1, -1);
         }
 
         public unsafe bool Stretch(float inputPosition, float inputRange, float outputPosition, float outputRange, GeColourAttribute brightnessAttribute, int areaX, int areaY, int areaWidth, int areaHeight) {
             // A plain stretch is the equalising stretch with no curves: null data, a count of
             // zero, brightness as the curve attribute, no monochromaticisation and quality 1.
-            return Module1.la(m_pParent, inputPosition, inputRange, outputPosition, outputRange, (libimage.GeBitmap.GeColourAttribute)brightnessAttribute, (float *)0, (float *)0, 0, (libimage.GeBitmap.GeColourAttribute)GeColourAttribute.ATTRIBUTE_BRIGHTNESS, false, 1f, areaX, areaY, areaWidth, areaHeight);
+            return Module1.StretchEqualise(m_pParent, inputPosition, inputRange, outputPosition, outputRange, (libimage.GeBitmap.GeColourAttribute)brightnessAttribute, (float *)0, (float *)0, 0, (libimage.GeBitmap.GeColourAttribute)GeColourAttribute.ATTRIBUTE_BRIGHTNESS, false, 1f, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool Stretch(float inputPosition, float inputRange, float outputPosition, float outputRange, GeColourAttribute brightnessAttribute) {
-            return Module1.la(m_pParent, inputPosition, inputRange, outputPosition, outputRange, (libimage.GeBitmap.GeColourAttribute)brightnessAttribute, (float *)0, (float *)0, 0, (libimage.GeBitmap.GeColourAttribute)GeColourAttribute.ATTRIBUTE_BRIGHTNESS, false, 1f, -1, -1, -1, -1);
+            return Module1.StretchEqualise(m_pParent, inputPosition, inputRange, outputPosition, outputRange, (libimage.GeBitmap.GeColourAttribute)brightnessAttribute, (float *)0, (float *)0, 0, (libimage.GeBitmap.GeColourAttribute)GeColourAttribute.ATTRIBUTE_BRIGHTNESS, false, 1f, -1, -1, -1, -1);
         }
 
         public unsafe bool StretchEqualise(float inputPosition, float inputRange, float outputPosition, float outputRange, GeColourAttribute brightnessAttribute, float[] horizontal, float[] vertical, GeColourAttribute attribute, bool monochromaticisation, float quality, int areaX, int areaY, int areaWidth, int areaHeight) {
@@ -591,7 +591,7 @@ namespace libimage.Managed {
             }
             // Both buffers are released right after this call, so the native side must be done
             // with them before it returns.
-            bool result = Module1.la(m_pParent, inputPosition, inputRange, outputPosition, outputRange, (libimage.GeBitmap.GeColourAttribute)brightnessAttribute, horizontalData, verticalData, count, (libimage.GeBitmap.GeColourAttribute)attribute, monochromaticisation, quality, areaX, areaY, areaWidth, areaHeight);
+            bool result = Module1.StretchEqualise(m_pParent, inputPosition, inputRange, outputPosition, outputRange, (libimage.GeBitmap.GeColourAttribute)brightnessAttribute, horizontalData, verticalData, count, (libimage.GeBitmap.GeColourAttribute)attribute, monochromaticisation, quality, areaX, areaY, areaWidth, areaHeight);
             if(verticalData != null) {
                 Module1.Free((void *)verticalData);
             }
@@ -606,11 +606,11 @@ namespace libimage.Managed {
         }
 
         public unsafe bool EqualiseBrightness(GeColourAttribute brightnessAttribute, int areaX, int areaY, int areaWidth, int areaHeight) {
-            return Module1.lb(m_pParent, (libimage.GeBitmap.GeColourAttribute)brightnessAttribute, areaX, areaY, areaWidth, areaHeight);
+            return Module1.EqualiseBrightness(m_pParent, (libimage.GeBitmap.GeColourAttribute)brightnessAttribute, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool EqualiseBrightness(GeColourAttribute brightnessAttribute) {
-            return Module1.lb(m_pParent, (libimage.GeBitmap.GeColourAttribute)brightnessAttribute, -1, -1, -1, -1);
+            return Module1.EqualiseBrightness(m_pParent, (libimage.GeBitmap.GeColourAttribute)brightnessAttribute, -1, -1, -1, -1);
         }
 
         public unsafe bool FromEqualiser(float[] horizontal, float[] vertical, GeRGBA colour, int areaX, int areaY, int areaWidth, int areaHeight) {
@@ -647,28 +647,28 @@ namespace libimage.Managed {
         }
 
         public unsafe bool HueSaturation(float hueRatio, float saturationRatio, int areaX, int areaY, int areaWidth, int areaHeight) {
-            return Module1.jt(m_pParent, hueRatio, saturationRatio, areaX, areaY, areaWidth, areaHeight);
+            return Module1.HueSaturation(m_pParent, hueRatio, saturationRatio, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool HueSaturation(float hueRatio, float saturationRatio) {
-            return Module1.jt(m_pParent, hueRatio, saturationRatio, -1, -1, -1, -1);
+            return Module1.HueSaturation(m_pParent, hueRatio, saturationRatio, -1, -1, -1, -1);
         }
 
         public unsafe bool TemperatureSaturation(float temperatureRatio, float saturationRatio, bool preserveWhite, int areaX, int areaY, int areaWidth, int areaHeight) {
-            return Module1.ju(m_pParent, temperatureRatio, saturationRatio, preserveWhite, areaX, areaY, areaWidth, areaHeight);
+            return Module1.TemperatureSaturation(m_pParent, temperatureRatio, saturationRatio, preserveWhite, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool TemperatureSaturation(float temperatureRatio, float saturationRatio, bool preserveWhite) {
-            return Module1.ju(m_pParent, temperatureRatio, saturationRatio, preserveWhite, -1, -1, -1, -1);
+            return Module1.TemperatureSaturation(m_pParent, temperatureRatio, saturationRatio, preserveWhite, -1, -1, -1, -1);
         }
 
         public unsafe bool TemperatureSaturation(float temperatureRatio, float saturationRatio, int areaX, int areaY, int areaWidth, int areaHeight) {
             // Without the flag, white is preserved, as the settings default to.
-            return Module1.ju(m_pParent, temperatureRatio, saturationRatio, true, areaX, areaY, areaWidth, areaHeight);
+            return Module1.TemperatureSaturation(m_pParent, temperatureRatio, saturationRatio, true, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool TemperatureSaturation(float temperatureRatio, float saturationRatio) {
-            return Module1.ju(m_pParent, temperatureRatio, saturationRatio, true, -1, -1, -1, -1);
+            return Module1.TemperatureSaturation(m_pParent, temperatureRatio, saturationRatio, true, -1, -1, -1, -1);
         }
 
         public unsafe bool MergeBackground(GeBitmap background, GeRGBAHDR colour, float minimumHue, float maximumHue, float minimumSaturation, float maximumSaturation, float minimumBrightness, float maximumBrightness, int areaX, int areaY, int areaWidth, int areaHeight) {
@@ -687,15 +687,15 @@ namespace libimage.Managed {
         }
 
         public unsafe bool RedGreenBlueBalance(float redRatio, float greenRatio, float blueRatio, int areaX, int areaY, int areaWidth, int areaHeight) {
-            return Module1.jv(m_pParent, redRatio, greenRatio, blueRatio, areaX, areaY, areaWidth, areaHeight);
+            return Module1.RedGreenBlueBalance(m_pParent, redRatio, greenRatio, blueRatio, areaX, areaY, areaWidth, areaHeight);
         }
 
         public unsafe bool RedGreenBlueBalance(float redRatio, float greenRatio, float blueRatio) {
-            return Module1.jv(m_pParent, redRatio, greenRatio, blueRatio, -1, -1, -1, -1);
+            return Module1.RedGreenBlueBalance(m_pParent, redRatio, greenRatio, blueRatio, -1, -1, -1, -1);
         }
 
         public unsafe bool MultiplyColourByAlpha(float power) {
-            return Module1.jw(m_pParent, power);
+            return Module1.MultiplyColourByAlpha(m_pParent, power);
         }
 
         public unsafe bool Histogram(float[] analysis, bool accurate, GeColourAttribute attribute, int areaX, int areaY, int areaWidth, int areaHeight) {
@@ -737,11 +737,11 @@ namespace libimage.Managed {
         }
 
         public unsafe bool Expand(int horizontalPixels, int verticalPixels) {
-            return Module1.jx(m_pParent, horizontalPixels, verticalPixels);
+            return Module1.Expand(m_pParent, horizontalPixels, verticalPixels);
         }
 
         public unsafe bool Contract(int horizontalPixels, int verticalPixels) {
-            return Module1.jy(m_pParent, horizontalPixels, verticalPixels);
+            return Module1.Contract(m_pParent, horizontalPixels, verticalPixels);
         }
 
         public unsafe void RawDevelopment(GeRawDevelopment rawDevelopment) {

@@ -253,7 +253,7 @@ internal static unsafe partial class Module1
 	//	Colour
 	//
 
-	public static bool jb(NativeBitmap* b, int areaX, int areaY, int areaWidth, int areaHeight)
+	public static bool Invert(NativeBitmap* b, int areaX, int areaY, int areaWidth, int areaHeight)
 	{
 		// Red, green and blue turn into 1 - value (HDR values above 1 become 0); alpha stays.
 		return EditPixels(b, areaX, areaY, areaWidth, areaHeight, (p, x, y) =>
@@ -263,7 +263,7 @@ internal static unsafe partial class Module1
 		});
 	}
 
-	public static bool jc(NativeBitmap* b, int areaX, int areaY, int areaWidth, int areaHeight)
+	public static bool GreyScale(NativeBitmap* b, int areaX, int areaY, int areaWidth, int areaHeight)
 	{
 		// Each pixel becomes grey at its luminance.
 		return EditPixels(b, areaX, areaY, areaWidth, areaHeight, (p, x, y) =>
@@ -272,7 +272,7 @@ internal static unsafe partial class Module1
 		});
 	}
 
-	public static bool jd(NativeBitmap* b, float ratio, int areaX, int areaY, int areaWidth, int areaHeight)
+	public static bool Sepia(NativeBitmap* b, float ratio, int areaX, int areaY, int areaWidth, int areaHeight)
 	{
 		// Adds a warm brown tint whose luminance is zero, strongest in the mid-tones (4L(1-L)) and
 		// nothing at black and white, so the luminance stays and nothing clips. Ratio 0..1 is the
@@ -288,7 +288,7 @@ internal static unsafe partial class Module1
 		});
 	}
 
-	public static bool jr(NativeBitmap* b, float brightnessRatio, bool additiveBrightness, float contrastRatio, bool localContrast, float contrastArea, float quality, int areaX, int areaY, int areaWidth, int areaHeight)
+	public static bool BrightnessContrast(NativeBitmap* b, float brightnessRatio, bool additiveBrightness, float contrastRatio, bool localContrast, float contrastArea, float quality, int areaX, int areaY, int areaWidth, int areaHeight)
 	{
 		// Brightness -1..1: additive adds it to every channel, otherwise the channels are scaled
 		// by 1 + brightness. Contrast -1..1: global scales the distance from mid-grey by
@@ -338,7 +338,7 @@ internal static unsafe partial class Module1
 		});
 	}
 
-	public static bool js(NativeBitmap* b, float gammaRatio, float quality, int areaX, int areaY, int areaWidth, int areaHeight)
+	public static bool Gamma(NativeBitmap* b, float gammaRatio, float quality, int areaX, int areaY, int areaWidth, int areaHeight)
 	{
 		// Encodes with gamma level gammaRatio (0.4..2.5): each channel becomes value^(1/gamma),
 		// so 2.2 brightens a linear picture and 1 changes nothing. Alpha stays.
@@ -358,7 +358,7 @@ internal static unsafe partial class Module1
 		return Clamp01(saturation * (1f + saturationRatio));
 	}
 
-	public static bool jt(NativeBitmap* b, float hueRatio, float saturationRatio, int areaX, int areaY, int areaWidth, int areaHeight)
+	public static bool HueSaturation(NativeBitmap* b, float hueRatio, float saturationRatio, int areaX, int areaY, int areaWidth, int areaHeight)
 	{
 		// Hue -1..1 turns the hue by up to half the colour circle either way; saturation -1..1
 		// scales it by 1 + ratio (-1 = grey). Brightness (HSV value) stays.
@@ -370,11 +370,11 @@ internal static unsafe partial class Module1
 		});
 	}
 
-	public static bool ju(NativeBitmap* b, float temperatureRatio, float saturationRatio, bool preserveWhite, int areaX, int areaY, int areaWidth, int areaHeight)
+	public static bool TemperatureSaturation(NativeBitmap* b, float temperatureRatio, float saturationRatio, bool preserveWhite, int areaX, int areaY, int areaWidth, int areaHeight)
 	{
 		// Temperature -1..1: warm (positive) raises red and lowers blue by up to 25%, cool the
 		// other way. With preserveWhite the shift fades out as a pixel nears white (its smallest
-		// channel nears 1), so white stays white. Then saturation as in jt.
+		// channel nears 1), so white stays white. Then saturation as in HueSaturation.
 		return EditPixels(b, areaX, areaY, areaWidth, areaHeight, (p, x, y) =>
 		{
 			float shift = temperatureRatio * 0.25f;
@@ -391,7 +391,7 @@ internal static unsafe partial class Module1
 		});
 	}
 
-	public static bool jv(NativeBitmap* b, float redRatio, float greenRatio, float blueRatio, int areaX, int areaY, int areaWidth, int areaHeight)
+	public static bool RedGreenBlueBalance(NativeBitmap* b, float redRatio, float greenRatio, float blueRatio, int areaX, int areaY, int areaWidth, int areaHeight)
 	{
 		// Each channel is scaled by 1 + its ratio (-1..1).
 		return EditPixels(b, areaX, areaY, areaWidth, areaHeight, (p, x, y) =>
@@ -422,7 +422,7 @@ internal static unsafe partial class Module1
 	/// monochromaticisation pulls colours that were brightened toward grey by the same factor, so
 	/// faint colour differences in the dark are not amplified. The arrays are not kept.
 	/// </summary>
-	public static bool la(NativeBitmap* b, float inputPosition, float inputRange, float outputPosition, float outputRange, NativeBitmap.GeColourAttribute brightnessAttribute, float* horizontal, float* vertical, int count, NativeBitmap.GeColourAttribute attribute, bool monochromaticisation, float quality, int areaX, int areaY, int areaWidth, int areaHeight)
+	public static bool StretchEqualise(NativeBitmap* b, float inputPosition, float inputRange, float outputPosition, float outputRange, NativeBitmap.GeColourAttribute brightnessAttribute, float* horizontal, float* vertical, int count, NativeBitmap.GeColourAttribute attribute, bool monochromaticisation, float quality, int areaX, int areaY, int areaWidth, int areaHeight)
 	{
 		if(!Valid(b) || (count > 0 && (horizontal == null || vertical == null)))
 			return false;
@@ -505,7 +505,7 @@ internal static unsafe partial class Module1
 	/// brighter, times the top of the range (1, or the brightest HDR value), and the colour is
 	/// scaled to match. A narrow histogram spreads over the whole range.
 	/// </summary>
-	public static bool lb(NativeBitmap* b, NativeBitmap.GeColourAttribute brightnessAttribute, int areaX, int areaY, int areaWidth, int areaHeight)
+	public static bool EqualiseBrightness(NativeBitmap* b, NativeBitmap.GeColourAttribute brightnessAttribute, int areaX, int areaY, int areaWidth, int areaHeight)
 	{
 		const int bins = 4096;
 		int x = areaX, y = areaY, width = areaWidth, height = areaHeight;
@@ -559,7 +559,7 @@ internal static unsafe partial class Module1
 	//	Smoothing and noise
 	//
 
-	public static bool jn(NativeBitmap* b, float smoothRatio, float preserveEdgesRatio, int areaX, int areaY, int areaWidth, int areaHeight)
+	public static bool Smooth(NativeBitmap* b, float smoothRatio, float preserveEdgesRatio, int areaX, int areaY, int areaWidth, int areaHeight)
 	{
 		// A 3x3 gaussian (1 2 1) whose result is mixed in by smoothRatio (0..1). With
 		// preserveEdgesRatio (0..1) each neighbour also counts less the more its colour differs
@@ -605,7 +605,7 @@ internal static unsafe partial class Module1
 		});
 	}
 
-	public static bool jo(NativeBitmap* b, float ratio, int numIterations, int areaX, int areaY, int areaWidth, int areaHeight)
+	public static bool ReduceNoise(NativeBitmap* b, float ratio, int numIterations, int areaX, int areaY, int areaWidth, int areaHeight)
 	{
 		// Median filter: each channel becomes the median of the square of radius ratio (1..4,
 		// whole pixels) around it; repeated numIterations times.
@@ -676,7 +676,7 @@ internal static unsafe partial class Module1
 		return values[middle];
 	}
 
-	public static bool jp(NativeBitmap* b, float noiseSize, float smoothness, float structurePreservation, float generalSmoothing, float directionalSmoothing, int numIterations, int areaX, int areaY, int areaWidth, int areaHeight)
+	public static bool ReduceNoiseIntelligently(NativeBitmap* b, float noiseSize, float smoothness, float structurePreservation, float generalSmoothing, float directionalSmoothing, int numIterations, int areaX, int areaY, int areaWidth, int areaHeight)
 	{
 		// Anisotropic diffusion: colour flows between neighbours, less across edges. noiseSize
 		// (0..10) sets the steps per iteration, smoothness (0..10) the step, structurePreservation
@@ -728,7 +728,7 @@ internal static unsafe partial class Module1
 		});
 	}
 
-	public static bool kz(NativeBitmap* b, float darkenRatio, float lightenRatio, float scale, uint randomSeed, NativeBitmap.GeNoiseType type, float edgeFading, int areaX, int areaY, int areaWidth, int areaHeight)
+	public static bool AddNoise(NativeBitmap* b, float darkenRatio, float lightenRatio, float scale, uint randomSeed, NativeBitmap.GeNoiseType type, float edgeFading, int areaX, int areaY, int areaWidth, int areaHeight)
 	{
 		// Film grain from the seed, laid on the bitmap's own pixel grid so that any area gets the
 		// same grain as the whole. scale is the grain size as a fraction of the longer side.
@@ -759,7 +759,7 @@ internal static unsafe partial class Module1
 		});
 	}
 
-	public static bool jq(NativeBitmap* b, float ratio, float scale, uint randomSeed, int areaX, int areaY, int areaWidth, int areaHeight)
+	public static bool PaperTexturise(NativeBitmap* b, float ratio, float scale, uint randomSeed, int areaX, int areaY, int areaWidth, int areaHeight)
 	{
 		// Paper texture: a seeded height field (three octaves of noise, the finest 4 * scale
 		// pixels across, stretched along x like fibres) lit from the top left; the light and shade
@@ -799,7 +799,7 @@ internal static unsafe partial class Module1
 	///          blurred inverted luminance, so dark parts are lifted and bright parts held back.
 	/// clamp limits the result to 0..1 (LDR formats always are). p2 and p3 are unused.
 	/// </summary>
-	public static bool ky(NativeBitmap* b, NativeBitmap.GeExposureMethod method, float p0, float p1, float p2, float p3, bool clamp, PixelFormat format, uint bpp, uint redMask, uint greenMask, uint blueMask, uint alphaMask)
+	public static bool Expose(NativeBitmap* b, NativeBitmap.GeExposureMethod method, float p0, float p1, float p2, float p3, bool clamp, PixelFormat format, uint bpp, uint redMask, uint greenMask, uint blueMask, uint alphaMask)
 	{
 		if(!Valid(b) || format == PixelFormat.PIXEL_FORMAT_RGBA_PALETTISED || b->m_PixelFormat == PixelFormat.PIXEL_FORMAT_RGBA_PALETTISED)
 			return false;
@@ -950,7 +950,7 @@ internal static unsafe partial class Module1
 	/// Copies the area of source (-1 x4 = all of it) into b with its top left at x, y; what falls
 	/// outside b is left out. The formats may differ.
 	/// </summary>
-	public static bool ja(NativeBitmap* b, NativeBitmap* source, int x, int y, int areaX, int areaY, int areaWidth, int areaHeight)
+	public static bool Copy(NativeBitmap* b, NativeBitmap* source, int x, int y, int areaX, int areaY, int areaWidth, int areaHeight)
 	{
 		if(!Valid(source) || !Area(source, ref areaX, ref areaY, ref areaWidth, ref areaHeight))
 			return false;
@@ -968,7 +968,7 @@ internal static unsafe partial class Module1
 		});
 	}
 
-	public static bool jj(NativeBitmap* b, int areaX, int areaY, int areaWidth, int areaHeight)
+	public static bool LuminanceToAlpha(NativeBitmap* b, int areaX, int areaY, int areaWidth, int areaHeight)
 	{
 		// Alpha becomes the luminance; the colour stays.
 		return EditPixels(b, areaX, areaY, areaWidth, areaHeight, (p, x, y) =>
@@ -983,7 +983,7 @@ internal static unsafe partial class Module1
 	/// stored as red = x, green = y, blue = z, each 0.5 + n / 2. With setAlphaChannelAsHeightMap
 	/// the alpha becomes the height, otherwise it stays.
 	/// </summary>
-	public static bool jl(NativeBitmap* b, float multiplier, bool getAlphaChannelAsHeightMap, bool setAlphaChannelAsHeightMap)
+	public static bool NormalMap(NativeBitmap* b, float multiplier, bool getAlphaChannelAsHeightMap, bool setAlphaChannelAsHeightMap)
 	{
 		return EditArea(b, -1, -1, -1, -1, (pixels, width, height) =>
 		{
@@ -1014,13 +1014,13 @@ internal static unsafe partial class Module1
 		});
 	}
 
-	public static bool jm(NativeBitmap* b, int columns, int rows, bool wrap, int areaX, int areaY, int areaWidth, int areaHeight)
+	public static bool Blur(NativeBitmap* b, int columns, int rows, bool wrap, int areaX, int areaY, int areaWidth, int areaHeight)
 	{
 		// Box blur, columns pixels wide and rows high; the edges of the area repeat, or wrap round.
 		return EditArea(b, areaX, areaY, areaWidth, areaHeight, (pixels, width, height) => BoxBlur(b, pixels, width, height, 4, columns, rows, wrap));
 	}
 
-	public static bool jw(NativeBitmap* b, float power)
+	public static bool MultiplyColourByAlpha(NativeBitmap* b, float power)
 	{
 		// Red, green and blue are multiplied by alpha^power.
 		return EditPixels(b, -1, -1, -1, -1, (p, x, y) =>
@@ -1033,7 +1033,7 @@ internal static unsafe partial class Module1
 	}
 
 	/// <summary>Adds horizontalPixels of transparent black on the left and right, verticalPixels on top and bottom.</summary>
-	public static bool jx(NativeBitmap* b, int horizontalPixels, int verticalPixels)
+	public static bool Expand(NativeBitmap* b, int horizontalPixels, int verticalPixels)
 	{
 		if(!Valid(b) || horizontalPixels < 0 || verticalPixels < 0)
 			return false;
@@ -1051,7 +1051,7 @@ internal static unsafe partial class Module1
 	}
 
 	/// <summary>Removes horizontalPixels on the left and right, verticalPixels on top and bottom.</summary>
-	public static bool jy(NativeBitmap* b, int horizontalPixels, int verticalPixels)
+	public static bool Contract(NativeBitmap* b, int horizontalPixels, int verticalPixels)
 	{
 		if(!Valid(b) || horizontalPixels < 0 || verticalPixels < 0 || b->m_Width <= horizontalPixels * 2 || b->m_Height <= verticalPixels * 2)
 			return false;
