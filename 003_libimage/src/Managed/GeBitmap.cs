@@ -87,7 +87,7 @@ namespace libimage.Managed {
             char *pFileName = (char *)fileNamePtr.ToPointer();
             // Same native call as LoadThumbnail; only the last flag differs (false here, true
             // there).
-            bool result = Module1.kq(m_pParent, pFileName, false);
+            bool result = Module1.Load(m_pParent, pFileName, false);
             System.IntPtr buffer = new IntPtr(pFileName);
             Marshal.FreeHGlobal(buffer);
             return result;
@@ -96,7 +96,7 @@ namespace libimage.Managed {
         public unsafe bool LoadThumbnail(string fileName) {
             IntPtr fileNamePtr = Marshal.StringToHGlobalUni(fileName);
             char *pFileName = (char *)fileNamePtr.ToPointer();
-            bool result = Module1.kq(m_pParent, pFileName, true);
+            bool result = Module1.Load(m_pParent, pFileName, true);
             System.IntPtr buffer = new IntPtr(pFileName);
             Marshal.FreeHGlobal(buffer);
             return result;
@@ -107,7 +107,7 @@ namespace libimage.Managed {
             char *pFileName = (char *)fileNamePtr.ToPointer();
             // The format is always FILE_FORMAT_UNKNOWN; none of the Save overloads lets a caller
             // choose it.
-            bool result = Module1.ks(m_pParent, pFileName, quality, (libimage.GeBitmap.GeFileFormat)GeFileFormat.FILE_FORMAT_UNKNOWN, preserveEXIF);
+            bool result = Module1.Save(m_pParent, pFileName, quality, (libimage.GeBitmap.GeFileFormat)GeFileFormat.FILE_FORMAT_UNKNOWN, preserveEXIF);
             System.IntPtr buffer = new IntPtr(pFileName);
             Marshal.FreeHGlobal(buffer);
             return result;
@@ -116,7 +116,7 @@ namespace libimage.Managed {
         public unsafe bool Save(string fileName, float quality) {
             IntPtr fileNamePtr = Marshal.StringToHGlobalUni(fileName);
             char *pFileName = (char *)fileNamePtr.ToPointer();
-            bool result = Module1.ks(m_pParent, pFileName, quality, (libimage.GeBitmap.GeFileFormat)GeFileFormat.FILE_FORMAT_UNKNOWN, true);
+            bool result = Module1.Save(m_pParent, pFileName, quality, (libimage.GeBitmap.GeFileFormat)GeFileFormat.FILE_FORMAT_UNKNOWN, true);
             System.IntPtr buffer = new IntPtr(pFileName);
             Marshal.FreeHGlobal(buffer);
             return result;
@@ -127,7 +127,7 @@ namespace libimage.Managed {
             char *pFileName = (char *)fileNamePtr.ToPointer();
             // Defaults are quality 1 and EXIF preserved, the same EXIF choice as the two-argument
             // overload.
-            bool result = Module1.ks(m_pParent, pFileName, 1f, (libimage.GeBitmap.GeFileFormat)GeFileFormat.FILE_FORMAT_UNKNOWN, true);
+            bool result = Module1.Save(m_pParent, pFileName, 1f, (libimage.GeBitmap.GeFileFormat)GeFileFormat.FILE_FORMAT_UNKNOWN, true);
             System.IntPtr buffer = new IntPtr(pFileName);
             Marshal.FreeHGlobal(buffer);
             return result;
@@ -136,7 +136,7 @@ namespace libimage.Managed {
         public unsafe bool SaveOrientation(string fileName, int degrees) {
             IntPtr fileNamePtr = Marshal.StringToHGlobalUni(fileName);
             char *pFileName = (char *)fileNamePtr.ToPointer();
-            bool result = Module1.kt(m_pParent, pFileName, degrees);
+            bool result = Module1.SaveOrientation(m_pParent, pFileName, degrees);
             System.IntPtr buffer = new IntPtr(pFileName);
             Marshal.FreeHGlobal(buffer);
             return result;
@@ -784,7 +784,7 @@ namespace libimage.Managed {
         public static unsafe GeFileFormat FileFormat(string fileName) {
             IntPtr fileNamePtr = System.Runtime.InteropServices.Marshal.StringToHGlobalUni(fileName);
             char *pFileName = (char *)fileNamePtr.ToPointer();
-            libimage.GeBitmap.GeFileFormat format = Module1.lf(pFileName, 0u);
+            libimage.GeBitmap.GeFileFormat format = Module1.GetFileFormat(pFileName, 0u);
             System.IntPtr buffer = new IntPtr(pFileName);
             System.Runtime.InteropServices.Marshal.FreeHGlobal(buffer);
             return (GeFileFormat)format;
@@ -793,7 +793,7 @@ namespace libimage.Managed {
         public static unsafe bool CanOpen(string fileName) {
             IntPtr fileNamePtr = Marshal.StringToHGlobalUni(fileName);
             char *pFileName = (char *)fileNamePtr.ToPointer();
-            bool result = Module1.lg(pFileName);
+            bool result = Module1.CanOpen(pFileName);
             System.IntPtr buffer = new IntPtr(pFileName);
             Marshal.FreeHGlobal(buffer);
             return result;
@@ -802,7 +802,7 @@ namespace libimage.Managed {
         public static unsafe bool CanSave(string fileName) {
             IntPtr fileNamePtr = Marshal.StringToHGlobalUni(fileName);
             char *pFileName = (char *)fileNamePtr.ToPointer();
-            bool result = Module1.lh(pFileName);
+            bool result = Module1.CanSave(pFileName);
             System.IntPtr buffer = new IntPtr(pFileName);
             Marshal.FreeHGlobal(buffer);
             return result;
@@ -811,20 +811,20 @@ namespace libimage.Managed {
         public static unsafe bool IsFileHighDynamicRange(string fileName) {
             IntPtr fileNamePtr = Marshal.StringToHGlobalUni(fileName);
             char *pFileName = (char *)fileNamePtr.ToPointer();
-            bool result = Module1.ku(pFileName);
+            bool result = Module1.IsFileHighDynamicRange(pFileName);
             System.IntPtr buffer = new IntPtr(pFileName);
             Marshal.FreeHGlobal(buffer);
             return result;
         }
 
         public static int NumSupportedFormats() {
-            return Module1.li();
+            return Module1.NumSupportedFormats();
         }
 
         public static unsafe string SupportedFormat(int index, bool forSaving) {
             // new string copies the native text up to its terminating null; the native buffer is
             // not released here.
-            return new string(Module1.lj(index, forSaving));
+            return new string(Module1.SupportedFormat(index, forSaving));
         }
 
         public static void MaxThreads(uint maxThreads, bool currentThread) {

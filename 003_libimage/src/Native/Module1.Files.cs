@@ -5,8 +5,9 @@ using NativeBitmap = libimage.GeBitmap;
 using FileFormat = libimage.GeBitmap.GeFileFormat;
 
 /// <summary>
-/// Files: the formats by extension (lf, lg, lh, ku, li, lj), load (kq, LoadMemory), save (ks) and
-/// the rotation of a saved file (kt). The codecs are in the Codecs.*.cs files; EXR and raw files
+/// Files: the formats by extension (GetFileFormat, CanOpen, CanSave, IsFileHighDynamicRange,
+/// NumSupportedFormats, SupportedFormat), load (Load, LoadMemory), save (Save) and the rotation
+/// of a saved file (SaveOrientation). The codecs are in the Codecs.*.cs files; EXR and raw files
 /// are decoded in Module1.HdrRaw.cs where their libraries are installed (else they cannot be opened).
 /// </summary>
 internal static unsafe partial class Module1
@@ -50,34 +51,34 @@ internal static unsafe partial class Module1
 		return format != FileFormat.FILE_FORMAT_EXR && format != FileFormat.FILE_FORMAT_RAW && format != FileFormat.FILE_FORMAT_UNKNOWN;
 	}
 
-	public static FileFormat lf(char* file, uint unused)
+	public static FileFormat GetFileFormat(char* file, uint unused)
 	{
 		return FormatOf(file);
 	}
 
-	public static bool lg(char* file)
+	public static bool CanOpen(char* file)
 	{
 		FileFormat format = FormatOf(file);
 		return format != FileFormat.FILE_FORMAT_UNKNOWN && (format != FileFormat.FILE_FORMAT_EXR || ExrAvailable()) && (format != FileFormat.FILE_FORMAT_RAW || RawAvailable());
 	}
 
-	public static bool lh(char* file)
+	public static bool CanSave(char* file)
 	{
 		return Saveable(FormatOf(file));
 	}
 
-	public static bool ku(char* file)
+	public static bool IsFileHighDynamicRange(char* file)
 	{
 		return FormatOf(file) == FileFormat.FILE_FORMAT_EXR;
 	}
 
-	public static int li()
+	public static int NumSupportedFormats()
 	{
 		return s_Extensions.Length;
 	}
 
 	/// <summary>Extension `index` without the dot ("" when saving and the format is load-only).</summary>
-	public static char* lj(int index, bool forSaving)
+	public static char* SupportedFormat(int index, bool forSaving)
 	{
 		if (index < 0 || index >= s_Extensions.Length || (forSaving && !Saveable(FormatOf(s_Extensions[index]))))
 			return (char*)s_NoExtension;
@@ -118,7 +119,7 @@ internal static unsafe partial class Module1
 	/// stay (they are for raw files). thumbnail asks for a quick preview; every format here is
 	/// decoded whole either way.
 	/// </summary>
-	public static bool kq(NativeBitmap* b, char* file, bool thumbnail)
+	public static bool Load(NativeBitmap* b, char* file, bool thumbnail)
 	{
 		FileFormat format = FormatOf(file);
 		string path = new string(file);
@@ -173,7 +174,7 @@ internal static unsafe partial class Module1
 	/// JPEG. JPEG, PNG and TIFF get b's EXIF when keepEXIF, with the picture's current size; DDS
 	/// carries it after the pixels (so undo keeps it).
 	/// </summary>
-	public static bool ks(NativeBitmap* b, char* file, float quality, FileFormat unused, bool keepEXIF)
+	public static bool Save(NativeBitmap* b, char* file, float quality, FileFormat unused, bool keepEXIF)
 	{
 		if (!Valid(b))
 			return false;
@@ -233,7 +234,7 @@ internal static unsafe partial class Module1
 	/// again in its format (JPEG at quality 0.95), keeping its EXIF with the orientation reset to 1.
 	/// b is not changed; 0 degrees leaves the file as it is.
 	/// </summary>
-	public static bool kt(NativeBitmap* b, char* file, int degrees)
+	public static bool SaveOrientation(NativeBitmap* b, char* file, int degrees)
 	{
 		degrees = ((degrees % 360) + 360) % 360;
 		if (degrees == 0)
@@ -241,7 +242,7 @@ internal static unsafe partial class Module1
 		if (degrees % 90 != 0)
 			return false;
 		NativeBitmap* turned = NewBitmap();
-		bool ok = kq(turned, file, false);
+		bool ok = Load(turned, file, false);
 		byte[] original = null;
 		try
 		{
@@ -262,7 +263,7 @@ internal static unsafe partial class Module1
 			if (turned->m_EXIF.m_Orientation > 0)
 				turned->m_EXIF.m_Orientation = 1;
 			// The file's own EXIF block is kept (all its tags), only orientation and size change.
-			ok = ks(turned, file, 0.95f, FileFormat.FILE_FORMAT_UNKNOWN, false);
+			ok = Save(turned, file, 0.95f, FileFormat.FILE_FORMAT_UNKNOWN, false);
 			FileFormat format = FormatOf(file);
 			if (ok && (format == FileFormat.FILE_FORMAT_JPG || format == FileFormat.FILE_FORMAT_PNG || format == FileFormat.FILE_FORMAT_TIF))
 			{
