@@ -37,7 +37,7 @@ namespace libimage.Managed
 		}
 
 		/// <summary>
-		/// Module1.hw runs before delete. The pointer is then cleared, so a second call frees
+		/// Module1.Destroy runs before delete. The pointer is then cleared, so a second call frees
 		/// nothing.
 		/// </summary>
 		unsafe private void ReleaseNative()
@@ -47,7 +47,7 @@ namespace libimage.Managed
 				libimage.GeMipmap* parent = m_pParent;
 				if (parent != null)
 				{
-					Module1.hw(parent);
+					Module1.Destroy(parent);
 					Module1.delete(parent);
 					m_pParent = null;
 				}
@@ -63,7 +63,7 @@ namespace libimage.Managed
 		[return: MarshalAs(UnmanagedType.U1)]
 		unsafe public bool Create(GeBitmap bitmap, int minSize)
 		{
-			return Module1.hx(m_pParent, bitmap.Parent(), minSize);
+			return Module1.Create(m_pParent, bitmap.Parent(), minSize);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -71,17 +71,17 @@ namespace libimage.Managed
 		{
 			// Unchecked casts map managed enum members to native ones by number, so both enums
 			// must keep the same values.
-			return Module1.hx(m_pParent, numBitmaps, unchecked ((libimage.GeBitmap.GePixelFormat)format), bitsPerPixel, width, height, redMask, greenMask, blueMask, alphaMask);
+			return Module1.Create(m_pParent, numBitmaps, unchecked ((libimage.GeBitmap.GePixelFormat)format), bitsPerPixel, width, height, redMask, greenMask, blueMask, alphaMask);
 		}
 
 		unsafe public void CreateMipmaps(int minSize)
 		{
-			Module1.hy(m_pParent, minSize);
+			Module1.CreateMipmaps(m_pParent, minSize);
 		}
 
 		unsafe public void DestroyChildren()
 		{
-			Module1.hz(m_pParent);
+			Module1.DestroyChildren(m_pParent);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -90,7 +90,7 @@ namespace libimage.Managed
 			// The name is copied as UTF-16 into unmanaged memory and freed once the call returns;
 			// a null name reaches the native call as a null pointer.
 			char* fileNamePtr = (char*)(void*)System.Runtime.InteropServices.Marshal.StringToHGlobalUni(fileName);
-			bool result = Module1.lu(m_pParent, fileNamePtr);
+			bool result = Module1.Load(m_pParent, fileNamePtr);
 			System.Runtime.InteropServices.Marshal.FreeHGlobal(new IntPtr(fileNamePtr));
 			return result;
 		}
@@ -99,7 +99,7 @@ namespace libimage.Managed
 		unsafe public bool Save(string fileName, float quality)
 		{
 			char* fileNamePtr = (char*)(void*)System.Runtime.InteropServices.Marshal.StringToHGlobalUni(fileName);
-			bool result = Module1.lv(m_pParent, fileNamePtr, quality, libimage.GeBitmap.GeFileFormat.FILE_FORMAT_DDS);
+			bool result = Module1.Save(m_pParent, fileNamePtr, quality, libimage.GeBitmap.GeFileFormat.FILE_FORMAT_DDS);
 			System.Runtime.InteropServices.Marshal.FreeHGlobal(new IntPtr(fileNamePtr));
 			return result;
 		}
@@ -109,31 +109,31 @@ namespace libimage.Managed
 		{
 			// Same as the two-argument Save with quality 1. Both overloads always write DDS.
 			char* fileNamePtr = (char*)(void*)System.Runtime.InteropServices.Marshal.StringToHGlobalUni(fileName);
-			bool result = Module1.lv(m_pParent, fileNamePtr, 1f, libimage.GeBitmap.GeFileFormat.FILE_FORMAT_DDS);
+			bool result = Module1.Save(m_pParent, fileNamePtr, 1f, libimage.GeBitmap.GeFileFormat.FILE_FORMAT_DDS);
 			System.Runtime.InteropServices.Marshal.FreeHGlobal(new IntPtr(fileNamePtr));
 			return result;
 		}
 
 		unsafe public int NumBitmaps()
 		{
-			return Module1.ia(m_pParent);
+			return Module1.NumBitmaps(m_pParent);
 		}
 
 		unsafe public GeBitmap Bitmap()
 		{
 			// Each call wraps the same native bitmap in a new GeBitmap.
-			return new GeBitmap(Module1.ib(m_pParent));
+			return new GeBitmap(Module1.Bitmap(m_pParent));
 		}
 
 		unsafe public GeBitmap Bitmap(int index)
 		{
-			return new GeBitmap(Module1.ib(m_pParent, index));
+			return new GeBitmap(Module1.Bitmap(m_pParent, index));
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		unsafe public bool Resize(int width, int height, GeBitmap.GeResizeMethod method, int minSize)
 		{
-			return Module1.lw(m_pParent, width, height, unchecked ((libimage.GeBitmap.GeResizeMethod)method), minSize);
+			return Module1.Resize(m_pParent, width, height, unchecked ((libimage.GeBitmap.GeResizeMethod)method), minSize);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -141,19 +141,19 @@ namespace libimage.Managed
 		{
 			// minSize is 1 here and in the two-argument overload; that overload also uses the
 			// resize method whose value is 0.
-			return Module1.lw(m_pParent, width, height, unchecked ((libimage.GeBitmap.GeResizeMethod)method), 1);
+			return Module1.Resize(m_pParent, width, height, unchecked ((libimage.GeBitmap.GeResizeMethod)method), 1);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		unsafe public bool Resize(int width, int height)
 		{
-			return Module1.lw(m_pParent, width, height, default(libimage.GeBitmap.GeResizeMethod), 1);
+			return Module1.Resize(m_pParent, width, height, default(libimage.GeBitmap.GeResizeMethod), 1);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		unsafe public bool Convert(GeBitmap.GeConversionQuality quality, GeBitmap.GePixelFormat pixelFormat, uint bitsPerPixel, uint redMask, uint greenMask, uint blueMask, uint alphaMask)
 		{
-			return Module1.lx(m_pParent, unchecked ((libimage.GeBitmap.GeConversionQuality)quality), unchecked ((libimage.GeBitmap.GePixelFormat)pixelFormat), bitsPerPixel, redMask, greenMask, blueMask, alphaMask);
+			return Module1.Convert(m_pParent, unchecked ((libimage.GeBitmap.GeConversionQuality)quality), unchecked ((libimage.GeBitmap.GePixelFormat)pixelFormat), bitsPerPixel, redMask, greenMask, blueMask, alphaMask);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -161,13 +161,13 @@ namespace libimage.Managed
 		{
 			// Omitted masks, and in the next overload bitsPerPixel too, are passed as
 			// uint.MaxValue, not 0.
-			return Module1.lx(m_pParent, unchecked ((libimage.GeBitmap.GeConversionQuality)quality), unchecked ((libimage.GeBitmap.GePixelFormat)pixelFormat), bitsPerPixel, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue);
+			return Module1.Convert(m_pParent, unchecked ((libimage.GeBitmap.GeConversionQuality)quality), unchecked ((libimage.GeBitmap.GePixelFormat)pixelFormat), bitsPerPixel, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		unsafe public bool Convert(GeBitmap.GeConversionQuality quality, GeBitmap.GePixelFormat pixelFormat)
 		{
-			return Module1.lx(m_pParent, unchecked ((libimage.GeBitmap.GeConversionQuality)quality), unchecked ((libimage.GeBitmap.GePixelFormat)pixelFormat), uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue);
+			return Module1.Convert(m_pParent, unchecked ((libimage.GeBitmap.GeConversionQuality)quality), unchecked ((libimage.GeBitmap.GePixelFormat)pixelFormat), uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue, uint.MaxValue);
 		}
 
 		/// <summary>

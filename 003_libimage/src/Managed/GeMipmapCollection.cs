@@ -30,7 +30,7 @@ namespace libimage.Managed
 			libimage.GeMipmapCollection* parent = m_pParent;
 			if (parent != null)
 			{
-				Module1.ke(parent);
+				Module1.Destroy(parent);
 				Module1.delete(parent);
 				m_pParent = null;
 			}
@@ -44,14 +44,14 @@ namespace libimage.Managed
 		[return: MarshalAs(UnmanagedType.U1)]
 		unsafe public bool Create(int numMipMaps, GeBitmap.GePixelFormat format, int bitsPerPixel, int width, int height, uint redMask, uint greenMask, uint blueMask, uint alphaMask)
 		{
-			return Module1.lr(m_pParent, numMipMaps, unchecked ((libimage.GeBitmap.GePixelFormat)format), bitsPerPixel, width, height, redMask, greenMask, blueMask, alphaMask);
+			return Module1.Create(m_pParent, numMipMaps, unchecked ((libimage.GeBitmap.GePixelFormat)format), bitsPerPixel, width, height, redMask, greenMask, blueMask, alphaMask);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		unsafe public bool Load(string fileName)
 		{
 			char* fileNamePtr = (char*)(void*)System.Runtime.InteropServices.Marshal.StringToHGlobalUni(fileName);
-			bool result = Module1.ls(m_pParent, fileNamePtr);
+			bool result = Module1.Load(m_pParent, fileNamePtr);
 			System.Runtime.InteropServices.Marshal.FreeHGlobal(new IntPtr(fileNamePtr));
 			return result;
 		}
@@ -61,14 +61,14 @@ namespace libimage.Managed
 		{
 			char* fileNamePtr = (char*)(void*)System.Runtime.InteropServices.Marshal.StringToHGlobalUni(fileName);
 			// Collections are always saved as DDS.
-			bool result = Module1.lt(m_pParent, fileNamePtr, libimage.GeBitmap.GeFileFormat.FILE_FORMAT_DDS);
+			bool result = Module1.Save(m_pParent, fileNamePtr, libimage.GeBitmap.GeFileFormat.FILE_FORMAT_DDS);
 			System.Runtime.InteropServices.Marshal.FreeHGlobal(new IntPtr(fileNamePtr));
 			return result;
 		}
 
 		unsafe public int NumMipmaps()
 		{
-			return Module1.kf(m_pParent);
+			return Module1.NumMipmaps(m_pParent);
 		}
 
 		/// <summary>
@@ -77,18 +77,18 @@ namespace libimage.Managed
 		/// </summary>
 		unsafe public GeMipmap Mipmap(int index)
 		{
-			return new GeMipmap(Module1.kg(m_pParent, index));
+			return new GeMipmap(Module1.Mipmap(m_pParent, index));
 		}
 
 		unsafe public void Add(GeMipmap mipmap)
 		{
-			Module1.kh(m_pParent, mipmap.Parent());
+			Module1.Add(m_pParent, mipmap.Parent());
 		}
 
 		unsafe public GeBitmap Bitmap()
 		{
 			// Always reads mipmap 0; the temporary wrapper frees nothing.
-			return new GeMipmap(Module1.kg(m_pParent, 0)).Bitmap();
+			return new GeMipmap(Module1.Mipmap(m_pParent, 0)).Bitmap();
 		}
 
 		protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -98,7 +98,7 @@ namespace libimage.Managed
 				libimage.GeMipmapCollection* parent = m_pParent;
 				if (parent != null)
 				{
-					Module1.ke(parent);
+					Module1.Destroy(parent);
 					Module1.delete(parent);
 					m_pParent = null;
 				}

@@ -7,7 +7,7 @@ using PixelFormat = libimage.GeBitmap.GePixelFormat;
 /// Mipmaps: a chain of bitmaps, level 0 first, each level half the size of the one before
 /// (a 2x2 box average; odd last columns and rows are dropped, a side of 1 stays 1). The chain
 /// goes down while both halved sides are at least minSize; minSize -1 keeps level 0 only.
-/// A mipmap owns its levels (hw frees them). DDS reading and writing of the levels uses the DDS
+/// A mipmap owns its levels (Destroy frees them). DDS reading and writing of the levels uses the DDS
 /// codec (Codecs.Dds.cs).
 ///
 /// Collections: a list of mipmaps of one size and format, written as one DDS file: the first
@@ -22,7 +22,7 @@ internal static unsafe partial class Module1
 	//
 
 	/// <summary>Frees every level and the level list; the mipmap itself stays (empty).</summary>
-	public static void hw(libimage.GeMipmap* m)
+	public static void Destroy(libimage.GeMipmap* m)
 	{
 		if(m == null)
 			return;
@@ -116,9 +116,9 @@ internal static unsafe partial class Module1
 	}
 
 	/// <summary>Creates the chain from a copy of bitmap (pixels, settings and EXIF) as level 0.</summary>
-	public static bool hx(libimage.GeMipmap* m, NativeBitmap* bitmap, int minSize)
+	public static bool Create(libimage.GeMipmap* m, NativeBitmap* bitmap, int minSize)
 	{
-		hw(m);
+		Destroy(m);
 		if(!Valid(bitmap))
 			return false;
 		SetLevelCount(m, 1);
@@ -127,9 +127,9 @@ internal static unsafe partial class Module1
 	}
 
 	/// <summary>Creates numBitmaps empty (zeroed) levels of halving sizes, width x height first.</summary>
-	public static bool hx(libimage.GeMipmap* m, int numBitmaps, PixelFormat format, int bpp, int width, int height, uint redMask, uint greenMask, uint blueMask, uint alphaMask)
+	public static bool Create(libimage.GeMipmap* m, int numBitmaps, PixelFormat format, int bpp, int width, int height, uint redMask, uint greenMask, uint blueMask, uint alphaMask)
 	{
-		hw(m);
+		Destroy(m);
 		if(numBitmaps <= 0)
 			return false;
 		SetLevelCount(m, numBitmaps);
@@ -138,7 +138,7 @@ internal static unsafe partial class Module1
 			m->m_Levels[i] = NewBitmap();
 			if(!Create(m->m_Levels[i], format, bpp, Math.Max(1, width >> i), Math.Max(1, height >> i), redMask, greenMask, blueMask, alphaMask, true))
 			{
-				hw(m);
+				Destroy(m);
 				return false;
 			}
 		}
@@ -166,29 +166,29 @@ internal static unsafe partial class Module1
 	}
 
 	/// <summary>Makes the levels below level 0 again from level 0.</summary>
-	public static void hy(libimage.GeMipmap* m, int minSize)
+	public static void CreateMipmaps(libimage.GeMipmap* m, int minSize)
 	{
 		Regenerate(m, minSize);
 	}
 
 	/// <summary>Drops every level but level 0.</summary>
-	public static void hz(libimage.GeMipmap* m)
+	public static void DestroyChildren(libimage.GeMipmap* m)
 	{
 		if(m->m_Count > 1)
 			SetLevelCount(m, 1);
 	}
 
-	public static int ia(libimage.GeMipmap* m)
+	public static int NumBitmaps(libimage.GeMipmap* m)
 	{
 		return m == null ? 0 : m->m_Count;
 	}
 
-	public static NativeBitmap* ib(libimage.GeMipmap* m)
+	public static NativeBitmap* Bitmap(libimage.GeMipmap* m)
 	{
-		return ib(m, 0);
+		return Bitmap(m, 0);
 	}
 
-	public static NativeBitmap* ib(libimage.GeMipmap* m, int index)
+	public static NativeBitmap* Bitmap(libimage.GeMipmap* m, int index)
 	{
 		if(m == null || index < 0 || index >= m->m_Count)
 			return null;
@@ -196,7 +196,7 @@ internal static unsafe partial class Module1
 	}
 
 	/// <summary>Loads every mip level of a DDS file.</summary>
-	public static bool lu(libimage.GeMipmap* m, char* fileName)
+	public static bool Load(libimage.GeMipmap* m, char* fileName)
 	{
 		byte[] data;
 		try
@@ -213,7 +213,7 @@ internal static unsafe partial class Module1
 
 	static bool LoadChain(libimage.GeMipmap* m, byte* data, int length)
 	{
-		hw(m);
+		Destroy(m);
 		int count = DdsLevels(data, length);
 		if(count == 0)
 			return false;
@@ -223,7 +223,7 @@ internal static unsafe partial class Module1
 			m->m_Levels[i] = NewBitmap();
 			if(!DecodeDds(m->m_Levels[i], data, length, i))
 			{
-				hw(m);
+				Destroy(m);
 				return false;
 			}
 			m->m_Levels[i]->m_EXIF.m_Width = m->m_Levels[i]->m_Width;
@@ -233,7 +233,7 @@ internal static unsafe partial class Module1
 	}
 
 	/// <summary>Saves every level as one DDS file (the only format with mip levels).</summary>
-	public static bool lv(libimage.GeMipmap* m, char* fileName, float quality, NativeBitmap.GeFileFormat format)
+	public static bool Save(libimage.GeMipmap* m, char* fileName, float quality, NativeBitmap.GeFileFormat format)
 	{
 		if(m == null || m->m_Count == 0 || !Valid(m->m_Levels[0]))
 			return false;
@@ -260,7 +260,7 @@ internal static unsafe partial class Module1
 	/// Resizes every level: level i becomes (width, height) halved i times; levels that would
 	/// fall below minSize are dropped.
 	/// </summary>
-	public static bool lw(libimage.GeMipmap* m, int width, int height, NativeBitmap.GeResizeMethod method, int minSize)
+	public static bool Resize(libimage.GeMipmap* m, int width, int height, NativeBitmap.GeResizeMethod method, int minSize)
 	{
 		if(m == null || m->m_Count == 0)
 			return false;
@@ -273,7 +273,7 @@ internal static unsafe partial class Module1
 	}
 
 	/// <summary>Converts every level (Convert).</summary>
-	public static bool lx(libimage.GeMipmap* m, NativeBitmap.GeConversionQuality quality, PixelFormat format, uint bpp, uint redMask, uint greenMask, uint blueMask, uint alphaMask)
+	public static bool Convert(libimage.GeMipmap* m, NativeBitmap.GeConversionQuality quality, PixelFormat format, uint bpp, uint redMask, uint greenMask, uint blueMask, uint alphaMask)
 	{
 		if(m == null || m->m_Count == 0)
 			return false;
@@ -290,13 +290,13 @@ internal static unsafe partial class Module1
 	const uint DdsCubemap = 0x200, DdsAllFaces = 0xFC00;
 
 	/// <summary>Frees every mipmap and the list; the collection itself stays (empty).</summary>
-	public static void ke(libimage.GeMipmapCollection* c)
+	public static void Destroy(libimage.GeMipmapCollection* c)
 	{
 		if(c == null)
 			return;
 		for(int i = 0; i < c->m_Count; i++)
 		{
-			hw(c->m_Mipmaps[i]);
+			Destroy(c->m_Mipmaps[i]);
 			Free(c->m_Mipmaps[i]);
 		}
 		Free(c->m_Mipmaps);
@@ -304,12 +304,12 @@ internal static unsafe partial class Module1
 		c->m_Count = 0;
 	}
 
-	public static int kf(libimage.GeMipmapCollection* c)
+	public static int NumMipmaps(libimage.GeMipmapCollection* c)
 	{
 		return c == null ? 0 : c->m_Count;
 	}
 
-	public static libimage.GeMipmap* kg(libimage.GeMipmapCollection* c, int index)
+	public static libimage.GeMipmap* Mipmap(libimage.GeMipmapCollection* c, int index)
 	{
 		if(c == null || index < 0 || index >= c->m_Count)
 			return null;
@@ -336,7 +336,7 @@ internal static unsafe partial class Module1
 	}
 
 	/// <summary>Adds a copy of m (its owner keeps and frees the original).</summary>
-	public static void kh(libimage.GeMipmapCollection* c, libimage.GeMipmap* m)
+	public static void Add(libimage.GeMipmapCollection* c, libimage.GeMipmap* m)
 	{
 		if(c == null || m == null)
 			return;
@@ -347,16 +347,16 @@ internal static unsafe partial class Module1
 	}
 
 	/// <summary>Creates numMipMaps mipmaps of one empty width x height level each.</summary>
-	public static bool lr(libimage.GeMipmapCollection* c, int numMipMaps, PixelFormat format, int bpp, int width, int height, uint redMask, uint greenMask, uint blueMask, uint alphaMask)
+	public static bool Create(libimage.GeMipmapCollection* c, int numMipMaps, PixelFormat format, int bpp, int width, int height, uint redMask, uint greenMask, uint blueMask, uint alphaMask)
 	{
-		ke(c);
+		Destroy(c);
 		if(numMipMaps <= 0)
 			return false;
 		for(int i = 0; i < numMipMaps; i++)
 		{
-			if(!hx(AppendMipmap(c), 1, format, bpp, width, height, redMask, greenMask, blueMask, alphaMask))
+			if(!Create(AppendMipmap(c), 1, format, bpp, width, height, redMask, greenMask, blueMask, alphaMask))
 			{
-				ke(c);
+				Destroy(c);
 				return false;
 			}
 		}
@@ -364,9 +364,9 @@ internal static unsafe partial class Module1
 	}
 
 	/// <summary>Loads every mipmap (cube face, or as many as the file says) of a DDS file.</summary>
-	public static bool ls(libimage.GeMipmapCollection* c, char* fileName)
+	public static bool Load(libimage.GeMipmapCollection* c, char* fileName)
 	{
-		ke(c);
+		Destroy(c);
 		byte[] data;
 		try
 		{
@@ -405,7 +405,7 @@ internal static unsafe partial class Module1
 					Buffer.MemoryCopy(pData + 128 + chain * i, pOne + 128, chain, chain);
 					if(!LoadChain(AppendMipmap(c), pOne, one.Length))
 					{
-						ke(c);
+						Destroy(c);
 						return false;
 					}
 				}
@@ -433,7 +433,7 @@ internal static unsafe partial class Module1
 	/// Saves every mipmap in one DDS file; all must have the size, format and level count of
 	/// the first.
 	/// </summary>
-	public static bool lt(libimage.GeMipmapCollection* c, char* fileName, NativeBitmap.GeFileFormat format)
+	public static bool Save(libimage.GeMipmapCollection* c, char* fileName, NativeBitmap.GeFileFormat format)
 	{
 		if(c == null || c->m_Count == 0 || (format != NativeBitmap.GeFileFormat.FILE_FORMAT_DDS && format != NativeBitmap.GeFileFormat.FILE_FORMAT_UNKNOWN))
 			return false;
