@@ -53,7 +53,7 @@ namespace libimage.Managed {
             Dispose();
         }
 
-        private unsafe void ma() {
+        private unsafe void ReleaseNative() {
             // Frees the native object only when this wrapper made it. The pointer is cleared, so a
             // second call frees nothing.
             if(m_Managed) {
@@ -837,14 +837,14 @@ namespace libimage.Managed {
 
         protected virtual void Dispose(bool disposing) {
             // A call with disposing false goes through DisposeFromFinaliser to Dispose(), which
-            // comes back here with true. Both paths therefore reach ma() and suppress
+            // comes back here with true. Both paths therefore reach ReleaseNative() and suppress
             // finalisation.
             if (!disposing)
             {
                 DisposeFromFinaliser();
                 return;
             }
-            ma();
+            ReleaseNative();
         }
 
         public void Dispose() {

@@ -29,7 +29,7 @@ namespace libimage.Managed
             this.m_pParent = pParent;
             this.m_Managed = false;
         }
-        unsafe private void Dispose_()
+        unsafe private void ReleaseNative()
         {
             if (m_Managed)
             {
@@ -38,15 +38,15 @@ namespace libimage.Managed
                 {
                     // The native object is destroyed before its memory is freed. Nulling the
                     // pointer makes a second Dispose a no-op.
-                    NativeMethods.Destroy__GeEXIFPropertiesPtr((libimage.GeEXIFProperties*)buffer);
-                    NativeMethods.delete__ptr(buffer); 
+                    NativeMethods.Destroy((libimage.GeEXIFProperties*)buffer);
+                    NativeMethods.delete(buffer); 
                     m_pParent = null;
                 }
             }
             m_Managed = false;
         }
 
-        private void Finalize()
+        private void DisposeFromFinalizer()
         {
             Dispose();
         }
@@ -58,7 +58,7 @@ namespace libimage.Managed
             // call, so the native side must not keep the pointer.
             char* nativeFileName = (char*)Marshal.StringToHGlobalUni(fileName).ToPointer();
 
-            bool retval = NativeMethods.Load__WCHAR_T(m_pParent, nativeFileName);
+            bool retval = NativeMethods.Load(m_pParent, nativeFileName);
 
 
             System.IntPtr ptrLssFileName = new System.IntPtr(nativeFileName);
@@ -71,7 +71,7 @@ namespace libimage.Managed
         {
             char* nativeFileName = (char*)Marshal.StringToHGlobalUni(fileName).ToPointer();
 
-            bool retval = NativeMethods.Save__WCHAR_T(m_pParent, nativeFileName);
+            bool retval = NativeMethods.Save(m_pParent, nativeFileName);
 
 
             System.IntPtr ptrLssFileName = new System.IntPtr(nativeFileName);
@@ -87,7 +87,7 @@ namespace libimage.Managed
 
             // Both unmanaged buffers stay valid until the native call returns, and each is freed
             // exactly once afterwards.
-            bool retval = NativeMethods.Clone__WCHAR_T_WCHAR_T(m_pParent, nativeFileName, nativeFromFileName);
+            bool retval = NativeMethods.Clone(m_pParent, nativeFileName, nativeFromFileName);
 
 
             System.IntPtr ptrLssFileName = new System.IntPtr(nativeFromFileName);
@@ -99,14 +99,14 @@ namespace libimage.Managed
 
         public string CameraMake()
         {
-            return new string(NativeMethods.CameraMake__((byte*)m_pParent));
+            return new string(NativeMethods.AnsiText((byte*)m_pParent));
         }
 
         public string CameraModel()
         {
             // The model string sits 28 bytes after the make string and is read through the same
             // accessor.
-            return new string(NativeMethods.CameraMake__((byte*)m_pParent + 28));
+            return new string(NativeMethods.AnsiText((byte*)m_pParent + 28));
         }
 
         public UInt64 TimeTaken()
@@ -118,7 +118,7 @@ namespace libimage.Managed
 
         public UInt64 TimeTakenUtc()
         {
-            return NativeMethods.TimeTaken__Utc(m_pParent);
+            return NativeMethods.TimeTakenUtc(m_pParent);
         }
 
         public void Orientation(int orientation)
@@ -270,51 +270,51 @@ namespace libimage.Managed
 
         public void Title(string title)
         {
-            char* managedTitle = (char*)Marshal.StringToHGlobalUni(title).ToPointer();
+            char* nativeText = (char*)Marshal.StringToHGlobalUni(title).ToPointer();
 
-            NativeMethods.SetTitle(m_pParent, managedTitle);
+            NativeMethods.SetTitle(m_pParent, nativeText);
 
 
-            IntPtr ptrTitle = new System.IntPtr(managedTitle);
+            IntPtr ptrTitle = new System.IntPtr(nativeText);
             Marshal.FreeHGlobal(ptrTitle);
         }
 
         public string Title()
         {
             // Title, author and comments are stored at offsets 128, 156 and 184, 28 bytes apart.
-            return new string(NativeMethods.Get_m_Title((byte*)m_pParent + 128));
+            return new string(NativeMethods.UnicodeText((byte*)m_pParent + 128));
         }
 
         public void Author(string author)
         {
-            char* managedTitle = (char*)Marshal.StringToHGlobalUni(author).ToPointer();
+            char* nativeText = (char*)Marshal.StringToHGlobalUni(author).ToPointer();
 
-            NativeMethods.SetAuthor(m_pParent, managedTitle);
+            NativeMethods.SetAuthor(m_pParent, nativeText);
 
 
-            IntPtr ptrTitle = new System.IntPtr(managedTitle);
+            IntPtr ptrTitle = new System.IntPtr(nativeText);
             Marshal.FreeHGlobal(ptrTitle);
         }
 
         public string Author()
         {
-            return new string(NativeMethods.Get_m_Title((byte*)m_pParent + 156));
+            return new string(NativeMethods.UnicodeText((byte*)m_pParent + 156));
         }
 
         public void Comments(string comments)
         {
-            char* managedTitle = (char*)Marshal.StringToHGlobalUni(comments).ToPointer();
+            char* nativeText = (char*)Marshal.StringToHGlobalUni(comments).ToPointer();
 
-            NativeMethods.SetComments(m_pParent, managedTitle);
+            NativeMethods.SetComments(m_pParent, nativeText);
 
 
-            IntPtr ptrTitle = new System.IntPtr(managedTitle);
+            IntPtr ptrTitle = new System.IntPtr(nativeText);
             Marshal.FreeHGlobal(ptrTitle);
         }
 
         public string Comments()
         {
-            return new string(NativeMethods.Get_m_Title((byte*)m_pParent + 184));
+            return new string(NativeMethods.UnicodeText((byte*)m_pParent + 184));
         }
 
         //
@@ -421,11 +421,11 @@ namespace libimage.Managed
         {
             if (disposing)
             {
-                Dispose_();
+                ReleaseNative();
             }
             else
             {
-                Finalize();
+                DisposeFromFinalizer();
             }
         }
 

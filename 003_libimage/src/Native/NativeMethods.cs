@@ -17,39 +17,39 @@ namespace libimage.Managed
 			*(short*)s_Empty = 0;
 		}
 
-		public static void Destroy__GeEXIFPropertiesPtr(libimage.GeEXIFProperties* e)
+		public static void Destroy(libimage.GeEXIFProperties* e)
 		{
 			Module1.ExifClear(e);
 		}
 
-		public static void delete__ptr(void* p)
+		public static void delete(void* p)
 		{
 			Module1.Free(p);
 		}
 
-		public static bool Load__WCHAR_T(libimage.GeEXIFProperties* e, char* file)
+		public static bool Load(libimage.GeEXIFProperties* e, char* file)
 		{
 			return Module1.ExifLoadFile(e, new string(file));
 		}
 
 		/// <summary>Copies the EXIF of fromFile into file.</summary>
-		public static bool Clone__WCHAR_T_WCHAR_T(libimage.GeEXIFProperties* e, char* file, char* fromFile)
+		public static bool Clone(libimage.GeEXIFProperties* e, char* file, char* fromFile)
 		{
 			return Module1.ExifLoadFile(e, new string(fromFile)) && Module1.ExifSaveFile(e, new string(file));
 		}
 
-		public static bool Save__WCHAR_T(libimage.GeEXIFProperties* e, char* file)
+		public static bool Save(libimage.GeEXIFProperties* e, char* file)
 		{
 			return Module1.ExifSaveFile(e, new string(file));
 		}
 
-		public static sbyte* CameraMake__(byte* slot)
+		public static sbyte* AnsiText(byte* slot)
 		{
 			sbyte* text = *(sbyte**)slot;
 			return text != null ? text : (sbyte*)s_Empty;
 		}
 
-		public static char* Get_m_Title(byte* slot)
+		public static char* UnicodeText(byte* slot)
 		{
 			char* text = *(char**)slot;
 			return text != null ? text : (char*)s_Empty;
@@ -70,7 +70,7 @@ namespace libimage.Managed
 			Module1.ExifSetText(&e->m_Comments, text);
 		}
 
-		public static ulong TimeTaken__Utc(libimage.GeEXIFProperties* e)
+		public static ulong TimeTakenUtc(libimage.GeEXIFProperties* e)
 		{
 			return (ulong)e->m_TimeTaken;
 		}
