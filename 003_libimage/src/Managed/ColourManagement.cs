@@ -38,7 +38,7 @@ namespace libimage.Managed
 			sbyte* profileName = m_pProfileName;
 			if (profileName != null)
 			{
-				Module1.Free((void*)profileName);
+				Module1.Free(profileName);
 				m_pProfileName = (sbyte*)default(IntPtr);
 			}
 			void* transformAdobeRGB = m_ColourTransformAdobeRGB;
@@ -75,7 +75,7 @@ namespace libimage.Managed
 
 		private void DisposeFromFinalizer()
 		{
-			((IDisposable)this).Dispose();
+			Dispose();
 		}
 
 		unsafe public void BitmapToMonitorProfile(ColourManagement.Options options, IntPtr windowHandle, Bitmap bitmap, GeEXIFProperties.GeColourSpace colourSpace)
@@ -83,11 +83,11 @@ namespace libimage.Managed
 			Rectangle rect = new Rectangle(0, 0, bitmap.Width, bitmap.Height);
 			// Locks the whole bitmap as 32-bit ARGB, so each pixel takes 4 bytes; a 100-pixel row
 			// holds 400 bytes of pixel data.
-			BitmapData data = (BitmapData)bitmap.LockBits((System.Drawing.Rectangle)rect, System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+			BitmapData data = bitmap.LockBits(rect, System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
 			byte* bits = (byte*)(void*)data.Scan0;
 			// Stride is passed as well because a row may be padded beyond width times 4 bytes.
 			BitsToMonitorProfile(options, windowHandle, bits, bitmap.Width, bitmap.Height, data.Stride, colourSpace);
-			bitmap.UnlockBits((System.Drawing.Imaging.BitmapData)data);
+			bitmap.UnlockBits(data);
 		}
 
 		/// <summary>
@@ -138,7 +138,7 @@ namespace libimage.Managed
 		public void Dispose()
 		{
 			Dispose(true);
-			GC.SuppressFinalize((object)this);
+			GC.SuppressFinalize(this);
 		}
 	}
 }

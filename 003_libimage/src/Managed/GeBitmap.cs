@@ -88,8 +88,7 @@ namespace libimage.Managed {
             // Same native call as LoadThumbnail; only the last flag differs (false here, true
             // there).
             bool result = Module1.Load(m_pParent, pFileName, false);
-            System.IntPtr buffer = new IntPtr(pFileName);
-            Marshal.FreeHGlobal(buffer);
+            Marshal.FreeHGlobal(fileNamePtr);
             return result;
         }
 
@@ -97,8 +96,7 @@ namespace libimage.Managed {
             IntPtr fileNamePtr = Marshal.StringToHGlobalUni(fileName);
             char *pFileName = (char *)fileNamePtr.ToPointer();
             bool result = Module1.Load(m_pParent, pFileName, true);
-            System.IntPtr buffer = new IntPtr(pFileName);
-            Marshal.FreeHGlobal(buffer);
+            Marshal.FreeHGlobal(fileNamePtr);
             return result;
         }
 
@@ -108,8 +106,7 @@ namespace libimage.Managed {
             // The format is always FILE_FORMAT_UNKNOWN; none of the Save overloads lets a caller
             // choose it.
             bool result = Module1.Save(m_pParent, pFileName, quality, (libimage.GeBitmap.GeFileFormat)GeFileFormat.FILE_FORMAT_UNKNOWN, preserveEXIF);
-            System.IntPtr buffer = new IntPtr(pFileName);
-            Marshal.FreeHGlobal(buffer);
+            Marshal.FreeHGlobal(fileNamePtr);
             return result;
         }
 
@@ -117,8 +114,7 @@ namespace libimage.Managed {
             IntPtr fileNamePtr = Marshal.StringToHGlobalUni(fileName);
             char *pFileName = (char *)fileNamePtr.ToPointer();
             bool result = Module1.Save(m_pParent, pFileName, quality, (libimage.GeBitmap.GeFileFormat)GeFileFormat.FILE_FORMAT_UNKNOWN, true);
-            System.IntPtr buffer = new IntPtr(pFileName);
-            Marshal.FreeHGlobal(buffer);
+            Marshal.FreeHGlobal(fileNamePtr);
             return result;
         }
 
@@ -128,8 +124,7 @@ namespace libimage.Managed {
             // Defaults are quality 1 and EXIF preserved, the same EXIF choice as the two-argument
             // overload.
             bool result = Module1.Save(m_pParent, pFileName, 1f, (libimage.GeBitmap.GeFileFormat)GeFileFormat.FILE_FORMAT_UNKNOWN, true);
-            System.IntPtr buffer = new IntPtr(pFileName);
-            Marshal.FreeHGlobal(buffer);
+            Marshal.FreeHGlobal(fileNamePtr);
             return result;
         }
 
@@ -137,8 +132,7 @@ namespace libimage.Managed {
             IntPtr fileNamePtr = Marshal.StringToHGlobalUni(fileName);
             char *pFileName = (char *)fileNamePtr.ToPointer();
             bool result = Module1.SaveOrientation(m_pParent, pFileName, degrees);
-            System.IntPtr buffer = new IntPtr(pFileName);
-            Marshal.FreeHGlobal(buffer);
+            Marshal.FreeHGlobal(fileNamePtr);
             return result;
         }
 
@@ -214,30 +208,21 @@ namespace libimage.Managed {
 
         public unsafe bool IsCompressed {
             get {
-                int compressed;
                 int format = *(int *)((nint)m_pParent + 16);
-                // Values 3 to 7 are PIXEL_FORMAT_DXT1 to PIXEL_FORMAT_DXT5, so this test depends
-                // on those enum values staying contiguous.
-                if(format >= 3 && format <= 7) {
-                    compressed = 1;
-                } else {
-                    compressed = 0;
-                }
-                return compressed != 0;
+                // This test depends on PIXEL_FORMAT_DXT1 to PIXEL_FORMAT_DXT5 staying contiguous.
+                return format >= (int)GePixelFormat.PIXEL_FORMAT_DXT1 && format <= (int)GePixelFormat.PIXEL_FORMAT_DXT5;
             }
         }
 
         public unsafe bool IsPalettised {
             get {
-                // 2 is PIXEL_FORMAT_RGBA_PALETTISED.
-                return *(int *)((nint)m_pParent + 16) == 2;
+                return *(int *)((nint)m_pParent + 16) == (int)GePixelFormat.PIXEL_FORMAT_RGBA_PALETTISED;
             }
         }
 
         public unsafe bool IsHighDynamicRange {
             get {
-                // 1 is PIXEL_FORMAT_RGBA_HDR.
-                return *(int *)((nint)m_pParent + 16) == 1;
+                return *(int *)((nint)m_pParent + 16) == (int)GePixelFormat.PIXEL_FORMAT_RGBA_HDR;
             }
         }
 
@@ -252,16 +237,10 @@ namespace libimage.Managed {
 
         public unsafe bool IsCancelled {
             get {
-                int cancelled;
                 libimage.GeBitmap *parent = m_pParent;
                 // With the null check this reads false on a wrapper that has no native object.
                 // Cancel and ResetCancelled have no such check and need one.
-                if(parent != null && *(byte *)((nint)parent + 440) != 0) {
-                    cancelled = 1;
-                } else {
-                    cancelled = 0;
-                }
-                return cancelled != 0;
+                return parent != null && *(byte *)((nint)parent + 440) != 0;
             }
         }
 
@@ -310,9 +289,7 @@ namespace libimage.Managed {
 
         public unsafe float ExposurePoint {
             get {
-                float exposurePoint;
-                exposurePoint = *(float *)((nint)m_pParent + 80);
-                return exposurePoint;
+                return *(float *)((nint)m_pParent + 80);
             }
 
             set {
@@ -322,9 +299,7 @@ namespace libimage.Managed {
 
         public unsafe float ExposureRange {
             get {
-                float exposureRange;
-                exposureRange = *(float *)((nint)m_pParent + 84);
-                return exposureRange;
+                return *(float *)((nint)m_pParent + 84);
             }
 
             set {
@@ -593,10 +568,10 @@ namespace libimage.Managed {
             // with them before it returns.
             bool result = Module1.StretchEqualise(m_pParent, inputPosition, inputRange, outputPosition, outputRange, (libimage.GeBitmap.GeColourAttribute)brightnessAttribute, horizontalData, verticalData, count, (libimage.GeBitmap.GeColourAttribute)attribute, monochromaticisation, quality, areaX, areaY, areaWidth, areaHeight);
             if(verticalData != null) {
-                Module1.Free((void *)verticalData);
+                Module1.Free(verticalData);
             }
             if(horizontalData != null) {
-                Module1.Free((void *)horizontalData);
+                Module1.Free(horizontalData);
             }
             return result;
         }
@@ -713,7 +688,7 @@ namespace libimage.Managed {
                     analysis[i] = data[i];
                 }
             }
-            Module1.Free((void *)data);
+            Module1.Free(data);
             return result;
         }
 
@@ -732,7 +707,7 @@ namespace libimage.Managed {
             }
             // The buffer is freed after the call, so the native side must not keep the pointer.
             bool result = Module1.FromHistogram(m_pParent, data, analysis.Length);
-            Module1.Free((void *)data);
+            Module1.Free(data);
             return result;
         }
 
@@ -785,8 +760,7 @@ namespace libimage.Managed {
             IntPtr fileNamePtr = System.Runtime.InteropServices.Marshal.StringToHGlobalUni(fileName);
             char *pFileName = (char *)fileNamePtr.ToPointer();
             libimage.GeBitmap.GeFileFormat format = Module1.GetFileFormat(pFileName, 0u);
-            System.IntPtr buffer = new IntPtr(pFileName);
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(buffer);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(fileNamePtr);
             return (GeFileFormat)format;
         }
 
@@ -794,8 +768,7 @@ namespace libimage.Managed {
             IntPtr fileNamePtr = Marshal.StringToHGlobalUni(fileName);
             char *pFileName = (char *)fileNamePtr.ToPointer();
             bool result = Module1.CanOpen(pFileName);
-            System.IntPtr buffer = new IntPtr(pFileName);
-            Marshal.FreeHGlobal(buffer);
+            Marshal.FreeHGlobal(fileNamePtr);
             return result;
         }
 
@@ -803,8 +776,7 @@ namespace libimage.Managed {
             IntPtr fileNamePtr = Marshal.StringToHGlobalUni(fileName);
             char *pFileName = (char *)fileNamePtr.ToPointer();
             bool result = Module1.CanSave(pFileName);
-            System.IntPtr buffer = new IntPtr(pFileName);
-            Marshal.FreeHGlobal(buffer);
+            Marshal.FreeHGlobal(fileNamePtr);
             return result;
         }
 
@@ -812,8 +784,7 @@ namespace libimage.Managed {
             IntPtr fileNamePtr = Marshal.StringToHGlobalUni(fileName);
             char *pFileName = (char *)fileNamePtr.ToPointer();
             bool result = Module1.IsFileHighDynamicRange(pFileName);
-            System.IntPtr buffer = new IntPtr(pFileName);
-            Marshal.FreeHGlobal(buffer);
+            Marshal.FreeHGlobal(fileNamePtr);
             return result;
         }
 
@@ -936,7 +907,7 @@ namespace libimage.Managed {
                 if(m_Managed) {
                     libimage.GeBitmap.GeRawDevelopment *parent = m_pParent;
                     if(parent != (libimage.GeBitmap.GeRawDevelopment *)0) {
-                        Module1.delete((void *)parent);
+                        Module1.delete(parent);
                         m_pParent = (libimage.GeBitmap.GeRawDevelopment *)0;
                     }
                 }
@@ -973,9 +944,7 @@ namespace libimage.Managed {
             }
 
             public unsafe float HighlightSaturationPoint() {
-                float highlightSaturationPoint;
-                highlightSaturationPoint = *(float *)((nint)m_pParent + 24);
-                return highlightSaturationPoint;
+                return *(float *)((nint)m_pParent + 24);
             }
 
             public unsafe void InterpolationMethod(int interpolationMethod) {
@@ -1025,9 +994,7 @@ namespace libimage.Managed {
             }
 
             public unsafe float ExposureBrightness() {
-                float exposureBrightness;
-                exposureBrightness = *(float *)((nint)m_pParent + 48);
-                return exposureBrightness;
+                return *(float *)((nint)m_pParent + 48);
             }
 
             public unsafe void GammaEncoding(float gammaEncoding) {
@@ -1035,9 +1002,7 @@ namespace libimage.Managed {
             }
 
             public unsafe float GammaEncoding() {
-                float gammaEncoding;
-                gammaEncoding = *(float *)((nint)m_pParent + 52);
-                return gammaEncoding;
+                return *(float *)((nint)m_pParent + 52);
             }
 
             public unsafe void ToeSlope(float toeSlope) {
@@ -1045,9 +1010,7 @@ namespace libimage.Managed {
             }
 
             public unsafe float ToeSlope() {
-                float toeSlope;
-                toeSlope = *(float *)((nint)m_pParent + 56);
-                return toeSlope;
+                return *(float *)((nint)m_pParent + 56);
             }
 
             public unsafe void WaveletDenoising(int waveletDenoising) {
@@ -1125,10 +1088,6 @@ namespace libimage.Managed {
             NOISE_1800_TO_1950  =  0,
         }
 
-        /// <summary>
-        /// IsCompressed, IsPalettised and IsHighDynamicRange compare raw numbers against 3 to 7, 2
-        /// and 1, so they must change together with these values.
-        /// </summary>
         public enum GePixelFormat : int {
             PIXEL_FORMAT_UNKNOWN  =  8,
             PIXEL_FORMAT_DXT5  =  7,

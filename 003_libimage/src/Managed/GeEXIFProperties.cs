@@ -33,13 +33,13 @@ namespace libimage.Managed
         {
             if (m_Managed)
             {
-                libimage.GeEXIFProperties* buffer = m_pParent;
-                if (buffer != null)
+                libimage.GeEXIFProperties* parent = m_pParent;
+                if (parent != null)
                 {
                     // The native object is destroyed before its memory is freed. Nulling the
                     // pointer makes a second Dispose a no-op.
-                    NativeMethods.Destroy((libimage.GeEXIFProperties*)buffer);
-                    NativeMethods.delete(buffer); 
+                    NativeMethods.Destroy(parent);
+                    NativeMethods.delete(parent);
                     m_pParent = null;
                 }
             }
@@ -61,8 +61,7 @@ namespace libimage.Managed
             bool retval = NativeMethods.Load(m_pParent, nativeFileName);
 
 
-            System.IntPtr ptrLssFileName = new System.IntPtr(nativeFileName);
-            Marshal.FreeHGlobal(ptrLssFileName);
+            Marshal.FreeHGlobal(new IntPtr(nativeFileName));
             return retval;
         }
 
@@ -74,8 +73,7 @@ namespace libimage.Managed
             bool retval = NativeMethods.Save(m_pParent, nativeFileName);
 
 
-            System.IntPtr ptrLssFileName = new System.IntPtr(nativeFileName);
-            Marshal.FreeHGlobal(ptrLssFileName);
+            Marshal.FreeHGlobal(new IntPtr(nativeFileName));
             return retval;
         }
 
@@ -90,10 +88,8 @@ namespace libimage.Managed
             bool retval = NativeMethods.Clone(m_pParent, nativeFileName, nativeFromFileName);
 
 
-            System.IntPtr ptrLssFileName = new System.IntPtr(nativeFromFileName);
-            Marshal.FreeHGlobal(ptrLssFileName);
-            System.IntPtr ptrLssFileName2 = new System.IntPtr(nativeFileName);
-            Marshal.FreeHGlobal(ptrLssFileName2);
+            Marshal.FreeHGlobal(new IntPtr(nativeFromFileName));
+            Marshal.FreeHGlobal(new IntPtr(nativeFileName));
             return retval;
         }
 
@@ -147,8 +143,7 @@ namespace libimage.Managed
 
         public float FocalLength()
         {
-            float val = *((float*)((byte*)(m_pParent) + 80));
-            return val;
+            return *((float*)((byte*)(m_pParent) + 80));
         }
 
         public int FocalLength35mmEquiv()
@@ -158,14 +153,12 @@ namespace libimage.Managed
 
         public float ExposureTime()
         {
-            float val = *((float*)((byte*)(m_pParent) + 88));
-            return val;
+            return *((float*)((byte*)(m_pParent) + 88));
         }
 
         public float ExposureBias()
         {
-            float val = *((float*)((byte*)(m_pParent) + 92));
-            return val;
+            return *((float*)((byte*)(m_pParent) + 92));
         }
 
         public int ExposureProgram()
@@ -180,14 +173,12 @@ namespace libimage.Managed
 
         public float ApertureFNumber()
         {
-            float val = *((float*)((byte*)(m_pParent) + 104));
-            return val;
+            return *((float*)((byte*)(m_pParent) + 104));
         }
 
         public float DigitalZoomRatio()
         {
-            float val = *((float*)((byte*)(m_pParent) + 108));
-            return val;
+            return *((float*)((byte*)(m_pParent) + 108));
         }
 
         public int ISO()
@@ -214,8 +205,7 @@ namespace libimage.Managed
         {
             // Three floats lie between offset 224 and the longitude block at 236, so index should
             // be 0 to 2. For example, index 2 reads offset 232. Nothing checks the range.
-            float val = *((float*)((byte*)(m_pParent) + 224 + ((index)) * 4));
-            return val;
+            return *((float*)((byte*)(m_pParent) + 224 + ((index)) * 4));
         }
         public void DecimalLatitude(float latitude)
         {
@@ -231,8 +221,7 @@ namespace libimage.Managed
         {
             // The same layout applies here, covering offsets 236 to 247, so index 2 reads offset
             // 244.
-            float val = *((float*)((byte*)(m_pParent) + 236 + ((index)) * 4));
-            return val;
+            return *((float*)((byte*)(m_pParent) + 236 + ((index)) * 4));
         }
         public void DecimalLongitude(float longitude)
         {
@@ -252,7 +241,7 @@ namespace libimage.Managed
 
         public float Altitude()
         {
-            return (float)(((*((int*)((byte*)(m_pParent) + 252))) != 0 ? -Math.Abs(*(float*)((byte*)(m_pParent) + 248)) : (*(float*)((byte*)(m_pParent) + 248))));
+            return ((*((int*)((byte*)(m_pParent) + 252))) != 0 ? -Math.Abs(*(float*)((byte*)(m_pParent) + 248)) : (*(float*)((byte*)(m_pParent) + 248)));
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -275,8 +264,7 @@ namespace libimage.Managed
             NativeMethods.SetTitle(m_pParent, nativeText);
 
 
-            IntPtr ptrTitle = new System.IntPtr(nativeText);
-            Marshal.FreeHGlobal(ptrTitle);
+            Marshal.FreeHGlobal(new IntPtr(nativeText));
         }
 
         public string Title()
@@ -292,8 +280,7 @@ namespace libimage.Managed
             NativeMethods.SetAuthor(m_pParent, nativeText);
 
 
-            IntPtr ptrTitle = new System.IntPtr(nativeText);
-            Marshal.FreeHGlobal(ptrTitle);
+            Marshal.FreeHGlobal(new IntPtr(nativeText));
         }
 
         public string Author()
@@ -308,8 +295,7 @@ namespace libimage.Managed
             NativeMethods.SetComments(m_pParent, nativeText);
 
 
-            IntPtr ptrTitle = new System.IntPtr(nativeText);
-            Marshal.FreeHGlobal(ptrTitle);
+            Marshal.FreeHGlobal(new IntPtr(nativeText));
         }
 
         public string Comments()

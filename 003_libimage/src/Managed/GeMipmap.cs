@@ -57,7 +57,7 @@ namespace libimage.Managed
 
 		private void DisposeFromFinalizer()
 		{
-			((IDisposable)this).Dispose();
+			Dispose();
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -193,7 +193,7 @@ namespace libimage.Managed
 		public void Dispose()
 		{
 			Dispose(true);
-			GC.SuppressFinalize((object)this);
+			GC.SuppressFinalize(this);
 		}
 	}
 }

@@ -38,7 +38,7 @@ namespace libimage.Managed
 
 		private void DisposeFromFinalizer()
 		{
-			((IDisposable)this).Dispose();
+			Dispose();
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -112,7 +112,7 @@ namespace libimage.Managed
 		public void Dispose()
 		{
 			Dispose(true);
-			GC.SuppressFinalize((object)this);
+			GC.SuppressFinalize(this);
 		}
 	}
 }
