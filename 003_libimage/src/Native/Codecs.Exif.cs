@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
+using ColourSpace = libimage.Managed.GeEXIFProperties.GeColourSpace;
 
 /// <summary>
 /// EXIF: reads the TIFF-structured block (JPEG APP1, PNG eXIf, a TIFF file itself, or the
@@ -290,7 +291,7 @@ internal static unsafe partial class Module1
 		FreeEXIFStrings(e);
 		*e = default(libimage.GeEXIFProperties);
 		e->m_ISO = e->m_ExposureProgram = e->m_ExposureMode = e->m_WhiteBalance = e->m_MeteringMode = e->m_Flash = -1;
-		e->m_ColourSpace = (int)libimage.Managed.GeEXIFProperties.GeColourSpace.COLOUR_SPACE_UNCALIBRATED;
+		e->m_ColourSpace = (int)ColourSpace.COLOUR_SPACE_UNCALIBRATED;
 	}
 
 	internal static void ExifSetText(char** slot, char* text)
@@ -335,7 +336,7 @@ internal static unsafe partial class Module1
 		int space = (int)ExifNumber(ex.Find(0xA001), l);
 		ExifIfd interop = ExifSub(ex, TagInterop, false);
 		string index = interop == null ? null : ExifText(interop.Find(0x0001));
-		e->m_ColourSpace = space == 1 ? 0 : (space == 2 || index == "R03" ? 1 : 2);
+		e->m_ColourSpace = (int)(space == 1 ? ColourSpace.COLOUR_SPACE_SRGB : (space == 2 || index == "R03" ? ColourSpace.COLOUR_SPACE_ADOBE_RGB : ColourSpace.COLOUR_SPACE_UNCALIBRATED));
 		if (gps != null && gps.Find(2) != null && gps.Find(4) != null)
 		{
 			for (int k = 0; k < 3; ++k)
@@ -382,8 +383,8 @@ internal static unsafe partial class Module1
 		if (e->m_MeteringMode >= 0) freshExif.Add(ExifInts(0x9207, 3, l, (uint)e->m_MeteringMode));
 		if (ex.Find(0xA001) == null)
 		{
-			freshExif.Add(ExifInts(0xA001, 3, l, e->m_ColourSpace == 0 ? 1u : 0xFFFFu));
-			if (e->m_ColourSpace == 1)
+			freshExif.Add(ExifInts(0xA001, 3, l, e->m_ColourSpace == (int)ColourSpace.COLOUR_SPACE_SRGB ? 1u : 0xFFFFu));
+			if (e->m_ColourSpace == (int)ColourSpace.COLOUR_SPACE_ADOBE_RGB)
 				ExifSub(ex, TagInterop, true).Set(ExifAscii(0x0001, "R03"));
 		}
 		foreach (ExifEntry f in fresh)

@@ -3,6 +3,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using NativeBitmap = libimage.GeBitmap;
 using PixelFormat = libimage.GeBitmap.GePixelFormat;
+using WhiteBalance = libimage.Managed.GeBitmap.GeRawDevelopment.WhiteBalanceMethodEnum;
 
 /// <summary>
 /// HDR (OpenEXR) and camera raw files, decoded by the Debian libraries libopenexr-3-1-30 (its C
@@ -195,17 +196,16 @@ internal static unsafe partial class Module1
 
 	static void ApplyRawDevelopment(IntPtr raw, NativeBitmap.GeRawDevelopment* settings)
 	{
-		// White balance: WhiteBalanceMethodEnum None 0, Camera 1, Automatic 2, Derived 3, Manual 4.
 		float* multipliers = stackalloc float[4];
 		multipliers[0] = multipliers[1] = multipliers[2] = multipliers[3] = 1f;
-		if(settings->m_WhiteBalanceMethod == 1 || settings->m_WhiteBalanceMethod == 2)
+		if(settings->m_WhiteBalanceMethod == (int)WhiteBalance.Camera || settings->m_WhiteBalanceMethod == (int)WhiteBalance.Automatic)
 		{
 			for(int i = 0; i < 4; i++)
 				multipliers[i] = libraw_get_cam_mul(raw, i);
 			if(multipliers[3] <= 0f)
 				multipliers[3] = multipliers[1];
 		}
-		else if(settings->m_WhiteBalanceMethod == 3 || settings->m_WhiteBalanceMethod == 4)
+		else if(settings->m_WhiteBalanceMethod == (int)WhiteBalance.Derived || settings->m_WhiteBalanceMethod == (int)WhiteBalance.Manual)
 		{
 			float* colour = (float*)&settings->m_WhiteBalanceColour;
 			multipliers[0] = 1f / Math.Max(1e-3f, colour[2]);
