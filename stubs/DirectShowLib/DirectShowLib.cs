@@ -3,7 +3,7 @@
 // throws the COMException a missing COM class throws, REGDB_E_CLASSNOTREG (0x80040154), so
 // MovingImage.Initialise runs its own failure path ("Could not initialise the movie for
 // streaming") and the program goes on without playing the movie.
-// Only the types and members that 002_Alronor (MovingImage.cs, TextureAllocator.cs,
+// Only the types and members that Alronor (MovingImage.cs, TextureAllocator.cs,
 // MovieRenderingSegment.cs) uses are declared. The interfaces are plain C# interfaces (nothing
 // here is a COM object); IVMRSurfaceAllocator9 and IVMRImagePresenter9 are implemented by the
 // program's own TextureAllocator, so their signatures follow that class exactly.

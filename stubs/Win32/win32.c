@@ -1,7 +1,7 @@
 /*
- * Stand-in for the Windows DLL functions 002_Alronor P/Invokes (kernel32, user32, shell32, mapi32),
+ * Stand-in for the Windows DLL functions Alronor P/Invokes (kernel32, user32, shell32, mapi32),
  * which do not exist under Mono on Linux. Built by stubs/Win32/Win32.targets with the machine's cc
- * into libalronorwin32.so next to Alronor.exe; 002_Alronor/App.config (copied to Alronor.exe.config)
+ * into libalronorwin32.so next to Alronor.exe; Alronor/App.config (copied to Alronor.exe.config)
  * maps the DLL names to it with Mono <dllmap> entries. Only the functions the program calls:
  *
  *   kernel32 QueryPerformanceCounter/QueryPerformanceFrequency  the monotonic clock, in nanoseconds
@@ -122,7 +122,7 @@ EXPORT BOOL SystemParametersInfo(UINT action, UINT param, void *pvParam, UINT wi
 
 /* ---------------------------------------------------------------- shell32 */
 
-/* The program's ShellExecuteInfo (002_Alronor/src/ImageEMail.cs): SHELLEXECUTEINFOA with the
+/* The program's ShellExecuteInfo (Alronor/src/ImageEMail.cs): SHELLEXECUTEINFOA with the
    hIcon/hMonitor union written as two fields, the second one sitting where hProcess is. */
 typedef struct {
 	UINT cbSize;

@@ -13,7 +13,7 @@ using Xunit;
 namespace Alronor.Tests
 {
     /// <summary>
-    /// 002_Alronor's resources, checked from the files themselves: every key a form reads through
+    /// Alronor's resources, checked from the files themselves: every key a form reads through
     /// ComponentResourceManager is in its .resx (FormsOpenTests loads them by opening every form),
     /// every Properties.Resources entry is in its .resx and loads as the type the code casts it to;
     /// every picture ImaginaWorkspace.Bitmap() is asked for is shipped
@@ -22,16 +22,16 @@ namespace Alronor.Tests
     public class AlronorResourceFilesTests
     {
         static readonly string Root = FindRoot();
-        static readonly string Src = Path.Combine(Root, "002_Alronor", "src");
+        static readonly string Src = Path.Combine(Root, "Alronor", "src");
 
         // The checkout holding this source file, else the one above the test's output folder.
         static string FindRoot([CallerFilePath] string thisFile = "")
         {
             foreach (string start in new[] { Path.GetDirectoryName(thisFile), AppDomain.CurrentDomain.BaseDirectory })
                 for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
-                    if (Directory.Exists(Path.Combine(d.FullName, "002_Alronor", "src")))
+                    if (Directory.Exists(Path.Combine(d.FullName, "Alronor", "src")))
                         return d.FullName;
-            throw new DirectoryNotFoundException("002_Alronor/src not found");
+            throw new DirectoryNotFoundException("Alronor/src not found");
         }
 
         static IEnumerable<string> Sources()
@@ -126,7 +126,7 @@ namespace Alronor.Tests
             Assert.Equal(12, names.Count);
             foreach (string name in names)
             {
-                string file = Path.Combine(Root, "002_Alronor", "Resources", name);
+                string file = Path.Combine(Root, "Alronor", "Resources", name);
                 Assert.True(File.Exists(file), "missing " + file);
                 byte[] data = File.ReadAllBytes(file);
                 using (GeBitmap bitmap = new GeBitmap(name, data, data.Length))

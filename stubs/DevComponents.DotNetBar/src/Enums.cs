@@ -1,4 +1,4 @@
-// DotNetBar stand-in: the enumerations 002_Alronor names (values it uses only). eStyle names are parsed
+// DotNetBar stand-in: the enumerations Alronor names (values it uses only). eStyle names are parsed
 // from strings by the theme code (Enum.Parse), so they match those strings exactly.
 namespace DevComponents.DotNetBar
 {
