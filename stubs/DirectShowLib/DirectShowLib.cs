@@ -81,11 +81,11 @@ namespace DirectShowLib
         int SetPositions(DsLong pCurrent, AMSeekingSeekingFlags dwCurrentFlags, DsLong pStop, AMSeekingSeekingFlags dwStopFlags);
     }
 
-    /// <summary>A position in 100-nanosecond units, handed by reference so that null means none.</summary>
+    /// <summary>A position in 100-nanosecond units, handed by reference so that null means none;
+    /// nothing here reads it, as no filter graph is ever made.</summary>
     public class DsLong
     {
-        public DsLong(long value) { Value = value; }
-        public long Value { get; }
+        public DsLong(long value) { }
     }
 
     public interface IVMRFilterConfig9

@@ -229,6 +229,5 @@ namespace Microsoft.DirectX.Direct3D
     /// <summary>What Present throws once the device is lost; never thrown here, as the device is never lost.</summary>
     public class DeviceLostException : DirectXException
     {
-        public DeviceLostException() { }
     }
 }
