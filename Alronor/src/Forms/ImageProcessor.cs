@@ -15,8 +15,8 @@ namespace Alronor.Forms
 	{
 		#region Private members
 
-		private static ImageProcessingForm m_ProcessingForm;
-		private static ProcessExitDelegate m_ExitDelegate;
+		private ImageProcessingForm m_ProcessingForm;
+		private ProcessExitDelegate m_ExitDelegate;
 		private bool m_InstantProcessing;
 		private BackgroundWorker m_WorkerThread;
 		private ProcessImageContainer m_NextImage;
@@ -169,7 +169,7 @@ namespace Alronor.Forms
 
 		#region Processing thread
 
-		private static void ProcessingThread(object sender, DoWorkEventArgs e)
+		private void ProcessingThread(object sender, DoWorkEventArgs e)
 		{
 			BackgroundWorker worker = sender as BackgroundWorker;
 			ImageProcessor imageProcessor = e.Argument as ImageProcessor;
